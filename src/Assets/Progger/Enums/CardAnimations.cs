@@ -1,0 +1,9 @@
+[System.Serializable]
+enum CardAnimations : int
+{
+    None = 0,
+
+    Attack,
+    Death,
+    Down
+}

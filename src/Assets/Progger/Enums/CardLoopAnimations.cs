@@ -1,0 +1,8 @@
+[System.Serializable]
+enum CardLoopAnimations : int
+{
+    None = 0,
+
+    Idle,
+    Digest
+}

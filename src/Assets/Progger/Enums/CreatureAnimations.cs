@@ -1,0 +1,12 @@
+[System.Serializable]
+enum CreatureAnimations : int
+{
+    None = 0,
+
+    Attack,
+    Destroy,
+    Hit,
+    HitShort,
+    Jump,
+    Death
+}

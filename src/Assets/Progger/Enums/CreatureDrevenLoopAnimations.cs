@@ -1,0 +1,9 @@
+[System.Serializable]
+enum CreatureDrevenLoopAnimations : int
+{
+    None = 0,
+
+    Idle,
+    IdleAttack,
+    Walk
+}

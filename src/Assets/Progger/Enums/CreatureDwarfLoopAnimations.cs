@@ -1,0 +1,12 @@
+[System.Serializable]
+enum CreatureDwarfLoopAnimations : int
+{
+    None = 0,
+
+    Idle,
+    IdleAttack,
+    Walk,
+
+    HeapIdle,
+    HeapWalk
+}

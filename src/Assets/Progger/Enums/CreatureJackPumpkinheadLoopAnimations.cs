@@ -1,0 +1,9 @@
+[System.Serializable]
+enum CreatureJackPumpkinheadLoopAnimations : int
+{
+    None = 0,
+
+    Idle,
+    IdleAttack,
+    Walk
+}

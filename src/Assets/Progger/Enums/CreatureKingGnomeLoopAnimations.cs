@@ -1,0 +1,9 @@
+[System.Serializable]
+enum CreatureKingGnomeLoopAnimations : int
+{
+    None = 0,
+
+    Idle,
+    IdleAttack,
+    Walk
+}

@@ -1,0 +1,10 @@
+[System.Serializable]
+enum CreatureLoopAnimations : int
+{
+    None = 0,
+
+    Idle,
+    IdleAttack,
+    Walk,
+    Run
+}

@@ -1,0 +1,12 @@
+[System.Serializable]
+enum CreaturePumpkinAnimations : int
+{
+    None = 0,
+
+    Attack,
+    Destroy,
+    Hit,
+    HitShort,
+    Jump,
+    Death
+}

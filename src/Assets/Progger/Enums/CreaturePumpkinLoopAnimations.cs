@@ -1,0 +1,10 @@
+[System.Serializable]
+enum CreaturePumpkinLoopAnimations : int
+{
+    None = 0,
+
+    Idle,
+    IdleAttack,
+    Walk,
+    Run
+}

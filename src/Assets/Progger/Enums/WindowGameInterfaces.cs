@@ -1,0 +1,12 @@
+[System.Serializable]
+enum WindowGameInterfaces : int
+{
+    None = 0,
+
+    Rating,
+    Briefing,
+    ProfileList,
+    Library,
+    NewCardsAndMobs,
+    PauseMenu
+}
