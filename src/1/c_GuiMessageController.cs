@@ -95,7 +95,7 @@ public class c_GuiMessageController : MonoBehaviour {
 		} else if(what == "StarsMessage") {
 			currentInterface = MessageGameInterfaces.StarsMessage;
 			Global._messageFaceBeforePause = "StarsMessage";
-		} else if(what == "选项  ") {
+		} else if(what == "Options") {
 			if(!Global._isSoundOn)
 				Global._options_sound_volume = 0;
 			if(!Global._isMusicOn)
@@ -105,7 +105,7 @@ public class c_GuiMessageController : MonoBehaviour {
 			Global._mouseX_pos_for_sound_slide = Mathf.FloorToInt(156*Global._options_sound_volume/100f - 156 + 340);
 			
 			currentInterface = MessageGameInterfaces.Options;
-			Global._messageFaceBeforePause = "选项  ";
+			Global._messageFaceBeforePause = "Options";
 		} else if(what == "Comics1") {
 			currentInterface = MessageGameInterfaces.Comics1;
 			Global._messageFaceBeforePause = "Comics1";
@@ -631,7 +631,7 @@ public class c_GuiMessageController : MonoBehaviour {
 					
 					if(Global._isTutorialManaHasTakenForCheck) {
 						Global._isTutorialManaHasTakenForCheck = false;
-						Global.globalBus.SendMessage("c_GameController_Battle_CheckForMana_BuildTowerFor教程 ");
+						Global.globalBus.SendMessage("c_GameController_Battle_CheckForMana_BuildTowerForTutorial");
 					}
 				}
 				

@@ -580,7 +580,7 @@ public class c_GameController_Battle : MonoBehaviour
         foreach (DictionaryEntry oneEmerald in Global._battleEmeraldBotles)
         {
             var emGO = ((GameObject) RuntimeServices.Coerce(oneEmerald.Value, typeof(GameObject)));
-            if (emGO != null && ((s_EmeraldParams) GameObject.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldParams))).row == row)
+            if (emGO != null && ((s_EmeraldParams) emGO.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldParams))).row == row)
             {
                 UnityEngine.GameObject.Destroy(emGO);
             }

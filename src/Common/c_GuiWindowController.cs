@@ -55,7 +55,7 @@ public class c_GuiWindowController : MonoBehaviour
                 }
                 else
                 {
-                    if (what == "图鉴")
+                    if (what == "Library")
                     {
                         Global._libraryTabsCurrent = "towers";
                         _GuiWindowController._firstSetCardSelected("towers");
@@ -102,7 +102,7 @@ public class c_GuiWindowController : MonoBehaviour
             if (Global._isBattleGoingRightNow)
             {
                 Global._isPausedByInterface = true;
-                Global.globalBus.SendMessage("c_GameController_Base_command_setGamePauseInBattle模式 ");
+                Global.globalBus.SendMessage("c_GameController_Base_command_setGamePauseInBattleMode");
             }
         }
     }
@@ -506,7 +506,7 @@ public class c_GuiWindowController : MonoBehaviour
                     Global._is_CreditRotating = true;
                     Global.globalBus.SendMessage("c_GuiWindowController_command_SetInterface", "None");
                     Global.globalBus.SendMessage("c_GuiMessageController_command_SetInterface", "None");
-                    Global.globalBus.SendMessage("c_GuiCommonController_command_SetInterface", "分数");
+                    Global.globalBus.SendMessage("c_GuiCommonController_command_SetInterface", "Credits");
                 }
                 else
                 {

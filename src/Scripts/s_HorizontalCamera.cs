@@ -39,7 +39,7 @@ public class s_HorizontalCamera : MonoBehaviour
 			} else if (Global._library_deck_offset_y + kt <= 0 && Global._library_deck_offset_y + kt >= -(Global._library_deck_height - 293)) {
 				Global._library_deck_offset_y = (int)(Global._library_deck_offset_y + kt);
 			} else if (Global._library_deck_offset_y + kt < -(Global._library_deck_height - 293)) {
-				Global._library_deck_offset_y = -(Global._library_deck_height - 293);
+				Global._library_deck_offset_y = (int)-(Global._library_deck_height - 293);
 			}
 		}
 	}

@@ -10,4 +10,21 @@ public class s_EmeraldHoverToon : MonoBehaviour {
 	{
 	}
 	
+	public virtual void mouseEnterOnIt()
+	{
+		if (!isEnteredJustNow) {
+			isEnteredJustNow = true;
+			someShader = renderer.material.shader;
+			renderer.material.shader = Shader.Find("Toon/Lighted Outline");
+		}
+	}
+	
+	public virtual void mouseExitOnIt()
+	{
+		if (isEnteredJustNow) {
+			isEnteredJustNow = false;
+			renderer.material.shader = someShader;
+		}
+	}
+	
 }

@@ -11,4 +11,23 @@ public class s_SkinnedMeshRendererHoverToon : MonoBehaviour {
 	{
 	}
 	
+	public virtual void mouseEnterOnIt()
+	{
+		if (!isEnteredJustNow) {
+			isEnteredJustNow = true;
+			someShader = renderer.material.shader;
+			renderer.material.shader = Shader.Find("Toon/Lighted Outline");
+			renderer.material.color = selecterColor;
+		}
+	}
+	
+	public virtual void mouseExitOnIt()
+	{
+		if (isEnteredJustNow) {
+			isEnteredJustNow = false;
+			renderer.material.shader = someShader;
+			renderer.material.color = Color.white;
+		}
+	}
+	
 }

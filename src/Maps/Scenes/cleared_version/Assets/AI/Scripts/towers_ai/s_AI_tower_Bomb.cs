@@ -76,7 +76,7 @@ public class s_AI_tower_Bomb : MonoBehaviour {
 							// if npc stay at tower fire radius
 							if(cellCalculateForward == ((s_CardParams)GetComponent(typeof(s_CardParams))).cell+rl	||
 							   cellCalculateBackward == ((s_CardParams)GetComponent(typeof(s_CardParams))).cell+rl){
-								int _CRITRESULT = Global._calculateCritHit(((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToHealthNpc, ((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToIllNpc, ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_CUR, ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_MAX);
+								bool _CRITRESULT = Global._calculateCritHit(((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToHealthNpc, ((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToIllNpc, ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_CUR, ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_MAX);
 								if(rr == 0 && rl == 0)//Вся урона - в середине экскавации, потому что здесь боеприпасы	
 									((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_CUR - damage;
 								else

@@ -1,0 +1,96 @@
+// Runs the game as the host does: the repo's data/, a fresh save folder, scene `splash` loaded, the
+// clock stepped, clicks given. The game's statics (Global, Persist) start afresh for every run.
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GameRun : IDisposable
+{
+    public static readonly string DataPath = FindData();
+    public readonly string SavePath = Path.Combine(Path.GetTempPath(), "oztd-test-" + Guid.NewGuid().ToString("N"));
+
+    public GameRun(bool boot = true, int width = 1024, int height = 768)
+    {
+        Directory.CreateDirectory(SavePath);
+        if (boot) Boot(width, height);
+    }
+
+    public void Boot(int width = 1024, int height = 768)
+    {
+        foreach (var (field, value) in Initial) field.SetValue(null, Copy(value));
+        Engine.Log = TextWriter.Null;
+        Engine.Boot(DataPath, SavePath, "splash", width, height);
+    }
+
+    // The game's statics as their initializers left them, taken before any game code runs.
+    static readonly (FieldInfo, object)[] Initial = new[] { typeof(Global), typeof(Persist) }
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral).Select(f => (f, Copy(f.GetValue(null)))).ToArray();
+
+    static object Copy(object value)
+    {
+        switch (value)
+        {
+            case UnityScript.Lang.Array a: return new UnityScript.Lang.Array(a.Cast<object>().Select(Copy).ToArray());
+            case Hashtable h:
+                var copy = h is Boo.Lang.Hash ? new Boo.Lang.Hash() : new Hashtable();
+                foreach (DictionaryEntry e in h) copy[e.Key] = Copy(e.Value);
+                return copy;
+            default: return value;
+        }
+    }
+
+    public void Wait(float seconds) => Engine.Run(seconds);
+
+    public bool WaitUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds; t += Engine.FrameTime)
+        {
+            if (condition()) return true;
+            Engine.Frame();
+        }
+        return condition();
+    }
+
+    public void Click(float x, float y) { Input.QueueClick(x, y); Engine.Frame(); Engine.Frame(); }
+    public void Key(KeyCode key) { Input.QueueKey(key); Engine.Frame(); }
+    public void Type(string text) { Input.QueueText(text); Engine.Frame(); }
+
+    public static bool Shows(string text) => GUI.LastFrame.Any(e => e.Text == text);
+
+    // Clicks the button under the label with this text (buttons carry no text of their own).
+    public void ClickLabel(string text)
+    {
+        var label = GUI.LastFrame.LastOrDefault(e => e.Text == text);
+        Assert.True(label != null, "no label " + text + " on screen: " + string.Join(" | ", GUI.LastFrame.Where(e => e.Text != "").Select(e => e.Text).Distinct()));
+        var center = new Vector2(label.Rect.x + label.Rect.width / 2, label.Rect.y + 5);
+        var button = GUI.LastFrame.LastOrDefault(e => e.Kind == "button" && e.Rect.Contains(center));
+        Assert.True(button != null, "no button under " + text);
+        Click(button.Rect.x + button.Rect.width / 2, button.Rect.y + button.Rect.height / 2);
+    }
+
+    // From the splash scene to the main menu of scene `game`.
+    public void ToMainMenu()
+    {
+        Assert.True(WaitUntil(() => Application.loadedLevelName == "game" && Global.isGameLoaded, 60), "scene game did not load");
+        Wait(1);
+    }
+
+    public void Dispose()
+    {
+        try { Directory.Delete(SavePath, true); } catch (Exception) { }
+    }
+
+    static string FindData()
+    {
+        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            if (File.Exists(Path.Combine(dir.FullName, "data", "splash"))) return Path.Combine(dir.FullName, "data");
+        throw new DirectoryNotFoundException("data/");
+    }
+}
