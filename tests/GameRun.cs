@@ -82,6 +82,58 @@ public class GameRun : IDisposable
         Wait(1);
     }
 
+    // A profile as the game saves it: the profile names, the current one, its level (sl.ini), missions
+    // (astra.dat) and tutorial flags (hlp.dat). Written before Boot, so the game reads it at start.
+    public void SaveProfile(string name, int userLevel, bool tutorialsDone = true)
+    {
+        File.WriteAllText(Path.Combine(SavePath, "profiles.dat"), name + "\nccccccc\nccccccc\nccccccc\nccccccc");
+        File.WriteAllText(Path.Combine(SavePath, "cprofile.dat"), "0");
+        Directory.CreateDirectory(Path.Combine(SavePath, "0"));
+        File.WriteAllText(Path.Combine(SavePath, "0", "sl.ini"), CommonUtils.base64encode(Global._cryptLevel(userLevel + 1).ToString()));
+        if (tutorialsDone) File.WriteAllText(Path.Combine(SavePath, "0", "hlp.dat"), "1|1|1|1|1|1|1");
+    }
+
+    // From the main menu through the map and the briefing to the deck of the mission (0-based).
+    public void OpenMission(int level)
+    {
+        ClickLabel("开始游戏");
+        Assert.True(WaitUntil(() => Global._isGlobalMapRuned, 2), "no map");
+        var mission = GUI.LastFrame.Last(e => e.Kind == "button" && e.Text == (level + 1).ToString());
+        Click(mission.Rect.x + 30, mission.Rect.y + 30);
+        for (int page = 0; page < 10 && GUI.LastFrame.Any(e => e.Style == "new_briefscreen_background"); page++) ClickLabel("下一个");
+        Assert.True(WaitUntil(() => Global._isGenerateDeckRuned, 20), "no deck");
+        while (Shows("新卡片解锁!") || Shows("新的敌人来袭!")) ClickLabel("下一个");
+    }
+
+    // Puts these cards into the deck and starts the battle; returns when the battle goes.
+    public void StartBattle(params string[] cards)
+    {
+        foreach (var card in cards)
+        {
+            var icon = GUI.LastFrame.Last(e => e.Style == "towers_icons_mobile_" + card || e.Style == "spells_icons_mobile_" + card);
+            Click(icon.Rect.x + 10, icon.Rect.y + 10);
+        }
+        ClickLabel("开始 ");
+        Assert.True(WaitUntil(() => Global._isBattleGoingRightNow, 30), "the battle did not start");
+    }
+
+    // The screen point (GUI coordinates) of a tile of the field, through the camera as it stands.
+    public static Vector2 TilePoint(int row, int cell)
+    {
+        var p = Camera.main.WorldToScreenPoint(Global.getVector3OfTileByRowCol(row, cell, false, false));
+        return new Vector2(p.x, Screen.height - p.y);
+    }
+
+    // Picks a card of the battle deck and clicks a tile of the field with it.
+    public void Build(string card, int row, int cell)
+    {
+        var slot = GUI.LastFrame.Last(e => e.Kind == "box" && e.Text == card);
+        Click(slot.Rect.x + 10, slot.Rect.y + 10);
+        Wait(0.3f);
+        var p = TilePoint(row, cell);
+        Click(p.x, p.y);
+    }
+
     public void Dispose()
     {
         try { Directory.Delete(SavePath, true); } catch (Exception) { }

@@ -70,7 +70,7 @@ namespace UnityEngine
         static Rect Abs(Rect r) => new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height);
 
         internal static void Record(string kind, Rect r, string text, GUIStyle style) =>
-            building.Add(new GuiEntry { Kind = kind, Rect = Abs(r), Text = text ?? "", Style = style?.name, Depth = depth });
+            building.Add(new GuiEntry { Kind = kind, Rect = Abs(r), Text = text ?? "", Style = string.IsNullOrEmpty(style?.name) ? style?.normal.background?.name : style.name, Depth = depth });
 
         static bool Hit(Rect r)
         {
