@@ -50,6 +50,7 @@ namespace UnityEngine
         static Vector2 offset;
         static bool clickTaken;
         static string nextName = "", focused = "";
+        static readonly HashSet<string> named = new HashSet<string>();
         static List<GuiEntry> building = new List<GuiEntry>();
         public static IReadOnlyList<GuiEntry> LastFrame { get; private set; } = new List<GuiEntry>();
 
@@ -59,6 +60,7 @@ namespace UnityEngine
         {
             building = new List<GuiEntry>();
             clickTaken = false;
+            named.Clear();
         }
         internal static void Finish() { LastFrame = building.OrderByDescending(e => e.Depth).ToList(); }
 
@@ -107,13 +109,14 @@ namespace UnityEngine
         public static bool RepeatButton(Rect r, string text, GUIStyle style) { Record("button", r, text, style); return Hit(r); }
 
         public static void SetNextControlName(string name) => nextName = name;
-        public static string GetNameOfFocusedControl() => focused;
+        public static string GetNameOfFocusedControl() => named.Contains(focused) ? focused : ""; // a control not drawn this frame has no focus
         public static void FocusControl(string name) => focused = name;
 
         public static string TextField(Rect r, string text, GUIStyle style) => TextField(r, text, -1, style);
         public static string TextField(Rect r, string text, int maxLength, GUIStyle style)
         {
             string name = nextName; nextName = "";
+            named.Add(name);
             if (Hit(r)) focused = name;
             if (focused == name && Input.typed.Length > 0)
             {
