@@ -53,7 +53,7 @@ public class iTween : MonoBehaviour
     {
         running = true;
         from = transform.position;
-        if (isAdd) to = from + amount;
+        if (isAdd) to = from + transform.rotation * amount;
         else if (args.Contains("position")) to = (Vector3)args["position"];
         else to = new Vector3(Num(args, "x", from.x), Num(args, "y", from.y), Num(args, "z", from.z));
         if (args.Contains("orienttopath") && Convert.ToBoolean(args["orienttopath"])) transform.LookAt(to);

@@ -10,6 +10,12 @@ public class s_RotateTexture : MonoBehaviour
 	private float lasTime;
 	private Material curMaterial;
 	
+	public virtual void  Start ()
+	{
+		curMaterial = renderer.material;
+		animArrLength = texAnimArray.Length;
+	}
+	
 	public virtual void  Update ()
 	{
 		if (Time.time - lasTime > 0.09f) {

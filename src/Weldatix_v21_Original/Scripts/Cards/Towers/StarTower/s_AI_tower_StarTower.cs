@@ -24,6 +24,7 @@ public class s_AI_tower_StarTower : MonoBehaviour
 	}
 	
 	private void  fillTargetCells (){
+		_targetCells.Clear();
 		for ( int i2 = 1; i2 <= 9; i2++ ) {
 			int r2 = GetComponent<s_CardParams>().row;
 			int c2 = GetComponent<s_CardParams>().cell;
