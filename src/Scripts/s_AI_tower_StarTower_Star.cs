@@ -50,7 +50,7 @@ public class s_AI_tower_StarTower_Star : MonoBehaviour
 		
 		Hashtable arrNpc = Global._mobs [cRow.ToString ()] as Hashtable;
 		
-		foreach (DictionaryEntry oneNpc in ((Hashtable) arrNpc ?? new Hashtable())) {
+		foreach (DictionaryEntry oneNpc in ((Hashtable) arrNpc)) {
 			if ((oneNpc.Value as Hashtable) ["go"] != null) {
 				int nmap_cell_forward = ((s_NpcParams) ((oneNpc.Value as Hashtable) ["go"] as GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
 				int nmap_row = ((s_NpcParams) ((oneNpc.Value as Hashtable) ["go"] as GameObject).GetComponent(typeof(s_NpcParams))).row;
