@@ -298,6 +298,7 @@ public class c_GameController_Battle : MonoBehaviour
                                     { "text", "点击路径来建造一座法力喷泉。 " },
                                     { "callBack", new Action(() =>
                                         {
+                                            Global.globalBus.SendMessage("c_GameController_Battle_GoStartAfterManaSetInTutorial");
                                             return;
                                         }) }
                                 });
@@ -649,7 +650,7 @@ public class c_GameController_Battle : MonoBehaviour
                     { "selectPos", new Vector2(helpVector.x - 30, helpVector.y - 30) },
                     { "tutorialPos", "top" },
                     { "text", "敌人放下了他偷走的翡翠。 \n点击翡翠来将其放回原位。 " },
-                    { "callBack", new Func<bool>(() => 
+                    { "callBack", new Action(() => 
                         Global._isTutorial_hasDroppedEmerald_helper = true) }
                 });
                 yield return null;

@@ -422,7 +422,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		if ( Global._isTutorial_woodsoldier_stop)
 		{
 			iTween.Stop(gameObject);
-			((s_CreatureAnimationController)(object)GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
+			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAnimation();
 			return ;
 		}
 		if ( !(UnityEngine.Time.time - this.deathCheckTime <= 0.2f))

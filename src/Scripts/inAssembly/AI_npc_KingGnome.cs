@@ -888,7 +888,7 @@ public class s_AI_npc_KingGnome : MonoBehaviour
 			if(Global._isTutorial_woodsoldier_stop)
 			{
 				iTween.Stop(this.gameObject);
-				GetComponent<s_CreatureAnimationController>().setIdleAnimation();
+				GetComponent<s_CreatureKingGnomeAnimationController>().setIdleAnimation();
 				return;
 			}
 

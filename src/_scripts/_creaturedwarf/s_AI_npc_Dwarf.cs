@@ -345,7 +345,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour
         if (Global._isTutorial_woodsoldier_stop)
         {
             iTween.Stop(gameObject);
-            ((s_CreatureAnimationController)GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
+            ((s_CreatureDwarfAnimationController)GetComponent(typeof(s_CreatureDwarfAnimationController))).setIdleAnimation();
             return;
         }
         if (!(Time.time - deathCheckTime <= 0.2f))

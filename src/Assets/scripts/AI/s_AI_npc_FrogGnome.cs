@@ -288,7 +288,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             isDroppingHand) {
         }  else if (Global._isTutorial_woodsoldier_stop) {
             iTween.Stop(((GameObject)gameObject));
-            ((s_CreatureAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
+            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setIdleAnimation();
         } else {
             if (Time.time - lastAutomaticMashineTime > automaticMashineIntervalReal) {
                 self.aiStateMashine();

@@ -346,7 +346,7 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 		
 		if (Global._isTutorial_woodsoldier_stop) {
 			iTween.Stop(gameObject);
-			((s_CreatureAnimationController)GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
+			((s_CreatureJackPumpkinheadAnimationController)GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setIdleAnimation();
 			return;
 		}
 		
