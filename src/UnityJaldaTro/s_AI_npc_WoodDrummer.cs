@@ -249,7 +249,7 @@ public class s_AI_npc_WoodDrummer : MonoBehaviour {
 			// Если вдруг изумруд сошел с центральной клетки, то проверяем, был ли он вообще в единственном числе в боевой низине.
 			this.GetComponent<s_NpcParams>().cellBackward = this.GetComponent<s_NpcParams>().cellForward;
 			foreach (DictionaryEntry entry in Global._battleEmeraldBotles) {
-				if (entry.Value != null && (entry.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().cell == cellPrev && (entry.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().row == this.GetComponent<s_NpcParams>().row) {
+				if ((entry.Value as GameObject) != null && (entry.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().cell == cellPrev && (entry.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().row == this.GetComponent<s_NpcParams>().row) {
                     this.GetComponent<s_NpcParams>().cellForward = cellPrev;
                     this.GetComponent<s_NpcParams>().isForwardGoing = false;
                     this.GetComponent<s_NpcParams>().isEmerald = true;

@@ -113,7 +113,7 @@ public class s_CreatureFrogAnimationController : MonoBehaviour {
 		animationt.Stop();
 
     #region Animation settings
-      foreach (string once in new string[] { "attack", "attackfrog", "hit", "hitshort", "hitfrog", "hitshortfrog", "jumpfailfrog", "deathfrog", "runfrog" }) {
+      foreach (string once in new string[] { "attack", "attackfrog", "hit", "hitshort", "hitfrog", "hitshortfrog", "jumpfailfrog", "deathfrog" }) {
         if (animationt[once] != null) {
           animationt[once].wrapMode = WrapMode.ClampForever;
           animationt[once].layer = 1;
@@ -123,10 +123,13 @@ public class s_CreatureFrogAnimationController : MonoBehaviour {
         animationt["death"].wrapMode = WrapMode.ClampForever;
         animationt["death"].layer = 1;
       }
-      foreach (string loop in new string[] { "idlefrog", "idleattack", "idleattackfrog", "walk", "walkfrog" }) {
+      foreach (string loop in new string[] { "idlefrog", "idleattack", "idleattackfrog", "walk", "walkfrog", "runfrog" }) {
         if (animationt[loop] != null) {
           animationt[loop].wrapMode = WrapMode.Loop;
         }
+      }
+      if (animationt["runfrog"] != null) {
+        animationt["runfrog"].speed = GetComponent<s_NpcParams>().walkAnimationSpeed;
       }
       if (animationt["walkfrog"] != null) {
         animationt["walkfrog"].speed = GetComponent<s_NpcParams>().walkAnimationSpeed;

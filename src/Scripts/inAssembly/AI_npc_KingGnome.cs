@@ -851,7 +851,7 @@ public class s_AI_npc_KingGnome : MonoBehaviour
 			// check emerald
 			foreach(DictionaryEntry ent in Global._battleEmeraldBotles)
 			{
-				if(ent.Value!=null && (ent.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().cell==caltest  && (ent.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().row==GetComponent<s_NpcParams>().row)
+				if((ent.Value as GameObject)!=null && (ent.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().cell==caltest  && (ent.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().row==GetComponent<s_NpcParams>().row)
 				{
 					// ну привет, малыш
 					GetComponent<s_NpcParams>().cellForward=caltest;

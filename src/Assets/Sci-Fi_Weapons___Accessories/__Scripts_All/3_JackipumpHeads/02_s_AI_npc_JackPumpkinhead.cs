@@ -312,7 +312,7 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 			#region if [CHECKING EMERALD]
 			
 			foreach ( DictionaryEntry emeraldbotle in Global._battleEmeraldBotles ){
-				if (emeraldbotle.Value != null && ((s_EmeraldParams)(emeraldbotle.Value as GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == cell && ((s_EmeraldParams)(emeraldbotle.Value as GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row) {
+				if ((emeraldbotle.Value as GameObject) != null && ((s_EmeraldParams)(emeraldbotle.Value as GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == cell && ((s_EmeraldParams)(emeraldbotle.Value as GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row) {
 					((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward = cell;
 					((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
 					((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald = true;
