@@ -40,12 +40,18 @@ static class Program
                 case "type": Input.QueueText(arg); Engine.Frame(); break;
                 case "screen":
                     Console.WriteLine($"--- screen at {Time.time:0.00}s ({Screen.width}x{Screen.height}, level {Application.loadedLevelName}) ---");
-                    // a stroked label is nine labels of one text a pixel apart (the shadows in a style named like the front's): print it once
+                    // a stroked label is nine labels of one text a pixel around the front one (the shadows in a style
+                    // named like the front's): print the front one only
                     var shown = GUI.LastFrame;
                     for (int i = 0; i < shown.Count; i++)
-                        if (i + 1 == shown.Count || shown[i + 1].Kind != shown[i].Kind || shown[i + 1].Text != shown[i].Text || !(shown[i].Style ?? "").StartsWith(shown[i + 1].Style ?? "")
-                            || Math.Abs(shown[i + 1].Rect.x - shown[i].Rect.x) > 1 || Math.Abs(shown[i + 1].Rect.y - shown[i].Rect.y) > 1)
-                            Console.WriteLine(shown[i]);
+                    {
+                        var e = shown[i];
+                        bool shadow = false;
+                        for (int j = i + 1; j < shown.Count && j <= i + 8 && !shadow; j++)
+                            shadow = shown[j].Kind == e.Kind && shown[j].Text == e.Text && (e.Style ?? "").StartsWith(shown[j].Style ?? "")
+                                && Math.Abs(shown[j].Rect.x - e.Rect.x) <= 1 && Math.Abs(shown[j].Rect.y - e.Rect.y) <= 1;
+                        if (!shadow) Console.WriteLine(e);
+                    }
                     break;
                 case "quit": return 0;
                 default: Console.WriteLine("unknown command: " + w[0]); break;

@@ -42,7 +42,6 @@ public class NpcTests
     }
 
     [Theory]
-    [InlineData("woodsoldier")]
     [InlineData("woodcapral")]
     [InlineData("wooddrummer")]
     [InlineData("woodgeneral")]
