@@ -13,7 +13,6 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Texture2D background;
-        public Color textColor = Color.black;
     }
 
     [Serializable]
@@ -23,7 +22,6 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
         public bool stretchWidth = true;
         public float fixedWidth, fixedHeight;
-        public int fontSize;
     }
 
     public class GuiEntry
@@ -97,10 +95,8 @@ namespace UnityEngine
 
         public static void Box(Rect r, string text) => Record("box", r, text, null);
         public static void Box(Rect r, string text, GUIStyle style) => Record("box", r, text, style);
-        public static void Box(Rect r, Texture image) => Record("box", r, image?.name, null);
         public static void Label(Rect r, string text) => Record("label", r, text, null);
         public static void Label(Rect r, string text, GUIStyle style) => Record("label", r, text, style);
-        public static void Label(Rect r, Texture image) => Record("label", r, image?.name, null);
         public static void DrawTexture(Rect r, Texture image) => Record("texture", r, image?.name, null);
 
         public static bool Button(Rect r, string text) => Button(r, text, null);

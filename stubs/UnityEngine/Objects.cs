@@ -61,7 +61,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool active { get => activeInHierarchy; set => activeSelf = value; }
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public void SetActive(bool value) => activeSelf = value;
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
@@ -141,7 +140,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine_Auto(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -164,9 +162,8 @@ namespace UnityEngine
                 position = p; rotation = r;
             }
         }
-        public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
         public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
+        public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
 
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }

@@ -53,11 +53,10 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float timeScale = 1;
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
-        internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1; realtimeSinceStartup = 0; frameCount = 0; }
+        internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1; realtimeSinceStartup = 0; }
         internal static void Advance(float dt)
         {
-            deltaTime = dt * timeScale; time += deltaTime; realtimeSinceStartup += dt; frameCount++;
+            deltaTime = dt * timeScale; time += deltaTime; realtimeSinceStartup += dt;
         }
     }
 
@@ -74,16 +73,14 @@ namespace UnityEngine
     {
         static readonly Queue<Action> queued = new Queue<Action>();
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        static bool down, up;
+        static bool up;
         internal static bool anyKey;
         internal static string typed = "";
         public static Vector3 mousePosition { get; private set; }
         public static bool anyKeyDown => anyKey;
         public static int touchCount => 0;
         public static Touch GetTouch(int i) => throw new ArgumentException("Index out of bounds.");
-        public static bool GetMouseButtonDown(int b) => b == 0 && down;
         public static bool GetMouseButtonUp(int b) => b == 0 && up;
-        public static bool GetMouseButton(int b) => b == 0 && down;
         public static bool GetKey(KeyCode k) => keys.Contains(k);
         public static bool GetKeyDown(KeyCode k) => keys.Contains(k);
         public static float GetAxis(string axis) => axis switch
@@ -93,24 +90,22 @@ namespace UnityEngine
             _ => 0
         };
 
-        internal static void Reset() { queued.Clear(); keys.Clear(); down = up = anyKey = false; typed = ""; mousePosition = new Vector3(-1, -1, 0); }
+        internal static void Reset() { queued.Clear(); keys.Clear(); up = anyKey = false; typed = ""; mousePosition = new Vector3(-1, -1, 0); }
 
         // What the host feeds in, in GUI coordinates (origin at the top left); each acts in the next frame.
         public static void QueueMove(float x, float y) => queued.Enqueue(() => mousePosition = new Vector3(x, Screen.height - y, 0));
-        public static void QueueClick(float x, float y) => queued.Enqueue(() => { mousePosition = new Vector3(x, Screen.height - y, 0); down = up = true; });
+        public static void QueueClick(float x, float y) => queued.Enqueue(() => { mousePosition = new Vector3(x, Screen.height - y, 0); up = true; });
         public static void QueueKey(KeyCode k) => queued.Enqueue(() => { keys.Add(k); anyKey = true; });
         public static void QueueText(string text) => queued.Enqueue(() => { typed += text; anyKey = true; });
-        public static bool HasQueued => queued.Count > 0;
 
         internal static void BeginFrame() { if (queued.Count > 0) queued.Dequeue()(); }
-        internal static void EndFrame() { keys.Clear(); down = up = anyKey = false; typed = ""; }
+        internal static void EndFrame() { keys.Clear(); up = anyKey = false; typed = ""; }
         internal static bool Clicked => up;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.Log.WriteLine(message);
-        public static void LogWarning(object message) => Engine.Log.WriteLine(message);
         public static void LogError(object message) => Engine.LogError(message?.ToString());
     }
 
