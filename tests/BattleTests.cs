@@ -14,7 +14,7 @@ public class BattleTests
         Assert.True(Global._towers.ContainsKey("2_3"), string.Join(" ", Engine.Errors));
         Assert.Equal(mana - 50, Global._system_manacount);
         Assert.Equal(cards - 1, (int)Global._system_cardsnum["lodgemunchkins"]);
-        Assert.InRange(int.Parse((string)Card("lodgemunchkins")["currentcooldown"]), 4, 5);
+        Assert.InRange(int.Parse((string)GameRun.DeckCard("lodgemunchkins")["currentcooldown"]), 4, 5);
         Assert.False(CanPick("lodgemunchkins"));
 
         // the tile is taken: the mana generator stays picked and nothing is spent
@@ -26,7 +26,7 @@ public class BattleTests
 
         // cooled down, the lodge still can't be picked without its mana; the break card breaks the tower
         run.Wait(6);
-        Assert.Equal("0", Card("lodgemunchkins")["currentcooldown"]);
+        Assert.Equal("0", GameRun.DeckCard("lodgemunchkins")["currentcooldown"]);
         Assert.False(CanPick("lodgemunchkins"));
         var brk = GUI.LastFrame.Last(e => e.Style == "mobile_realbattle_break_btn");
         run.Click(brk.Rect.x + 10, brk.Rect.y + 10);
@@ -57,7 +57,7 @@ public class BattleTests
     {
         using var run = Battle(2, 0, "managenerator", "lodgemunchkins");
         run.Build("lodgemunchkins", 2, 3);
-        Assert.True(run.WaitUntil(() => Npcs().Any(n => n.life_CUR < n.life_MAX), 120), "the lodge shoots no NPC");
+        Assert.True(run.WaitUntil(() => GameRun.Mobs().Any(n => n.life_CUR < n.life_MAX), 120), "the lodge shoots no NPC");
         // the menu button, Escape and a lost focus each pause; Resume, Cancel and Next go on
         AssertPausedThenResumed(run, () => { var m = GUI.LastFrame.Last(e => e.Style == "battle_btn_menu"); run.Click(m.Rect.x + 10, m.Rect.y + 10); }, "继续 ");
         AssertPausedThenResumed(run, () => run.Key(KeyCode.Escape), "取消 ");
@@ -78,7 +78,7 @@ public class BattleTests
         Assert.NotEqual(before, State());
     }
 
-    static string State() => string.Join(" ", Npcs().Select(n => n.transform.position.x + ":" + n.life_CUR))
+    static string State() => string.Join(" ", GameRun.Mobs().Select(n => n.transform.position.x + ":" + n.life_CUR))
         + " " + string.Join(" ", Global._towers.Values.Cast<Hashtable>().Select(t => ((GameObject)t["go"])?.GetComponent<s_CardParams>().life_CUR));
 
     [Fact]
@@ -90,10 +90,10 @@ public class BattleTests
         s_NpcParams[] victims = null;
         Assert.True(run.WaitUntil(() =>
         {
-            outside |= Npcs().Any(n => n.row < 1 || n.row > 3 || n.cellForward <= 8 && Mathf.Abs(n.transform.position.z - (23 - n.row * 4)) > 0.01f);
-            foreach (var n in Npcs().Where(n => n.isEmerald)) carried = n.row;
+            outside |= GameRun.Mobs().Any(n => n.row < 1 || n.row > 3 || n.cellForward <= 8 && Mathf.Abs(n.transform.position.z - (23 - n.row * 4)) > 0.01f);
+            foreach (var n in GameRun.Mobs().Where(n => n.isEmerald)) carried = n.row;
             for (int r = 1; r <= 3 && exploded < 0; r++)
-                if ((bool)Global._emeraldsSteps[r.ToString()]) victims = Npcs().Where(n => n.row == (exploded = r)).ToArray();
+                if ((bool)Global._emeraldsSteps[r.ToString()]) victims = GameRun.Mobs().Where(n => n.row == (exploded = r)).ToArray();
             return GameRun.Shows("你失败了!");
         }, 200), "no LooseMessage");
         Assert.False(outside, "an NPC off the rows of its wave");
@@ -110,7 +110,7 @@ public class BattleTests
     {
         using var run = Battle(2, 1, "managenerator", "lodgemunchkins");
         s_NpcParams carrier = null;
-        Assert.True(run.WaitUntil(() => (carrier = Npcs().FirstOrDefault(n => n.isEmerald && n.cellForward <= 7 && Npcs().Count(o => o.row == n.row) == 1)) != null, 100), "no lone carrier");
+        Assert.True(run.WaitUntil(() => (carrier = GameRun.Mobs().FirstOrDefault(n => n.isEmerald && n.cellForward <= 7 && GameRun.Mobs().Count(o => o.row == n.row) == 1)) != null, 100), "no lone carrier");
         int row = carrier.row;
         run.Build("lodgemunchkins", row, 8);
         Assert.True(run.WaitUntil(() => Global._battleEmeraldBotles.Count > 0, 60), "the carrier dropped no emerald");
@@ -165,27 +165,16 @@ public class BattleTests
         Assert.Equal("0", Global._missionProgress[0]);
     }
 
-    // A profile at this level, its mission (0-based) opened and its battle started with these cards.
     static GameRun Battle(int userLevel, int mission, params string[] cards)
     {
-        var run = new GameRun(boot: false);
-        run.SaveProfile("Dorothy", userLevel);
-        run.Boot();
-        run.ToMainMenu();
-        run.OpenMission(mission);
-        run.StartBattle(cards);
+        var run = GameRun.InBattle(userLevel, mission, cards);
         run.Wait(1);
         return run;
     }
-
-    static Hashtable Card(string type) => Global._battleDeck.Cast<Hashtable>().Single(c => (string)c["type"] == type);
 
     static bool CanPick(string type)
     {
         var icon = GUI.LastFrame.Last(e => e.Kind == "box" && e.Text == type);
         return GUI.LastFrame.Any(e => e.Kind == "button" && e.Rect.Contains(new Vector2(icon.Rect.x + 10, icon.Rect.y + 10)));
     }
-
-    static s_NpcParams[] Npcs() => Global._mobs.Values.Cast<Hashtable>().SelectMany(r => r.Values.Cast<Hashtable>())
-        .Select(m => (m["go"] as GameObject)?.GetComponent<s_NpcParams>()).Where(n => n != null && !n.isDead).ToArray();
 }

@@ -93,6 +93,25 @@ public class GameRun : IDisposable
         if (tutorialsDone) File.WriteAllText(Path.Combine(SavePath, "0", "hlp.dat"), "1|1|1|1|1|1|1");
     }
 
+    // A run whose saved profile is at this level, at the main menu.
+    public static GameRun AtMenu(int userLevel, bool tutorialsDone = true)
+    {
+        var run = new GameRun(boot: false);
+        run.SaveProfile("Dorothy", userLevel, tutorialsDone);
+        run.Boot();
+        run.ToMainMenu();
+        return run;
+    }
+
+    // A run at this level with its mission (0-based) opened and its battle started with these cards.
+    public static GameRun InBattle(int userLevel, int mission, params string[] cards)
+    {
+        var run = AtMenu(userLevel);
+        run.OpenMission(mission);
+        run.StartBattle(cards);
+        return run;
+    }
+
     // From the main menu through the map and the briefing to the deck of the mission (0-based).
     public void OpenMission(int level)
     {
@@ -108,14 +127,37 @@ public class GameRun : IDisposable
     // Puts these cards into the deck and starts the battle; returns when the battle goes.
     public void StartBattle(params string[] cards)
     {
-        foreach (var card in cards)
-        {
-            var icon = GUI.LastFrame.Last(e => e.Style == "towers_icons_mobile_" + card || e.Style == "spells_icons_mobile_" + card);
-            Click(icon.Rect.x + 10, icon.Rect.y + 10);
-        }
+        foreach (var card in cards) ChooseForDeck(card);
         ClickLabel("开始 ");
         Assert.True(WaitUntil(() => Global._isBattleGoingRightNow, 30), "the battle did not start");
     }
+
+    // Clicks a card of the deck face (its icon) to put it into the deck.
+    public void ChooseForDeck(string card)
+    {
+        var icon = GUI.LastFrame.Last(e => e.Style == "towers_icons_mobile_" + card || e.Style == "spells_icons_mobile_" + card);
+        Click(icon.Rect.x + 10, icon.Rect.y + 10);
+    }
+
+    // Clicks a card of the battle deck (its box carries the card type as its text).
+    public void PickCard(string card)
+    {
+        var slot = GUI.LastFrame.Last(e => e.Kind == "box" && e.Text == card);
+        Click(slot.Rect.x + 10, slot.Rect.y + 10);
+    }
+
+    public static Hashtable DeckCard(string type) => Global._battleDeck.Cast<Hashtable>().Single(c => (string)c["type"] == type);
+
+    // Mana as the game keeps it: the count and its security signing.
+    public static void SetMana(int mana)
+    {
+        Global._system_manacount = mana;
+        Global._generateSecuritySignings("bmana", mana.ToString());
+    }
+
+    // The NPCs of the battle's rows that are alive.
+    public static s_NpcParams[] Mobs() => Global._mobs.Values.Cast<Hashtable>().SelectMany(r => r.Values.Cast<Hashtable>())
+        .Select(m => (m["go"] as GameObject)?.GetComponent<s_NpcParams>()).Where(n => n != null && !n.isDead).ToArray();
 
     // The screen point (GUI coordinates) of a tile of the field, through the camera as it stands.
     public static Vector2 TilePoint(int row, int cell)
@@ -127,8 +169,7 @@ public class GameRun : IDisposable
     // Picks a card of the battle deck and clicks a tile of the field with it.
     public void Build(string card, int row, int cell)
     {
-        var slot = GUI.LastFrame.Last(e => e.Kind == "box" && e.Text == card);
-        Click(slot.Rect.x + 10, slot.Rect.y + 10);
+        PickCard(card);
         Wait(0.3f);
         var p = TilePoint(row, cell);
         Click(p.x, p.y);

@@ -13,14 +13,7 @@ public class MapAndDeckTests
 
     static GuiEntry Mission(int number) => GUI.LastFrame.LastOrDefault(e => e.Kind == "button" && e.Text == number.ToString());
 
-    static GameRun Run(int userLevel)
-    {
-        var run = new GameRun(boot: false);
-        run.SaveProfile("Dorothy", userLevel);
-        run.Boot();
-        run.ToMainMenu();
-        return run;
-    }
+    static GameRun Run(int userLevel) => GameRun.AtMenu(userLevel);
 
     [Fact]
     public void ANewPlayersComicsLeadToTheFirstBriefingWhichPagesThroughAndLoadsTheField()
@@ -80,14 +73,14 @@ public class MapAndDeckTests
             .Select(e => e.Style.Substring(e.Style.LastIndexOf('_') + 1)).ToList();
         Assert.Equal(level.Keys.Cast<string>().OrderBy(k => k), icons.OrderBy(k => k));
 
-        Pick(run, "towermunchkins");
+        run.ChooseForDeck("towermunchkins");
         run.ClickLabel("开始 ");
         Assert.True(GameRun.Shows("警告 "));
         Assert.False(Global._isBattleGoingRightNow);
         run.ClickLabel("确定");
 
-        Pick(run, "managenerator");
-        Pick(run, "lodgemunchkins");
+        run.ChooseForDeck("managenerator");
+        run.ChooseForDeck("lodgemunchkins");
         Assert.Equal(3, Global._battleDeck.length);
         var slot = GUI.LastFrame.Last(e => e.Text == "lodgemunchkins");
         run.Click(slot.Rect.x + 10, slot.Rect.y + 10);
@@ -100,11 +93,6 @@ public class MapAndDeckTests
         Assert.Empty(Engine.Errors);
     }
 
-    static void Pick(GameRun run, string card)
-    {
-        var icon = GUI.LastFrame.Last(e => e.Style == "towers_icons_mobile_" + card || e.Style == "spells_icons_mobile_" + card);
-        run.Click(icon.Rect.x + 10, icon.Rect.y + 10);
-    }
 
     [Fact]
     public void TheLibraryShowsEachTabsCardsWithTheirTextAndTheArrowKeysScrollTheList()

@@ -10,12 +10,7 @@ public class NpcTests
     [Fact]
     public void AMissionWaveNpcWalksItsRowAndATowerKillsIt()
     {
-        using var run = new GameRun(boot: false);
-        run.SaveProfile("Dorothy", 2);
-        run.Boot();
-        run.ToMainMenu();
-        run.OpenMission(1);
-        run.StartBattle("managenerator", "lodgemunchkins");
+        using var run = GameRun.InBattle(2, 1, "managenerator", "lodgemunchkins");
         Assert.True(run.WaitUntil(() => Npc("woodsoldier") != null, 60), "no woodsoldier came");
         var npc = Npc("woodsoldier");
         int row = P(npc).row;
@@ -146,9 +141,9 @@ public class NpcTests
         using var run = Battle("kinggnome", "lodgemunchkins:2:8");
         var tower = ((GameObject)((Hashtable)Global._towers["2_8"])["go"]).GetComponent<s_CardParams>();
         Assert.True(run.WaitUntil(() => Npc("kinggnome") != null, 60));
-        Assert.True(run.WaitUntil(() => Mobs().Count() > 1, 60), "the king calls no mobs");
+        Assert.True(run.WaitUntil(() => GameRun.Mobs().Count() > 1, 60), "the king calls no mobs");
         Assert.True(tower.life_CUR < tower.life_MAX, "the napalm does not reach the tower");
-        Assert.All(Mobs().Where(m => m.label != "kinggnome"), m => Assert.Contains(m.label, Global._kinggnome_mobsrandom_config.Split(',')));
+        Assert.All(GameRun.Mobs().Where(m => m.label != "kinggnome"), m => Assert.Contains(m.label, Global._kinggnome_mobsrandom_config.Split(',')));
         Assert.Empty(Engine.Errors);
     }
 
@@ -159,8 +154,8 @@ public class NpcTests
         Assert.True(run.WaitUntil(() => Npc("dreven") != null, 60));
         var dreven = P(Npc("dreven"));
         int castCell = Npc("dreven").GetComponent<s_AI_npc_Dreven>()._mushroomCasted_firstRow;
-        Assert.True(run.WaitUntil(() => Mobs().Any(m => m.label == "mushroom"), 60), "no mushrooms");
-        var mushrooms = Mobs().Where(m => m.label == "mushroom").ToList();
+        Assert.True(run.WaitUntil(() => GameRun.Mobs().Any(m => m.label == "mushroom"), 60), "no mushrooms");
+        var mushrooms = GameRun.Mobs().Where(m => m.label == "mushroom").ToList();
         Assert.Equal(5, mushrooms.Count);
         Assert.Equal(castCell, mushrooms.Min(m => m.cellForward));
         Assert.All(mushrooms, m => Assert.InRange(m.row, dreven.row - 1, dreven.row + 1));
@@ -174,7 +169,7 @@ public class NpcTests
         Assert.True(run.WaitUntil(() => Npc("jackpumpkinhead") != null, 60));
         var jack = P(Npc("jackpumpkinhead"));
         var thrown = new System.Collections.Generic.List<s_NpcParams>();
-        Assert.True(run.WaitUntil(() => { thrown.AddRange(Mobs().Where(m => m.label == "pumpkin").Except(thrown)); return jack.cellForward > 0 && !jack.isForwardGoing; }, 90), "jack does not turn");
+        Assert.True(run.WaitUntil(() => { thrown.AddRange(GameRun.Mobs().Where(m => m.label == "pumpkin").Except(thrown)); return jack.cellForward > 0 && !jack.isForwardGoing; }, 90), "jack does not turn");
         Assert.Equal(Global._jackpumpkinhead_numberattack_config, thrown.Count);
         var pumpkin = thrown.First(m => Global._towers.ContainsKey(m.row + "_5"));
         var wall = ((GameObject)((Hashtable)Global._towers[pumpkin.row + "_5"])["go"]).GetComponent<s_CardParams>();
@@ -200,17 +195,13 @@ public class NpcTests
     // them to the rows holding cards; the cards "card:row:cell" are built before the wave comes.
     static GameRun Battle(string npcs, params string[] builds)
     {
-        var run = new GameRun(boot: false);
-        run.SaveProfile("Dorothy", 8);
-        run.Boot();
-        run.ToMainMenu();
+        var run = GameRun.AtMenu(8);
         var wave = new UnityScript.Lang.Array();
         foreach (var t in npcs.Split(',')) wave.Push(new Hashtable { { "type", t }, { "formation", "suicide" }, { "isHuge", false }, { "wpause", "5" } });
         ((Hashtable)Global._gameLevels["7"])["waves"] = new UnityScript.Lang.Array(new object[] { wave });
         run.OpenMission(7);
         run.StartBattle(new[] { "managenerator", "lodgemunchkins" }.Concat(builds.Select(b => b.Split(':')[0])).Distinct().ToArray());
-        Global._system_manacount = 5000;
-        Global._generateSecuritySignings("bmana", "5000");
+        GameRun.SetMana(5000);
         foreach (var b in builds.Select(b => b.Split(':'))) BuildOn(run, b[0], int.Parse(b[1]), int.Parse(b[2]));
         return run;
     }
@@ -225,6 +216,4 @@ public class NpcTests
     static GameObject Npc(string label) => Engine.All.FirstOrDefault(g => g.GetComponent<s_NpcParams>() is s_NpcParams p && p.label == label && p.row >= 0);
     static s_NpcParams P(GameObject npc) => npc.GetComponent<s_NpcParams>();
     static bool Playing(GameObject npc, string clip) => npc.transform.Find("mesh").GetComponent<Animation>().IsPlaying(clip);
-    static System.Collections.Generic.IEnumerable<s_NpcParams> Mobs() => Enumerable.Range(0, 5).SelectMany(r => ((Hashtable)Global._mobs[r.ToString()]).Values.Cast<Hashtable>())
-        .Select(h => h["go"] as GameObject).Where(g => g != null && !P(g).isDead).Select(P);
 }

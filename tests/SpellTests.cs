@@ -8,36 +8,17 @@ using Xunit;
 public class SpellTests
 {
     // Mission 8 with the mana generator and a lodge (a deck needs both) and these spells.
-    static GameRun Battle(params string[] spells)
-    {
-        var run = new GameRun(boot: false);
-        run.SaveProfile("Dorothy", 7);
-        run.Boot();
-        run.ToMainMenu();
-        run.OpenMission(7);
-        run.StartBattle(new[] { "managenerator", "lodgemunchkins" }.Concat(spells).ToArray());
-        return run;
-    }
-
-    static s_NpcParams[] Mobs() => Global._mobs.Values.Cast<Hashtable>().SelectMany(row => row.Values.Cast<Hashtable>())
-        .Select(m => m["go"] as GameObject).Where(go => go != null).Select(go => go.GetComponent<s_NpcParams>()).Where(p => !p.isDead).ToArray();
+    static GameRun Battle(params string[] spells) => GameRun.InBattle(7, 7, new[] { "managenerator", "lodgemunchkins" }.Concat(spells).ToArray());
 
     // A wood soldier walking in the middle of the field (off the row given).
     static s_NpcParams Soldier(GameRun run, int offRow = -1)
     {
         bool Fits(s_NpcParams p) => p.label == "woodsoldier" && p.row != offRow && p.life_CUR > 0 && !p.isMadness && p.isForwardGoing && p.cellForward >= 1 && p.cellForward <= 6;
-        Assert.True(run.WaitUntil(() => Mobs().Any(Fits), 90), "no wood soldier on the field");
-        return Mobs().First(Fits);
+        Assert.True(run.WaitUntil(() => GameRun.Mobs().Any(Fits), 90), "no wood soldier on the field");
+        return GameRun.Mobs().First(Fits);
     }
 
-    static Hashtable Card(string type) => Global._battleDeck.Cast<Hashtable>().First(c => (string)c["type"] == type);
-    static int Cooldown(string type) => int.Parse((string)Card(type)["currentcooldown"]);
-
-    static void Pick(GameRun run, string card)
-    {
-        var slot = GUI.LastFrame.Last(e => e.Kind == "box" && e.Text == card);
-        run.Click(slot.Rect.x + 10, slot.Rect.y + 10);
-    }
+    static int Cooldown(string type) => int.Parse((string)GameRun.DeckCard(type)["currentcooldown"]);
 
     // A 2x2 spell is aimed at the corner of four tiles: this clicks the corner below and behind the tile.
     static void ClickCorner(GameRun run, int row, int cell)
@@ -47,21 +28,14 @@ public class SpellTests
         run.Click(p.x, Screen.height - p.y);
     }
 
-    // Mana as the game keeps it: the count and its security signing.
-    static void SetMana(int mana)
-    {
-        Global._system_manacount = mana;
-        Global._generateSecuritySignings("bmana", mana.ToString());
-    }
-
     // Casts the spell on the tile (no tile: a spell that acts at once), then checks its mana cost was
     // paid and its cooldown started.
     static void CastPaid(GameRun run, string spell, int row = -1, int cell = -1)
     {
         int mana = Global._system_manacount;
-        if (row < 0) Pick(run, spell); else run.Build(spell, row, cell);
-        Assert.Equal(mana - int.Parse((string)Card(spell)["manacost"]), Global._system_manacount);
-        Assert.True(Cooldown(spell) >= int.Parse((string)Card(spell)["cooldown"]) - 1, spell + " cooldown " + Cooldown(spell));
+        if (row < 0) run.PickCard(spell); else run.Build(spell, row, cell);
+        Assert.Equal(mana - int.Parse((string)GameRun.DeckCard(spell)["manacost"]), Global._system_manacount);
+        Assert.True(Cooldown(spell) >= int.Parse((string)GameRun.DeckCard(spell)["cooldown"]) - 1, spell + " cooldown " + Cooldown(spell));
     }
 
     [Fact]
@@ -70,7 +44,7 @@ public class SpellTests
         using var run = Battle("spellfireball");
         var mob = Soldier(run);
         int life = mob.life_CUR;
-        Pick(run, "spellfireball");
+        run.PickCard("spellfireball");
         Assert.True(Global._isCurrentSelectedCard);
         Assert.Equal(4, Global._currentSelectedCardCursorTransparentGO.transform.childCount);
         int mana = Global._system_manacount;
@@ -93,10 +67,10 @@ public class SpellTests
     public void ATileSpellHurtsTheMobsOfItsAreaOnly(string spell, int rowsAround)
     {
         using var run = Battle(spell);
-        SetMana(500);
-        Card(spell)["currentcooldown"] = "0"; // armageddon starts on cooldown (rtiming.ini), as call to arms below
+        GameRun.SetMana(500);
+        GameRun.DeckCard(spell)["currentcooldown"] = "0"; // armageddon starts on cooldown (rtiming.ini), as call to arms below
         var mob = Soldier(run, spell == "spellarmageddon" ? 2 : -1); // armageddon falls on rows 0..4 from row 2
-        var lives = Mobs().ToDictionary(m => m, m => m.life_CUR);
+        var lives = GameRun.Mobs().ToDictionary(m => m, m => m.life_CUR);
         CastPaid(run, spell, mob.row, mob.cellForward);
         run.Wait(1.5f);
         Assert.True(mob.life_CUR < lives[mob], spell + " missed");
@@ -111,7 +85,7 @@ public class SpellTests
         var mob = Soldier(run);
         CastPaid(run, "spellfreezing");
         Assert.False(Global._isCurrentSelectedCard);
-        Assert.All(Mobs(), m => Assert.True(m.isFrozen, m.label + " not frozen"));
+        Assert.All(GameRun.Mobs(), m => Assert.True(m.isFrozen, m.label + " not frozen"));
         float x = mob.transform.position.x;
         run.Wait(7);
         Assert.Equal(x, mob.transform.position.x);
@@ -124,10 +98,10 @@ public class SpellTests
     public void MadnessTurnsOneMobBackAndDamageSpellsSpareIt()
     {
         using var run = Battle("spellmadness", "spellflashing");
-        SetMana(500);
+        GameRun.SetMana(500);
         var mob = Soldier(run);
         CastPaid(run, "spellmadness", mob.row, mob.cellForward);
-        var mad = Assert.Single(Mobs(), m => m.isMadness);
+        var mad = Assert.Single(GameRun.Mobs(), m => m.isMadness);
         Assert.False(mad.isForwardGoing);
         int life = mad.life_CUR;
         run.Build("spellflashing", mad.row, mad.cellForward);
@@ -141,10 +115,10 @@ public class SpellTests
     public void BarrierAndCallToArmsCoverEveryTowerForTheirDuration()
     {
         using var run = Battle("spellmagicalbarrier", "spellcalltoarms");
-        SetMana(1000);
+        GameRun.SetMana(1000);
         run.Build("lodgemunchkins", 1, 7);
         Assert.True(Cooldown("spellcalltoarms") > 0);
-        Pick(run, "spellcalltoarms");
+        run.PickCard("spellcalltoarms");
         Assert.False(Global._isSpellCalltoarms);
         CastPaid(run, "spellmagicalbarrier");
         Assert.Equal(1, Global._commonSpellMagicbarrierEffs.length);
@@ -168,11 +142,11 @@ public class SpellTests
     {
         using var run = Battle("spellfirewall", "spellflashing");
         run.Wait(1);
-        SetMana(70);
-        Pick(run, "spellfirewall");
+        GameRun.SetMana(70);
+        run.PickCard("spellfirewall");
         Assert.False(Global._isCurrentSelectedCard);
         CastPaid(run, "spellflashing", 2, 4);
-        Pick(run, "spellflashing");
+        run.PickCard("spellflashing");
         Assert.False(Global._isCurrentSelectedCard);
         Global._system_manacount = 500;
         run.Build("spellfirewall", 2, 4);
@@ -185,8 +159,8 @@ public class SpellTests
     {
         using var run = Battle("spellfireball");
         run.Wait(1);
-        SetMana(500);
-        Pick(run, "spellfireball");
+        GameRun.SetMana(500);
+        run.PickCard("spellfireball");
         ClickCorner(run, 2, 6);
         run.Wait(1);
         run.Build("lodgemunchkins", 3, 7);

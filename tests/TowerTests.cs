@@ -7,33 +7,14 @@ using Xunit;
 
 public class TowerTests
 {
-    static GameRun Battle(params string[] cards)
-    {
-        var run = new GameRun(boot: false);
-        run.SaveProfile("Dorothy", 7);
-        run.Boot();
-        run.ToMainMenu();
-        run.OpenMission(7);
-        run.StartBattle(new[] { "managenerator", "lodgemunchkins" }.Concat(cards).Distinct().ToArray());
-        return run;
-    }
-
-    static void GiveMana()
-    {
-        Global._system_manacount = 1000;
-        Global._generateSecuritySignings("bmana", "1000");
-    }
+    static GameRun Battle(params string[] cards) => GameRun.InBattle(7, 7, new[] { "managenerator", "lodgemunchkins" }.Concat(cards).Distinct().ToArray());
 
     static s_NpcParams FirstNpc(GameRun run)
     {
         s_NpcParams npc = null;
-        Assert.True(run.WaitUntil(() => (npc = Npcs().FirstOrDefault()) != null, 60), "no NPC came");
+        Assert.True(run.WaitUntil(() => (npc = GameRun.Mobs().FirstOrDefault()) != null, 60), "no NPC came");
         return npc;
     }
-
-    static System.Collections.Generic.IEnumerable<s_NpcParams> Npcs() =>
-        Global._mobs.Values.Cast<Hashtable>().SelectMany(r => r.Values.Cast<Hashtable>())
-            .Select(m => (m["go"] as GameObject)?.GetComponent<s_NpcParams>()).Where(p => p != null);
 
     static s_CardParams Card(Hashtable where, int row, int cell) =>
         ((GameObject)((Hashtable)where[row + "_" + cell])["go"]).GetComponent<s_CardParams>();
@@ -78,7 +59,7 @@ public class TowerTests
     public void ACardActsOnTheNpcInItsReach(string card, int rowOffset, int cell)
     {
         using var run = Battle(card);
-        GiveMana();
+        GameRun.SetMana(1000);
         var npc = FirstNpc(run);
         int row = npc.row, buildRow = row + (row < 4 ? rowOffset : -rowOffset);
         run.Build(card, buildRow, cell);
@@ -106,7 +87,7 @@ public class TowerTests
     public void AStarTowerStartedAgainWhenTheBattleIsLeftRaisesNoError()
     {
         using var run = Battle("startower");
-        GiveMana();
+        GameRun.SetMana(1000);
         run.Build("startower", 1, 4);
         run.Wait(2);
         run.Key(KeyCode.Escape);
@@ -120,7 +101,7 @@ public class TowerTests
     public void AWallStopsTheNpcsUntilTheyBreakIt()
     {
         using var run = Battle("simplewall");
-        GiveMana();
+        GameRun.SetMana(1000);
         var npc = FirstNpc(run);
         int row = npc.row;
         run.Build("simplewall", row, 2);
@@ -137,7 +118,7 @@ public class TowerTests
     public void APalingOnATowerTakesTheBlowsFirst()
     {
         using var run = Battle("paling");
-        GiveMana();
+        GameRun.SetMana(1000);
         var npc = FirstNpc(run);
         run.Build("managenerator", npc.row, 0);
         run.Wait(0.5f);
@@ -156,7 +137,7 @@ public class TowerTests
     public void TheCatapultHitsTheTileThePlayerClicks()
     {
         using var run = Battle("catapult");
-        GiveMana();
+        GameRun.SetMana(1000);
         var npc = FirstNpc(run);
         int row = npc.row, other = row < 4 ? row + 1 : row - 1;
         run.Build("catapult", other, 4);

@@ -88,10 +88,7 @@ public class TutorialTests
     [Fact]
     public void ADroppedEmeraldIsClickedBackInItsStep()
     {
-        using var run = new GameRun(boot: false);
-        run.SaveProfile("Dorothy", 1, tutorialsDone: false);
-        run.Boot();
-        run.ToMainMenu();
+        using var run = GameRun.AtMenu(1, tutorialsDone: false);
         run.OpenMission(0);
         run.StartBattle("managenerator", "lodgemunchkins");
         GameObject thief = null;
@@ -111,10 +108,7 @@ public class TutorialTests
     [Fact]
     public void TheHugeWaveFlagStepShowsInMission6()
     {
-        using var run = new GameRun(boot: false);
-        run.SaveProfile("Dorothy", 5, tutorialsDone: false);
-        run.Boot();
-        run.ToMainMenu();
+        using var run = GameRun.AtMenu(5, tutorialsDone: false);
         run.OpenMission(5);
         run.StartBattle("managenerator", "lodgemunchkins");
         var plan = new[] { 2, 1, 3 }.Select(r => ("managenerator", r, 8)).Concat(new[] { 6, 4 }.SelectMany(c => Enumerable.Range(0, 5).Select(r => ("lodgemunchkins", r, c)))).ToList();
