@@ -48,14 +48,15 @@ namespace UnityEngine
             foreach (var mb in behaviours)
                 if (mb.started && Live(mb) && mb.enabled) Call(mb, "Update");
             StepCoroutines();
-            foreach (var anim in objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<Animation>()).ToList())
+            var active = objects.Where(o => !o.destroyed && o.activeInHierarchy).ToList();
+            foreach (var anim in active.SelectMany(o => o.components.OfType<Animation>()))
                 anim.Advance(Time.deltaTime);
             GUI.BeginFrame();
-            foreach (var tex in objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<GUITexture>()))
+            foreach (var tex in active.SelectMany(o => o.components.OfType<GUITexture>()))
                 if (tex.enabled && tex.texture != null) GUI.Record("guitexture", new Rect(0, 0, Screen.width, Screen.height), tex.texture.name, null);
             foreach (var mb in Behaviours().Where(b => b.started && Live(b) && b.enabled).OrderBy(b => b.guiDepth).ToList())
             {
-                var m = FindMethod(mb.GetType(), "OnGUI", 0);
+                var m = Message(mb.GetType(), "OnGUI");
                 if (m == null) continue;
                 GUI.depth = mb.guiDepth;
                 GUI.BeginScript(mb);
@@ -131,9 +132,17 @@ namespace UnityEngine
             LogError($"{e.GetType().Name}: {e.Message} ({context?.GetType().Name} on {(context as Component)?.go?.name})\n{e.StackTrace}");
         }
 
+        // The messages Unity sends every frame (Start, Update, OnGUI, Awake), looked up once a type.
+        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        static MethodInfo Message(Type t, string name)
+        {
+            if (!messages.TryGetValue((t, name), out var m)) messages[(t, name)] = m = FindMethod(t, name, 0);
+            return m;
+        }
+
         static void Call(MonoBehaviour mb, string name)
         {
-            var m = FindMethod(mb.GetType(), name, 0);
+            var m = Message(mb.GetType(), name);
             if (m != null) Invoke(mb, m, null);
         }
 
