@@ -10,8 +10,6 @@ public class c_GuiCommonController : MonoBehaviour
 {
     private CommonGameInterfaces currentInterface;
     private c_GuiCommonStyleController gstyle_common;
-    private c_GuiWindowStyleController gstyle_window;
-    private c_GuiMessageStyleController gstyle_message;
 
     private UnityScript.Lang.Array _creditsLines = new UnityScript.Lang.Array(new object[] {
         "奥兹的魔法翡翠", string.Empty, "游戏设计", "程序", "美术", "动画", "音乐与音效", "关卡设计", "测试", string.Empty, "谢谢您的游玩！"
@@ -36,8 +34,6 @@ public class c_GuiCommonController : MonoBehaviour
     public virtual void Start()
     {
         gstyle_common = (c_GuiCommonStyleController)GameObject.Find("_gui_styles_common").GetComponent(typeof(c_GuiCommonStyleController));
-        gstyle_window = (c_GuiWindowStyleController)GameObject.Find("_gui_styles_window").GetComponent(typeof(c_GuiWindowStyleController));
-        gstyle_message = (c_GuiMessageStyleController)GameObject.Find("_gui_styles_message").GetComponent(typeof(c_GuiMessageStyleController));
     }
 
     public virtual void c_GuiCommonController_command_SetInterface(string what)
@@ -440,7 +436,6 @@ public class c_GuiCommonController : MonoBehaviour
             {
                 Screen.SetResolution(1024, 768, false);
             }
-            this._normalize_global_map();
             this._setCameraToCurrentLevel();
             Global._saveGlobalOptions(!Global._isMusicOn ? 0 : Global._options_music_volume, !Global._isSoundOn ? 0 : Global._options_sound_volume);
         }
