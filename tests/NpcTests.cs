@@ -176,6 +176,8 @@ public class NpcTests
         Assert.True(run.WaitUntil(() => pumpkin.isDead, 30), "the pumpkin does not blow up at the wall");
         Assert.True(wall.life_CUR < wall.life_MAX);
         Assert.True(run.WaitUntil(() => pumpkin == null, 20), "the pumpkin stays on the field");
+        Assert.True(run.WaitUntil(() => jack.isForwardGoing, 60), "jack does not come back");
+        Assert.Equal(new[] { jack.row.ToString() }, Global._mobs.Keys.Cast<string>().Where(r => ((Hashtable)Global._mobs[r]).ContainsKey(jack.name)));
         Assert.Empty(Engine.Errors);
     }
 

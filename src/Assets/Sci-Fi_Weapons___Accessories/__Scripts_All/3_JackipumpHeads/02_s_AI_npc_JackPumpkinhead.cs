@@ -125,7 +125,10 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 	private  System.Collections.IEnumerator  letsGoToTheNewRoad (){
 		yield return  new WaitForSeconds(UnityEngine.Random.Range(_pauseOutMin, _pauseOutMax))	;
 		
+		Hashtable jackMob = (Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)[gameObject.name] as Hashtable;
+		(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable).Remove(gameObject.name);
 		((s_NpcParams)GetComponent(typeof(s_NpcParams))).row = Mathf.FloorToInt(UnityEngine.Random.Range(0f, 124f) / 25.0f);
+		(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)[gameObject.name] = jackMob;
 		
 		gameObject.transform.position = Global.getVector3OfTileByRowCol(((s_NpcParams)GetComponent(typeof(s_NpcParams))).row, -5, false, false);
 		
