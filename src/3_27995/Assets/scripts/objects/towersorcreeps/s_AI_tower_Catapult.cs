@@ -184,13 +184,14 @@ public class s_AI_tower_Catapult : MonoBehaviour
 	// checking creature for hit and give them some pain
 	private void setDamageToNpcsUnderAttacked(int damage)
 	{
+		List<GameObject> hitNpcs = new List<GameObject>(); // each creature gets pain only once
 		for (int xii = -1; xii <= 1; xii++)
 		{
 			if (Global._mobs.ContainsKey((((s_CardParams)GetComponent(typeof(s_CardParams))).damagerow + xii).ToString()))
 			{
 				Hashtable xiicopm = (Hashtable)Global._mobs[(((s_CardParams)GetComponent(typeof(s_CardParams))).damagerow + xii).ToString()];
 
-				for (int xiicomp = -1; xiicomp <= 1; xiicomp++)
+				foreach (int xiicomp in new int[] { 0, -1, 1 }) // the middle cell first: its whole damage wins
 				{
 					foreach (DictionaryEntry item in xiicopm)
 					{
@@ -214,8 +215,9 @@ public class s_AI_tower_Catapult : MonoBehaviour
 						{
 							if (!isNpcDead && !isNpcIndebted)
 							{
-								if (cellForward == ((s_CardParams)GetComponent(typeof(s_CardParams))).damagecell + xiicomp || cellBackward == ((s_CardParams)GetComponent(typeof(s_CardParams))).damagecell + xiicomp)
+								if (!hitNpcs.Contains(npc) && (cellForward == ((s_CardParams)GetComponent(typeof(s_CardParams))).damagecell + xiicomp || cellBackward == ((s_CardParams)GetComponent(typeof(s_CardParams))).damagecell + xiicomp))
 								{
+									hitNpcs.Add(npc);
 									bool critHit = Global._calculateCritHit(((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToHealthNpc, ((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToIllNpc, ((s_NpcParams)npc.GetComponent(typeof(s_NpcParams))).life_CUR, ((s_NpcParams)npc.GetComponent(typeof(s_NpcParams))).life_MAX); // chance for crit strike
 									
 									if (xii == 0 && xiicomp == 0) // get whole damage
