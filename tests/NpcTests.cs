@@ -181,6 +181,19 @@ public class NpcTests
         Assert.Empty(Engine.Errors);
     }
 
+    // A pumpkin killed on its way blows up once (its death check runs every 0.2 s, its blast takes 0.7 s).
+    [Fact]
+    public void AKilledPumpkinBlowsUpOnce()
+    {
+        using var run = Battle("jackpumpkinhead");
+        Assert.True(run.WaitUntil(() => GameRun.Mobs().Any(m => m.label == "pumpkin"), 90), "jack throws no pumpkin");
+        var pumpkin = GameRun.Mobs().First(m => m.label == "pumpkin");
+        pumpkin.life_CUR = 0;
+        Assert.True(run.WaitUntil(() => pumpkin.isDead, 5), "the pumpkin does not blow up");
+        run.Wait(0.5f);
+        Assert.Single(Engine.All.Where(g => g.name.StartsWith("spells_spellfireball_exp")));
+    }
+
     [Fact]
     public void TheDrummersBonusLastsWhileItLives()
     {

@@ -18,10 +18,12 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
     private float automaticMashineIntervalReal;
     private GameObject _aiCurrentTarget;
     private float deathCheckTime;
+    private bool isExploding;
     public bool hasHand;
     public bool isDroppingHand;
     public bool isFreezed;
     public bool isUnderStrike;
+    private int freezeSpellCount = 0;
     public UnityScript.Lang.Array someFreezeStack;
     public GameObject _someEmerald;
     private bool _is_some_freezing;
@@ -203,8 +205,9 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
                 {
                     this.StartCoroutine_Auto(_self_.getToDeath());
                 }
-                else
+                else if (!this.isExploding)
                 {
+                    this.isExploding = true;
                     iTween.Stop(this.gameObject);
                     this.creatureCanAttack = false;
                     this.creatureCanAttackTime = Time.time;
@@ -511,6 +514,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
         {
             this.isFreezed = true;
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = true;
+            freezeSpellCount++;
             GameObject localFreezingFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
             localFreezingFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
             localFreezingFX.transform.localPosition = Vector3.zero;
@@ -522,6 +526,13 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
             this.s_AI_npc_Pumpkin_command_StopBeAutomaticBoy();
             iTween.Stop(this.gameObject);
             yield return new WaitForSeconds(float.Parse((string)spellhash["duration"], CultureInfo.InvariantCulture));
+            freezeSpellCount--;
+            if (freezeSpellCount > 0)
+            {
+                if (localFreezingFX != null) Global.TurnOffEmittersHierarchy(localFreezingFX.transform);
+                if (localFreezingFX != null) Global.WaiterDestroyer(localFreezingFX, 10);
+                yield break;
+            }
             if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
             {
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
@@ -564,9 +575,12 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
             this._is_some_freezing = true;
             yield return new WaitForSeconds(duration);
             this.someFreezeStack.Pop();
-            if (this.gameObject != null && this.someFreezeStack.length <= 0 && !this.isFreezed)
+            if (this.gameObject != null && this.someFreezeStack.length <= 0)
             {
-                ((s_CreaturePumpkinAnimationController)this.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                if (!this.isFreezed)
+                {
+                    ((s_CreaturePumpkinAnimationController)this.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                }
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
                 this._is_some_freezing = false;
             }
