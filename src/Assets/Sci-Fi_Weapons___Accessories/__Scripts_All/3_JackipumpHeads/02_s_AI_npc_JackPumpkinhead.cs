@@ -35,6 +35,7 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 	public bool isUnderStrike  = false;
 	
 	
+	private int freezeSpellCount = 0;
 	public UnityScript.Lang.Array someFreezeStack  = new UnityScript.Lang.Array();
 	
 	
@@ -414,7 +415,9 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 				yield return  new WaitForSeconds(realanimlengthSHORT)	;
 			}
 			
-			s_AI_npc_JackPumpkinhead_command_BeginBeAutomaticBoy();
+			if (!isFreezed) {
+				s_AI_npc_JackPumpkinhead_command_BeginBeAutomaticBoy();
+			}
 			
 			if (!isFreezed) {
 				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
@@ -493,6 +496,7 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 			isFreezed = true;
 			
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen = true;
+			freezeSpellCount++;
 			
 			GameObject someFreezeFX = (GameObject) Instantiate((Global.gass.Load("spells_spellfreezing") as UnityEngine.GameObject), transform.position, Quaternion.identity);
 			
@@ -512,6 +516,12 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 			iTween.Stop(gameObject);
 			
 			yield return  new WaitForSeconds(float.Parse((spellhash["duration"] as string), System.Globalization.CultureInfo.InvariantCulture))	;
+			freezeSpellCount--;
+			if (freezeSpellCount > 0) {
+				if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+				if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+				yield break;
+			}
 			
 			if (!((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept) {
 				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
@@ -560,8 +570,10 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 			
 			someFreezeStack.Pop();
 			
-			if (gameObject != null && someFreezeStack.length <= 0 && !isFreezed) {
-				((s_CreatureJackPumpkinheadAnimationController)GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+			if (gameObject != null && someFreezeStack.length <= 0) {
+				if (!isFreezed) {
+					((s_CreatureJackPumpkinheadAnimationController)GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+				}
 				((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
 			}
 			
