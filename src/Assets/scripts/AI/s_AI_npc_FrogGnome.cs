@@ -20,6 +20,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     public bool isDroppingHand;
     public bool isFreezed;
     public bool isUnderStrike;
+    private int freezeSpellCount = 0;
     public UnityScript.Lang.Array someFreezeStack;
     public GameObject _someEmerald;
     public bool isFirstTowerHasBeenJumped;
@@ -79,7 +80,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                 if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
                     self.makeStepToAttackingTarget();
                 }
-            } else if (!isFirstTowerHasBeenJumped && ((s_CardParams)_aiCurrentTarget.GetComponent(typeof(s_CardParams))).label != "superwall") {
+            } else if (!isFirstTowerHasBeenJumped && _aiCurrentTarget.GetComponent(typeof(s_CardParams)) != null && ((s_CardParams)_aiCurrentTarget.GetComponent(typeof(s_CardParams))).label != "superwall") {
                 if (!isFirstTowerHasBeenJumpedFlag) {
                     isFirstTowerHasBeenJumpedFlag = true;
                     StartCoroutine(s_AI_npc_FrogGnome_command_makeJumpOverCurrentTarget());
@@ -344,7 +345,9 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                     }
                     yield return new WaitForSeconds(realanimlengthSHORT);
                 }
-                s_AI_npc_FrogGnome_command_BeginBeAutomaticBoy();
+                if (!isFreezed) {
+                    s_AI_npc_FrogGnome_command_BeginBeAutomaticBoy();
+                }
                 if (!isFreezed) {
                     ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
                 }
@@ -365,6 +368,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             s_AI_npc_FrogGnome_command_StopBeAutomaticBoy();
             hasHand = false;
             isFirstTowerHasBeenJumped = true;
+            isFirstTowerHasBeenJumpedFlag = true;
             iTween.Stop(((GameObject)gameObject));
             ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setDestroyAnimation(someFreezeStack.length));
             float realanimlength = ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).animationt["deathfrog"].length;
@@ -649,6 +653,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                 if (((GameObject)gameObject) != null && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
             isFreezed = true;
             ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isFrozen = true;
+            freezeSpellCount++;
             GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), ((GameObject)gameObject)
                 .transform.position, Quaternion.identity);
             someFreezeFX.transform.parent = Global.TraverseHierarchy(((GameObject)gameObject).transform, "HITPOINT").transform;
@@ -665,6 +670,12 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             iTween.Stop(((GameObject)gameObject));
             yield return new WaitForSeconds((float)float.Parse((string)RuntimeServices.Coerce(spellhash[
                                 "duration"], typeof(string)), System.Globalization.CultureInfo.InvariantCulture));
+            freezeSpellCount--;
+            if (freezeSpellCount > 0) {
+                if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+                if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+                yield break;
+            }
             if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isSlept) {
                 ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
             }
@@ -743,8 +754,10 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             yield return new WaitForSeconds(duration);
             someFreezeStack.Pop();
             if (((GameObject)gameObject) != null) {
-                if (someFreezeStack.length <= 0 && !isFreezed) {
-                    ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                if (someFreezeStack.length <= 0) {
+                    if (!isFreezed) {
+                        ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                    }
                     ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
                 }
             }
