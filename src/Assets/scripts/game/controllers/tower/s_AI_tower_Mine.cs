@@ -159,6 +159,8 @@ public class s_AI_tower_Mine : MonoBehaviour
       {
          Hashtable mobsInRow = (Hashtable)Global._mobs[this.GetComponent<s_CardParams> ().row.ToString()];
 
+         HashSet<GameObject> damagedItems = new HashSet<GameObject> ();
+
          for (int i = -1; i <= 1; i++)
          {
          foreach (DictionaryEntry itemHash in mobsInRow)
@@ -175,6 +177,9 @@ public class s_AI_tower_Mine : MonoBehaviour
                if ((!isDead && !isMonkey && (cellForward == this.GetComponent<s_CardParams> ().cell + i || cellBackward == this.GetComponent<s_CardParams> ().cell + i))
                   || (!isDead && isMonkey != false && _monkeyName == item.name && (cellForward == this.GetComponent<s_CardParams> ().cell + i || cellBackward == this.GetComponent<s_CardParams> ().cell + i)))
                {
+                  if (!damagedItems.Add (item))
+                     continue;
+
                   bool whatCrit = Global._calculateCritHit ( this.GetComponent<s_CardParams> ()._chanceForCritToHealthNpc, this.GetComponent<s_CardParams> ()._chanceForCritToIllNpc, item.GetComponent<s_NpcParams> ().life_CUR, item.GetComponent<s_NpcParams> ().life_MAX);
 
                   item.GetComponent<s_NpcParams> ().life_CUR = item.GetComponent<s_NpcParams> ().life_CUR - damage;
