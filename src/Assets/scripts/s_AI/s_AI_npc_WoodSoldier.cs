@@ -34,6 +34,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 
 	public bool isUnderStrike;
 
+	private int freezeSpellCount = 0;
 	public UnityScript.Lang.Array someFreezeStack = new UnityScript.Lang.Array();
 
 	public GameObject _someEmerald;
@@ -725,6 +726,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 		{
 			this.isFreezed = true;
 			GetComponent<s_NpcParams>().isFrozen = true;
+			freezeSpellCount++;
 			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), base.transform.position, Quaternion.identity);
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(base.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
@@ -736,6 +738,13 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 			this.s_AI_npc_WoodSoldier_command_StopBeAutomaticBoy();
 			iTween.Stop(base.gameObject);
 			yield return new WaitForSeconds(float.Parse((string)RuntimeServices.Coerce(spellhash["duration"], typeof(string)), System.Globalization.CultureInfo.InvariantCulture));
+			freezeSpellCount--;
+			if (freezeSpellCount > 0)
+			{
+				if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+				if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+				yield break;
+			}
 			if (!GetComponent<s_NpcParams>().isSlept)
 			{
 				GetComponent<s_NpcParams>().isMoving = true;
@@ -823,9 +832,12 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 			GetComponent<s_NpcParams>().walkSpeed = GetComponent<s_NpcParams>().someFreezeWalkSpeed;
 			yield return new WaitForSeconds(duration);
 			this.someFreezeStack.Pop();
-			if (base.gameObject != null && this.someFreezeStack.length <= 0 && !this.isFreezed)
+			if (base.gameObject != null && this.someFreezeStack.length <= 0)
 			{
-				GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+				if (!GetComponent<s_NpcParams>().isFrozen)
+				{
+					GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+				}
 				GetComponent<s_NpcParams>().walkSpeed = GetComponent<s_NpcParams>().etalonWalkSpeed;
 			}
 			if (someFreezeFX != null)
