@@ -776,7 +776,7 @@ public class c_GameController_Battle : MonoBehaviour
         {
             while (notEqInt == notequals)
             {
-                var randomValue = UnityEngine.Random.Range(25f, 75f);
+                var randomValue = UnityEngine.Random.Range(25f, 99f);
                 notEqInt = Mathf.FloorToInt(randomValue / 25);
             }
 
@@ -830,19 +830,19 @@ public class c_GameController_Battle : MonoBehaviour
             } 
             else if (fnm == "1_random_wave") 
             {
-                var randomValue = UnityEngine.Random.Range(25f, 75f);
+                var randomValue = UnityEngine.Random.Range(25f, 99f);
                 rowsArray.Push(Mathf.FloorToInt(randomValue / 25));
             } 
             else if (fnm == "2_random_wave") 
             {
-                var randomValue = UnityEngine.Random.Range(25f, 75f);
+                var randomValue = UnityEngine.Random.Range(25f, 99f);
                 int randrwInt = Mathf.FloorToInt(randomValue / 25);
                 rowsArray.Push(randrwInt);
                 rowsArray.Push(this.getRandomNotEqualNumbersRows(randrwInt));
             } 
             else if (fnm == "2_near_wave") 
             {
-                var randomValue = UnityEngine.Random.Range(25f, 75f);
+                var randomValue = UnityEngine.Random.Range(25f, 99f);
                 int randrwInt = Mathf.FloorToInt(randomValue / 25);
                 rowsArray.Push(randrwInt);
                 if (randrwInt == 1 || randrwInt == 3) rowsArray.Push(2);
