@@ -29,6 +29,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
 
     public bool isUnderStrike;
 
+    private int freezeSpellCount = 0;
     public UnityScript.Lang.Array someFreezeStack;
 
     public UnityEngine.GameObject _someEmerald;
@@ -454,6 +455,20 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
             }
         }
 
+        IEnumerator tr = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Global._traps);
+        while (tr.MoveNext())
+        {
+            DictionaryEntry key = ((DictionaryEntry)(tr.Current));
+            System.Collections.Hashtable _hash = key.Value as Hashtable;
+            UnityScript.Lang.UnityRuntimeServices.Update(tr, key);
+
+            if (_hash.ContainsKey("isMonkeyGot") && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_hash["isMonkeyGotName"], this.gameObject.name))
+            {
+                _hash.Remove("isMonkeyGot");
+                _hash.Remove("isMonkeyGotName");
+            }
+        }
+
         if (this.gameObject != null)
         {
             this.isFreezed = false;
@@ -601,6 +616,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
         {
             this.isFreezed = true;
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = true;
+            freezeSpellCount++;
             UnityEngine.GameObject freezeEffect = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, UnityEngine.Quaternion.identity);
             freezeEffect.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
             freezeEffect.transform.localPosition = UnityEngine.Vector3.zero;
@@ -613,6 +629,13 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
             iTween.Stop(this.gameObject);
 
             yield return new UnityEngine.WaitForSeconds(System.Single.Parse((string)Boo.Lang.Runtime.RuntimeServices.Coerce(spellhash["duration"], typeof(string)), (System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture));
+            freezeSpellCount--;
+            if (freezeSpellCount > 0)
+            {
+                if (freezeEffect != null) Global.TurnOffEmittersHierarchy(freezeEffect.transform);
+                if (freezeEffect != null) Global.WaiterDestroyer(freezeEffect, 10);
+                yield break;
+            }
 
             if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
             {
