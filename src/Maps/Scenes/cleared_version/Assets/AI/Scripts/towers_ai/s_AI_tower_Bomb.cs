@@ -52,12 +52,13 @@ public class s_AI_tower_Bomb : MonoBehaviour {
 	
 	// Если кто попал, наносим урон по морде
 	private void setDamageToNpcsUnderAttacked(int damage){
+		ArrayList _hitNpcs = new ArrayList();
 		// by Row
 		for(int rr=-1;rr<=1;rr++){
 			
 			if (Global._mobs.ContainsKey( (((s_CardParams)GetComponent(typeof(s_CardParams))).row+rr).ToString() )) {
 				Hashtable _npcsong = (Hashtable)Global._mobs[(((s_CardParams)GetComponent(typeof(s_CardParams))).row+rr).ToString() ];
-				for (int rl=-1;rl<=1;rl++) {
+				foreach (int rl in new int[] { 0, -1, 1 }) { // the middle cell first: its whole damage wins
 				foreach (DictionaryEntry npc in _npcsong){
 					
 		        	GameObject npccreature = (GameObject)((Hashtable)npc.Value)["go"];
@@ -72,11 +73,12 @@ public class s_AI_tower_Bomb : MonoBehaviour {
 						_isDwarfOnTheGround = true;
 				// Пропускаем ОТБИТУЮ НПС, пропускаем Обезьяну, пропускаем jamped гнома
 					if(isDwarf == false || (isDwarf == true && _isDwarfOnTheGround == true)){
-						if(isdead == false && isOzmonkey == false){
+						if(isdead == false && isOzmonkey == false && !_hitNpcs.Contains(npccreature)){
 							// if npc stay at tower fire radius
 							if(cellCalculateForward == ((s_CardParams)GetComponent(typeof(s_CardParams))).cell+rl	||
 							   cellCalculateBackward == ((s_CardParams)GetComponent(typeof(s_CardParams))).cell+rl){
 								bool _CRITRESULT = Global._calculateCritHit(((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToHealthNpc, ((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToIllNpc, ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_CUR, ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_MAX);
+								_hitNpcs.Add(npccreature);
 								if(rr == 0 && rl == 0)//Вся урона - в середине экскавации, потому что здесь боеприпасы	
 									((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).life_CUR - damage;
 								else
