@@ -23,6 +23,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     public bool isDroppingHand;
     public bool isFreezed;
     public bool isUnderStrike;
+    private int freezeSpellCount = 0;
     public UnityScript.Lang.Array someFreezeStack;
     public GameObject _someEmerald;
     private GameObject test_tile1;
@@ -564,6 +565,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         {
             caiNpcWoodCapral.isFreezed = true;
             ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isFrozen = true;
+            freezeSpellCount++;
             GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), ((Component)caiNpcWoodCapral).transform.position, Quaternion.identity);
             someFreezeFX.transform.parent = Global.TraverseHierarchy(((Component)caiNpcWoodCapral).transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = Vector3.zero;
@@ -578,6 +580,13 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             if (!(duration is string))
                 duration = Boo.Lang.Runtime.RuntimeServices.Coerce(duration, typeof(string));
             yield return (object) new WaitForSeconds(float.Parse((string)duration, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture));
+            freezeSpellCount--;
+            if (freezeSpellCount > 0)
+            {
+                if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+                if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+                yield break;
+            }
             if (!((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isSlept)
                 ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isMoving = true;
             if ((UnityEngine.Object)((Component)caiNpcWoodCapral).gameObject != (UnityEngine.Object)null)
@@ -645,9 +654,10 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             ((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
             yield return (object)new WaitForSeconds(duration);
             aiNpcWoodCapral.someFreezeStack.Pop();
-            if ((UnityEngine.Object)((Component)aiNpcWoodCapral).gameObject != (UnityEngine.Object)null && (int)aiNpcWoodCapral.someFreezeStack.length <= 0 && !aiNpcWoodCapral.isFreezed)
+            if ((UnityEngine.Object)((Component)aiNpcWoodCapral).gameObject != (UnityEngine.Object)null && (int)aiNpcWoodCapral.someFreezeStack.length <= 0)
             {
-                ((s_CreatureAnimationController)((Component)aiNpcWoodCapral).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                if (!aiNpcWoodCapral.isFreezed)
+                    ((s_CreatureAnimationController)((Component)aiNpcWoodCapral).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
                 ((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
             }
             if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
