@@ -21,6 +21,7 @@ public class s_AI_npc_KingGnome : MonoBehaviour
 	public bool isDroppingHand;
 	public bool isFreezed;
 	public bool isUnderStrike;
+	private int freezeSpellCount = 0;
 	public UnityScript.Lang.Array someFreezeStack= new UnityScript.Lang.Array();
 	public GameObject _someEmerald;
 	private bool _isTurningNow;
@@ -963,7 +964,8 @@ public class s_AI_npc_KingGnome : MonoBehaviour
 			}
 
 
-			this.s_AI_npc_KingGnome_command_BeginBeAutomaticBoy();
+			if(!isFreezed)
+				this.s_AI_npc_KingGnome_command_BeginBeAutomaticBoy();
 
 			
 			if(!isFreezed)
@@ -1131,6 +1133,7 @@ public class s_AI_npc_KingGnome : MonoBehaviour
         {
             isFreezed = true;
             GetComponent<s_NpcParams>().isFrozen = true;
+            freezeSpellCount++;
 
 
             GameObject someFreezeFX = Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity) as GameObject;
@@ -1156,6 +1159,13 @@ public class s_AI_npc_KingGnome : MonoBehaviour
             // ----
             
             yield return new WaitForSeconds(float.Parse(spellhash["duration"] as string, System.Globalization.CultureInfo.InvariantCulture));
+            freezeSpellCount--;
+            if (freezeSpellCount > 0)
+            {
+                if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+                if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+                yield break;
+            }
 
 
             if (!GetComponent<s_NpcParams>().isSlept) GetComponent<s_NpcParams>().isMoving = true;
@@ -1219,9 +1229,10 @@ public class s_AI_npc_KingGnome : MonoBehaviour
 			
 			if(this.gameObject!=null)
 			{
-				if(someFreezeStack.length<=0 && !isFreezed)
+				if(someFreezeStack.length<=0)
 				{
-					GetComponent<s_CreatureKingGnomeAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+					if(!isFreezed)
+						GetComponent<s_CreatureKingGnomeAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
 					GetComponent<s_NpcParams>().walkSpeed=GetComponent<s_NpcParams>().etalonWalkSpeed;
 				}
 			}
