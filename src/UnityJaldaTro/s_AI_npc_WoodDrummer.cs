@@ -21,6 +21,7 @@ public class s_AI_npc_WoodDrummer : MonoBehaviour {
     public bool isDroppingHand = false;
     public bool isFreezed = false;
     public bool isUnderStrike = false;
+    private int freezeSpellCount = 0;
     public UnityScript.Lang.Array someFreezeStack = new UnityScript.Lang.Array();
     public GameObject _someEmerald = null;
 	
@@ -572,6 +573,7 @@ public class s_AI_npc_WoodDrummer : MonoBehaviour {
     public IEnumerator s_AI_npc_WoodDrummer_SPELL_spellfreezing (Hashtable spellhash) {
         if (this.gameObject != null && !this.GetComponent<s_NpcParams>().isDead) {
             isFreezed = true;
+            freezeSpellCount++;
             this.GetComponent<s_NpcParams>().isFrozen = true;
             GameObject someFreezeFX = (GameObject)Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
@@ -585,6 +587,12 @@ public class s_AI_npc_WoodDrummer : MonoBehaviour {
             s_AI_npc_WoodDrummer_command_StopBeAutomaticBoy();
             iTween.Stop(this.gameObject);
             yield return new WaitForSeconds(float.Parse((string)spellhash["duration"], System.Globalization.CultureInfo.InvariantCulture));
+            freezeSpellCount--;
+            if (freezeSpellCount > 0) {
+                if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+                if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+                yield break;
+            }
             if (!this.GetComponent<s_NpcParams>().isSlept) {
                 this.GetComponent<s_NpcParams>().isMoving = true;                			
             }
@@ -654,8 +662,8 @@ public class s_AI_npc_WoodDrummer : MonoBehaviour {
             yield return new WaitForSeconds(duration);
             someFreezeStack.Pop();
             if (this.gameObject != null) {
-                if (someFreezeStack.length <= 0 && !isFreezed) {
-                    this.GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(this.GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+                if (someFreezeStack.length <= 0) {
+                    if (!isFreezed) this.GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(this.GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
                     this.GetComponent<s_NpcParams>().walkSpeed = this.GetComponent<s_NpcParams>().etalonWalkSpeed;
                 }
             }
