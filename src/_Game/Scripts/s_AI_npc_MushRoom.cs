@@ -35,6 +35,7 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 
 	public bool isUnderStrike;
 
+	private int freezeSpellCount = 0;
 	public UnityScript.Lang.Array someFreezeStack = new UnityScript.Lang.Array();
 
 	public GameObject _someEmerald;
@@ -718,6 +719,7 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 		{
 			this.isFreezed = true;
 			((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isFrozen = true;
+			freezeSpellCount++;
 			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), base.transform.position, Quaternion.identity);
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(base.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
@@ -729,6 +731,13 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 			this.s_AI_npc_MushRoom_command_StopBeAutomaticBoy();
 			iTween.Stop(base.gameObject);
 			yield return new WaitForSeconds(float.Parse((string)RuntimeServices.Coerce(spellhash["duration"], typeof(string)), CultureInfo.InvariantCulture));
+			freezeSpellCount--;
+			if (freezeSpellCount > 0)
+			{
+				if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+				if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+				yield break;
+			}
 			if (!((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isSlept)
 			{
 				((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving = true;
@@ -814,9 +823,12 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 			((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
 			yield return new WaitForSeconds(duration);
 			this.someFreezeStack.Pop();
-			if (base.gameObject != null && this.someFreezeStack.length <= 0 && !this.isFreezed)
+			if (base.gameObject != null && this.someFreezeStack.length <= 0)
 			{
-				((s_CreatureAnimationController)base.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+				if (!this.isFreezed)
+				{
+					((s_CreatureAnimationController)base.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+				}
 				((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
 			}
 			if (someFreezeFX != null)
