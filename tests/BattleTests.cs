@@ -36,6 +36,11 @@ public class BattleTests
         run.Click(p.x, p.y);
         Assert.True(run.WaitUntil(() => !Global._towers.ContainsKey("2_3") && lodge == null, 10));
         Assert.Empty(Engine.Errors);
+
+        // the spent card stays spent at the next start
+        run.Boot();
+        run.ToMainMenu();
+        Assert.Equal(cards - 1, (int)Global._system_cardsnum["lodgemunchkins"]);
     }
 
     [Fact]

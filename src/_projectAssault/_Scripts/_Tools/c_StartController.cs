@@ -401,7 +401,7 @@ public class c_StartController : MonoBehaviour
 
     public virtual IEnumerator c_StartController_command_continue_superother()
     {
-        c_StartController_command_readLocalCardsConfig(false);
+        c_StartController_command_readLocalCardsConfig(Persist._isExistsFile(Persist.pathForDocumentsFilePersist("ctiming.ini")));
         if (Global.isGameDesignerBuild)
         {
             _readLevels_files();
