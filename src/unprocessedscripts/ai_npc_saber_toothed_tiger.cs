@@ -22,6 +22,7 @@ public class s_AI_npc_SaberToothedTiger : MonoBehaviour {
 	public bool isFreezed = false;
 	public bool isUnderStrike = false;
 	
+	private int freezeSpellCount = 0;
 	public UnityScript.Lang.Array someFreezeStack = new UnityScript.Lang.Array();
 	public GameObject _someEmerald;
 	
@@ -71,7 +72,7 @@ public class s_AI_npc_SaberToothedTiger : MonoBehaviour {
 					this.makeStepToAttackingTarget();
 				}
 			} else {
-				if(!isFirstTowerHasBeenJumped && _aiCurrentTarget.GetComponent<s_CardParams>().label != "superwall") {
+				if(!isFirstTowerHasBeenJumped && _aiCurrentTarget.GetComponent<s_CardParams>() != null && _aiCurrentTarget.GetComponent<s_CardParams>().label != "superwall") {
 					if(!isFirstTowerHasBeenJumpedFlag) {
 						isFirstTowerHasBeenJumpedFlag = true;
 						StartCoroutine(s_AI_npc_SaberToothedTiger_command_makeJumpOverCurrentTarget());
@@ -390,7 +391,9 @@ public class s_AI_npc_SaberToothedTiger : MonoBehaviour {
 					yield return new WaitForSeconds(realanimlengthSHORT);
 				}
 			
-				s_AI_npc_SaberToothedTiger_command_BeginBeAutomaticBoy();
+				if(!isFreezed) {
+					s_AI_npc_SaberToothedTiger_command_BeginBeAutomaticBoy();
+				}
 				if(!isFreezed) {
 					GetComponent<s_NpcParams>().isMoving = true;
 				}
@@ -708,6 +711,7 @@ public class s_AI_npc_SaberToothedTiger : MonoBehaviour {
 		if(this.gameObject != null && !GetComponent<s_NpcParams>().isDead) {
 			isFreezed = true;
 			GetComponent<s_NpcParams>().isFrozen = true;
+			freezeSpellCount++;
 			
 			GameObject someFreezeFX = (GameObject)Instantiate(Global.gass.Load("spells_spellfreezing"),transform.position,Quaternion.identity);
 			
@@ -725,6 +729,12 @@ public class s_AI_npc_SaberToothedTiger : MonoBehaviour {
 			s_AI_npc_SaberToothedTiger_command_StopBeAutomaticBoy();
 			iTween.Stop( gameObject );
 			yield return new WaitForSeconds(float.Parse(System.Convert.ToString(spellhash["duration"],System.Globalization.CultureInfo.InvariantCulture),System.Globalization.CultureInfo.InvariantCulture));
+			freezeSpellCount--;
+			if (freezeSpellCount > 0) {
+				if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+				if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+				yield break;
+			}
 			
 			// test for sleeped!
 			if(!GetComponent<s_NpcParams>().isSlept) {
@@ -813,8 +823,10 @@ public class s_AI_npc_SaberToothedTiger : MonoBehaviour {
 				yield return new WaitForSeconds(duration);
 			
 				someFreezeStack.Pop();
-				if(this.gameObject != null && someFreezeStack.length <= 0 && !isFreezed) {
-					GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+				if(this.gameObject != null && someFreezeStack.length <= 0) {
+					if(!isFreezed) {
+						GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+					}
 					GetComponent<s_NpcParams>().walkSpeed = GetComponent<s_NpcParams>().etalonWalkSpeed;
 				}
 				
