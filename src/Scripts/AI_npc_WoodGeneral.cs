@@ -36,6 +36,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 
 	public bool isUnderStrike;
 
+	private int freezeSpellCount = 0;
 	public Array someFreezeStack = new Array();
 
 	public GameObject _someEmerald;
@@ -580,6 +581,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		{
 			isFreezed = true;
 			((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isFrozen = true;
+			freezeSpellCount++;
 			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Global.gass.Load("spells_spellfreezing"), ((Component)this).transform.position, Quaternion.identity);
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(((Component)this).transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
@@ -591,6 +593,13 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			s_AI_npc_WoodGeneral_command_StopBeAutomaticBoy();
 			iTween.Stop(((Component)this).gameObject);
 			yield return new WaitForSeconds((float)float.Parse((string)spellhash["duration"], global::System.Globalization.CultureInfo.InvariantCulture));
+			freezeSpellCount--;
+			if (freezeSpellCount > 0)
+			{
+				if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+				if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+				yield break;
+			}
 			if (!((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isSlept)
 			{
 				((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
@@ -676,9 +685,12 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
 			yield return new WaitForSeconds(duration);
 			someFreezeStack.Pop();
-			if (((Component)this).gameObject != null && someFreezeStack.length <= 0 && !isFreezed)
+			if (((Component)this).gameObject != null && someFreezeStack.length <= 0)
 			{
-				((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+				if (!isFreezed)
+				{
+					((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+				}
 				((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
 			}
 			if (someFreezeFX != null)
