@@ -29,6 +29,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 
 	public bool isUnderStrike;
 
+	private int freezeSpellCount = 0;
 	public UnityScript.Lang.Array someFreezeStack = new UnityScript.Lang.Array();
 
 	public  GameObject _someEmerald;
@@ -724,6 +725,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		{
 			this.isFreezed = true;
 			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isFrozen = true;
+			freezeSpellCount++;
 			someFreezeFX = ((GameObject)Instantiate(Global.gass.Load("spells_spellfreezing"), transform.position, Quaternion.identity));
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
@@ -735,6 +737,13 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			this.s_AI_npc_Dreven_command_StopBeAutomaticBoy();
 			iTween.Stop(gameObject);
 			yield return new WaitForSeconds(System.Single.Parse(((string)Boo.Lang.Runtime.RuntimeServices.Coerce(spellhash[((object)"duration")], typeof(string))), System.Globalization.CultureInfo.InvariantCulture));
+			freezeSpellCount--;
+			if (freezeSpellCount > 0)
+			{
+				if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+				if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+				yield break;
+			}
 			if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isSlept)
 			{
 				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
@@ -778,9 +787,12 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
 			yield return new WaitForSeconds(duration);
 			this.someFreezeStack.Pop();
-			if ( ((UnityEngine.Object)gameObject) != null && this.someFreezeStack.length <= 0 && !this.isFreezed)
+			if ( ((UnityEngine.Object)gameObject) != null && this.someFreezeStack.length <= 0)
 			{
-				((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+				if ( !this.isFreezed)
+				{
+					((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+				}
 				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
 			}
 			if ( someFreezeFX != null)
