@@ -33,6 +33,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour
 
     public bool isUnderStrike;
 
+    private int freezeSpellCount = 0;
     public UnityScript.Lang.Array someFreezeStack;
 
     public GameObject _someEmerald;
@@ -635,6 +636,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour
         {
             isFreezed = true;
             ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen = true;
+            freezeSpellCount++;
             GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), transform.position, Quaternion.identity);
             someFreezeFX.transform.parent = Global.TraverseHierarchy(transform, (!_isDwarfOnTheGround) ? "HITPOINTHEAP" : "HITPOINT").transform;
             someFreezeFX.transform.localPosition = Vector3.zero;
@@ -646,6 +648,13 @@ public class s_AI_npc_Dwarf : MonoBehaviour
             s_AI_npc_Dwarf_command_StopBeAutomaticBoy();
             iTween.Stop(gameObject);
             yield return new WaitForSeconds(float.Parse((string)spellhash["duration"], System.Globalization.CultureInfo.InvariantCulture));
+            freezeSpellCount--;
+            if (freezeSpellCount > 0)
+            {
+                if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+                if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
+                yield break;
+            }
             if (!((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept)
             {
                 ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
@@ -731,9 +740,12 @@ public class s_AI_npc_Dwarf : MonoBehaviour
             ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
             yield return new WaitForSeconds(duration);
             someFreezeStack.Pop();
-            if (gameObject != null && someFreezeStack.length <= 0 && !isFreezed)
+            if (gameObject != null && someFreezeStack.length <= 0)
             {
-                ((s_CreatureDwarfAnimationController)GetComponent(typeof(s_CreatureDwarfAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                if (!isFreezed)
+                {
+                    ((s_CreatureDwarfAnimationController)GetComponent(typeof(s_CreatureDwarfAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                }
                 ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
             }
             if (someFreezeFX != null)
