@@ -191,7 +191,7 @@ public class NpcTests
         pumpkin.life_CUR = 0;
         Assert.True(run.WaitUntil(() => pumpkin.isDead, 5), "the pumpkin does not blow up");
         run.Wait(0.5f);
-        Assert.Single(Engine.All.Where(g => g.name.StartsWith("spells_spellfireball_exp")));
+        Assert.Single(Engine.All, g => g.name.StartsWith("spells_spellfireball_exp"));
     }
 
     [Fact]
