@@ -1,4 +1,4 @@
-// Job 12: the NPCs of the waves walk their rows, fight the cards in their way, take the towers' damage,
+// The NPCs of the waves walk their rows, fight the cards in their way, take the towers' damage,
 // die and leave; the bosses call their mobs; the drummer's bonus lasts while it lives.
 using System.Collections;
 using System.Linq;

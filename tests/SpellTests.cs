@@ -1,4 +1,4 @@
-// Spells in battle (job 13): a spell card of the battle deck is picked, cast at once or on a clicked
+// Spells in battle: a spell card of the battle deck is picked, cast at once or on a clicked
 // tile, paid in mana, put on cooldown, and acts on the NPCs or towers it names. Mission 8 has them all.
 using System.Collections;
 using System.Linq;
