@@ -90,22 +90,22 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	private System.Collections.IEnumerator castMushrooms()
 	{
 		yield return new WaitForSeconds(4);
-		if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+		if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
 			this._isMushroomCastingRightNow = true;
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = false;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			iTween.Stop(gameObject);
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).StartCoroutine_Auto(((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setCastAnimation());
-			yield return new WaitForSeconds(((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["cast"].length - 0.05f);
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).StartCoroutine_Auto(((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setCastAnimation());
+			yield return new WaitForSeconds(((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["cast"].length - 0.05f);
 			this._isMushroomCastingRightNow = false;
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			 int i = 0;
 			while ( i < 5)
 			{
 				if ( Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this._mushrooms[i], null) || !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this._mushrooms[i], null) && ((s_NpcParams)(object)(this._mushrooms[i] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isDead)
 				{
 					Vector2 someV2 = ((UnityEngine.Vector2)this._offset_mushroom[i.ToString()]);
-					this._mushrooms[i] = this.createMushroom(((int)(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row + someV2.x)), ((int)(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward + someV2.y)));
+					this._mushrooms[i] = this.createMushroom(((int)(((s_NpcParams)GetComponent(typeof(s_NpcParams))).row + someV2.x)), ((int)(((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward + someV2.y)));
 				}
 				i += 1;
 			}
@@ -184,19 +184,19 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		{
 			GameObject.DestroyImmediate(this.test_tile2);
 		}
-		this.test_tile1 = Global.testDrawTileUnderNpc(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward);
-		this.test_tile2 = Global.testDrawTileUnderNpc(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellBackward);
+		this.test_tile1 = Global.testDrawTileUnderNpc(((s_NpcParams)GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward);
+		this.test_tile2 = Global.testDrawTileUnderNpc(((s_NpcParams)GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellBackward);
 		this._aiCurrentTarget = this.getOnDistanceEnemyForDamaging();
 		if ( this._aiCurrentTarget != null)
 		{
-			if ( !(Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(((UnityEngine.GameObject)gameObject).transform.position.x - ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).xcenteroffset, ((UnityEngine.GameObject)gameObject).transform.position.y, ((UnityEngine.GameObject)gameObject).transform.position.z)) <= ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing || !(Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(((UnityEngine.GameObject)gameObject).transform.position.x + ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).xcenteroffset, ((UnityEngine.GameObject)gameObject).transform.position.y, ((UnityEngine.GameObject)gameObject).transform.position.z)) <= ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing)
+			if ( !(Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(((UnityEngine.GameObject)gameObject).transform.position.x - ((s_NpcParams)GetComponent(typeof(s_NpcParams))).xcenteroffset, ((UnityEngine.GameObject)gameObject).transform.position.y, ((UnityEngine.GameObject)gameObject).transform.position.z)) <= ((s_NpcParams)GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing || !(Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(((UnityEngine.GameObject)gameObject).transform.position.x + ((s_NpcParams)GetComponent(typeof(s_NpcParams))).xcenteroffset, ((UnityEngine.GameObject)gameObject).transform.position.y, ((UnityEngine.GameObject)gameObject).transform.position.z)) <= ((s_NpcParams)GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
 			{
-				if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving)
+				if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
 				{
 					this.makeStepToAttackingTarget();
 				}
 			}
-			else if ( this.creatureCanAttack && !this.isDroppingHand && ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving)
+			else if ( this.creatureCanAttack && !this.isDroppingHand && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
 			{
 				iTween.Stop(gameObject);
 				this.creatureCanAttack = false;
@@ -208,66 +208,66 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 				iTween.Stop(gameObject);
 			}
 		}
-		else if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward > -4 && ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMadness && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing)
+		else if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward > -4 && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
 		{
-			if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving)
+			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
 			{
 				this.makeStepBackward();
 			}
 		}
-		else if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing)
+		else if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
 		{
-			if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving)
+			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
 			{
 				this.makeStepForward();
 			}
 		}
-		else if ( Global._battleEmeralds.ContainsKey(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()) && ( Boo.Lang.Runtime.RuntimeServices.ToBool(((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"exists")])) && ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward > 8)
+		else if ( Global._battleEmeralds.ContainsKey(((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()) && ( Boo.Lang.Runtime.RuntimeServices.ToBool(((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"exists")])) && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward > 8)
 		{
-			if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving)
+			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
 			{
 				this.makeEmeraldOnTopOfMob();
 			}
 		}
-		else if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing)
+		else if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
 		{
-			if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving)
+			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
 			{
 				this.makeStepForwardToEmeraldCastle();
 			}
 		}
-		else if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing)
+		else if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
 		{
-			if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving)
+			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
 			{
 				this.makeStepBackward();
 			}
 		}
-		else if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward <= -4 && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing)
+		else if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward <= -4 && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
 		{
-			if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isEmerald)
+			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald)
 			{
-				(Global._battleEmeralds[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
+				(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
 			}
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = false;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			iTween.Stop(gameObject);
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead = true;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead = true;
 			GameObject.Destroy(((UnityEngine.GameObject)gameObject));
-			(Global._mobs[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
+			(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
 		}
-		if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isEmerald)
+		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald)
 		{
-			(Global._battleEmeralds[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
+			(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
 		}
 		this.automaticMashineIntervalReal = Random.Range(this.automaticMashineIntervalMin, this.automaticMashineIntervalMax);
 	}
 	
 	private void makeEmeraldOnTopOfMob()
 	{
-		(Global._battleEmeralds[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"exists")] = false;
-		GameObject.Destroy((((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"go")] as UnityEngine.Object));
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isEmerald = true;
+		(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"exists")] = false;
+		GameObject.Destroy((((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"go")] as UnityEngine.Object));
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald = true;
 		this._someEmerald = ((GameObject)Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity));
 		this._someEmerald.transform.parent = ((UnityEngine.GameObject)gameObject).transform;
 		this._someEmerald.transform.localPosition = new Vector3( 0, 6, 0);
@@ -276,37 +276,37 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	private void makeStepToAttackingTarget()
 	{
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 		iTween.Stop(gameObject);
 		Vector3 t = this._aiCurrentTarget.transform.position;
 		float distance = Vector3.Distance(t, ((UnityEngine.GameObject)gameObject).transform.position);
 		((UnityEngine.GameObject)gameObject).transform.LookAt(new Vector3(t.x, ((UnityEngine.GameObject)gameObject).transform.position.y, t.z));
-		iTween.MoveTo(gameObject, new System.Collections.Hashtable(new Boo.Lang.Hash { { "x", t.x }, { "y", t.y }, { "z", t.z }, { "time", distance * 1 / (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkSpeed * 1) }, { "delay", 0 }, { "easetype", "linear" } }));
-		if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+		iTween.MoveTo(gameObject, new System.Collections.Hashtable(new Boo.Lang.Hash { { "x", t.x }, { "y", t.y }, { "z", t.z }, { "time", distance * 1 / (((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed * 1) }, { "delay", 0 }, { "easetype", "linear" } }));
+		if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setWalkAnimation();
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setWalkAnimation();
 		}
 	}
 	
 	private void makeStepForwardToEmeraldCastle()
 	{
-		if ( Boo.Lang.Runtime.RuntimeServices.ToBool((((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"onthefield")])))
+		if ( Boo.Lang.Runtime.RuntimeServices.ToBool((((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"onthefield")])))
 		{
 			Global._letNotLooseBattleTime = UnityEngine.Time.time;
-			(Global._battleEmeralds[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
-			Global.globalBus.SendMessage("c_GameController_Battle_command_LetEmeraldExplodeOnBattleRow", ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row);
+			(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
+			Global.globalBus.SendMessage("c_GameController_Battle_command_LetEmeraldExplodeOnBattleRow", ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row);
 		}
 		else
 		{
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			iTween.Stop(gameObject);
 			Vector3 t = new Vector3(- 0.9429848f, 0, 15.65416f);
 			float distance = Vector3.Distance(t, ((UnityEngine.GameObject)gameObject).transform.position);
 			((UnityEngine.GameObject)gameObject).transform.LookAt(new Vector3(t.x, ((UnityEngine.GameObject)gameObject).transform.position.y, t.z));
-			iTween.MoveTo(gameObject, new System.Collections.Hashtable(new Boo.Lang.Hash { { "x", t.x }, { "y", t.y }, { "z", t.z }, { "time", distance * 1 / (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkSpeed * 1) }, { "delay", 0 }, { "easetype", "linear" } }));
-			if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+			iTween.MoveTo(gameObject, new System.Collections.Hashtable(new Boo.Lang.Hash { { "x", t.x }, { "y", t.y }, { "z", t.z }, { "time", distance * 1 / (((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed * 1) }, { "delay", 0 }, { "easetype", "linear" } }));
+			if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 			{
-				((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setWalkAnimation();
+				((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setWalkAnimation();
 			}
 			if ( !Global._isFadeDownCounterForLooseBattleGame && !(UnityEngine.Time.time - Global._letNotLooseBattleTime <= 4))
 			{
@@ -317,12 +317,12 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	private void makeStepForward()
 	{
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 		iTween.Stop(gameObject);
-		 int r = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row;
-		 int c = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward;
+		 int r = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row;
+		 int c = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
 		 int k = 0;
-		if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isScared)
+		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isScared)
 		{
 			k = 0;
 		}
@@ -333,21 +333,21 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		Vector3 t = Global.getVector3OfTileByRowCol(r, c + k, false, false);
 		float distance = Vector3.Distance(t, ((UnityEngine.GameObject)gameObject).transform.position);
 		((UnityEngine.GameObject)gameObject).transform.LookAt(new Vector3(t.x, ((UnityEngine.GameObject)gameObject).transform.position.y, t.z));
-		iTween.MoveTo(gameObject, new System.Collections.Hashtable(new Boo.Lang.Hash { { "x", t.x }, { "y", t.y }, { "z", t.z }, { "time", distance * 1 / (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkSpeed * 1) }, { "delay", 0 }, { "easetype", "linear" } }));
-		if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+		iTween.MoveTo(gameObject, new System.Collections.Hashtable(new Boo.Lang.Hash { { "x", t.x }, { "y", t.y }, { "z", t.z }, { "time", distance * 1 / (((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed * 1) }, { "delay", 0 }, { "easetype", "linear" } }));
+		if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setWalkAnimation();
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setWalkAnimation();
 		}
 	}
 	
 	private void makeStepBackward()
 	{
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 		iTween.Stop(gameObject);
-		 int r = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row;
-		 int c = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward;
+		 int r = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row;
+		 int c = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
 		 int k = 0;
-		if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isScared)
+		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isScared)
 		{
 			k = 0;
 		}
@@ -358,10 +358,10 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		Vector3 t = Global.getVector3OfTileByRowCol(r, c - k, false, false);
 		float distance = Vector3.Distance(t, ((UnityEngine.GameObject)gameObject).transform.position);
 		((UnityEngine.GameObject)gameObject).transform.LookAt(new Vector3(t.x, ((UnityEngine.GameObject)gameObject).transform.position.y, t.z));
-		iTween.MoveTo(gameObject, new System.Collections.Hashtable(new Boo.Lang.Hash { { "x", t.x }, { "y", t.y }, { "z", t.z }, { "time", distance * 1 / (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkSpeed * 1) }, { "delay", 0 }, { "easetype", "linear" } }));
-		if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+		iTween.MoveTo(gameObject, new System.Collections.Hashtable(new Boo.Lang.Hash { { "x", t.x }, { "y", t.y }, { "z", t.z }, { "time", distance * 1 / (((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed * 1) }, { "delay", 0 }, { "easetype", "linear" } }));
+		if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setWalkAnimation();
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setWalkAnimation();
 		}
 	}
 	
@@ -370,25 +370,25 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		 int cebef;
 		 {
 			Vector3 v3 = ((UnityEngine.GameObject)gameObject).transform.position;
-			cebef = Global.getCellByVector3(new Vector3(v3.x - ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).xcenteroffset * (( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing) ? - 1 : 1), ((UnityEngine.GameObject)gameObject).transform.position.y, ((UnityEngine.GameObject)gameObject).transform.position.z), false);
+			cebef = Global.getCellByVector3(new Vector3(v3.x - ((s_NpcParams)GetComponent(typeof(s_NpcParams))).xcenteroffset * (( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing) ? - 1 : 1), ((UnityEngine.GameObject)gameObject).transform.position.y, ((UnityEngine.GameObject)gameObject).transform.position.z), false);
 		}
-		if ( cebef != ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward)
+		if ( cebef != ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward)
 		{
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellBackward = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellBackward = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
 			{
 				System.Collections.IEnumerator iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Global._battleEmeraldBotles);
 				while ( iterator.MoveNext())
 				{
 					System.Collections.DictionaryEntry pair = ((System.Collections.DictionaryEntry)iterator.Current);
-					if ( !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(pair.Value, null) && ((s_EmeraldParams)(object)(pair.Value as UnityEngine.GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == cebef && ((s_EmeraldParams)(object)(pair.Value as UnityEngine.GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row)
+					if ( !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(pair.Value, null) && ((s_EmeraldParams)(object)(pair.Value as UnityEngine.GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == cebef && ((s_EmeraldParams)(object)(pair.Value as UnityEngine.GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row)
 					{
-						((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward = cebef;
-						((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
-						((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isEmerald = true;
+						((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward = cebef;
+						((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
+						((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald = true;
 						this._someEmerald = ((GameObject)Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity));
 						this._someEmerald.transform.parent = ((UnityEngine.GameObject)gameObject).transform;
 						this._someEmerald.transform.localPosition = new Vector3( 0, 6, 0);
-						((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward = cebef;
+						((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward = cebef;
 						GameObject.Destroy((pair.Value as UnityEngine.Object));
 						UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
 						return ;
@@ -396,14 +396,14 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 				}
 			}
 		}
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward = cebef;
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward = cebef;
 	}
 	
 	private float pushoffTricksTime;
 	
 	private void pushOffAnyTrick()
 	{
-		string cellROW = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row + "_" + ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward;
+		string cellROW = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row + "_" + ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
 		if ( Global._traps.ContainsKey(cellROW))
 		{
 			GameObject bg = (((System.Collections.Hashtable)Global._traps[cellROW])[((object)"go")] as UnityEngine.GameObject);
@@ -416,19 +416,19 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	public virtual void Update()
 	{
-		if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
 			return ;
 		}
 		if ( Global._isTutorial_woodsoldier_stop)
 		{
 			iTween.Stop(gameObject);
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAnimation();
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAnimation();
 			return ;
 		}
 		if ( !(UnityEngine.Time.time - this.deathCheckTime <= 0.2f))
 		{
-			if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
+			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
 			{
 				StartCoroutine_Auto(this.getToDeath());
 			}
@@ -448,17 +448,17 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			this.aiStateMashine();
 			this.lastAutomaticMashineTime = UnityEngine.Time.time;
 		}
-		if ( !this.creatureCanAttack && !(UnityEngine.Time.time - this.creatureCanAttackTime <= ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).speedAttack + ((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["attack"].length))
+		if ( !this.creatureCanAttack && !(UnityEngine.Time.time - this.creatureCanAttackTime <= ((s_NpcParams)GetComponent(typeof(s_NpcParams))).speedAttack + ((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["attack"].length))
 		{
 			this.creatureCanAttack = true;
 			this.creatureCanAttackTime = UnityEngine.Time.time;
 		}
-		if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward == this._mushroomCasted_firstRow && !this._isMushroomCasted_first && !this._isMushroomCastingRightNow)
+		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward == this._mushroomCasted_firstRow && !this._isMushroomCasted_first && !this._isMushroomCastingRightNow)
 		{
 			this._isMushroomCasted_first = true;
 			StartCoroutine_Auto(this.castMushrooms());
 		}
-		if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward == this._mushroomCasted_secondRow && !this._isMushroomCasted_second && !this._isMushroomCastingRightNow)
+		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward == this._mushroomCasted_secondRow && !this._isMushroomCasted_second && !this._isMushroomCastingRightNow)
 		{
 			this._isMushroomCasted_second = true;
 			StartCoroutine_Auto(this.castMushrooms());
@@ -472,13 +472,13 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		if ( !this.isFreezed && !this.isUnderStrike && !this.isDroppingHand)
 		{
 			this.isUnderStrike = true;
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = false;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			this.s_AI_npc_Dreven_command_StopBeAutomaticBoy();
 			iTween.Stop(gameObject);
 			if ( isCrit)
 			{
-				((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).StartCoroutine_Auto(((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setHitAnimation());
-				realanimlengthFULL = ((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["hit"].length;
+				((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).StartCoroutine_Auto(((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setHitAnimation());
+				realanimlengthFULL = ((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["hit"].length;
 				if ( this.someFreezeStack.length > 0)
 				{
 					realanimlengthFULL = Global.addPercentOfNumber(realanimlengthFULL, Global._icetower_percentslowage);
@@ -487,8 +487,8 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			}
 			else
 			{
-				((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).StartCoroutine_Auto(((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setHitShortAnimation());
-				realanimlengthSHORT = ((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["hitshort"].length;
+				((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).StartCoroutine_Auto(((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setHitShortAnimation());
+				realanimlengthSHORT = ((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["hitshort"].length;
 				if ( this.someFreezeStack.length > 0)
 				{
 					realanimlengthSHORT = Global.addPercentOfNumber(realanimlengthSHORT, Global._icetower_percentslowage);
@@ -498,12 +498,12 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			this.s_AI_npc_Dreven_command_BeginBeAutomaticBoy();
 			if ( !this.isFreezed)
 			{
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			}
 			yield return new WaitForSeconds(((bool)(this.someFreezeStack.length <= 0)) ? 0.7f : Global.addPercentOfNumber(0.7f, Global._icetower_percentslowage));
 			if ( !this.isFreezed)
 			{
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			}
 			this.isUnderStrike = false;
 		}
@@ -511,17 +511,17 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	private System.Collections.IEnumerator getToDeath()
 	{
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead = true;
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = false;
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead = true;
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 		if ( this._someEmerald != null)
 		{
 			GameObject.DestroyImmediate(this._someEmerald);
 		}
-		if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isEmerald && !Boo.Lang.Runtime.RuntimeServices.ToBool(Global._emeraldsSteps[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()]))
+		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald && !Boo.Lang.Runtime.RuntimeServices.ToBool(Global._emeraldsSteps[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()]))
 		{
-			GameObject someEmerald = ((GameObject)Instantiate(Global.gass.Load("common_emeraldback"), new Vector3( (41 - ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward * 4), 0.4f, (23 - ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row * 4)), Quaternion.identity));
-			((s_EmeraldParams)(object)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row;
-			((s_EmeraldParams)(object)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward;
+			GameObject someEmerald = ((GameObject)Instantiate(Global.gass.Load("common_emeraldback"), new Vector3( (41 - ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward * 4), 0.4f, (23 - ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row * 4)), Quaternion.identity));
+			((s_EmeraldParams)(object)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row;
+			((s_EmeraldParams)(object)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
 			((UnityEngine.GameObject)someEmerald).name = "emerald_" + Random.Range(1111, 9999).ToString() + "_" + Random.Range(1111, 9999).ToString();
 			Global._battleEmeraldBotleHoverToons.Add(((UnityEngine.Object)someEmerald).name, (s_EmeraldHoverToon)someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
 			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( (object)"newbattleemerald" ), ( ((UnityEngine.GameObject)someEmerald) )));
@@ -531,17 +531,17 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		if ( ((UnityEngine.Object)gameObject) != null)
 		{
 			this.isFreezed = false;
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(1);
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(1);
 		}
 		iTween.Stop(gameObject);
-		((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setDeathAnimation();
-		yield return new WaitForSeconds(((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["death"].length + 1);
+		((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setDeathAnimation();
+		yield return new WaitForSeconds(((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["death"].length + 1);
 		GameObject somebspGO = Global.TraverseHierarchy(transform, "bspdummy");
 		if ( somebspGO != null)
 		{
 			GameObject.DestroyImmediate(somebspGO);
 		}
-		(Global._mobs[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
+		(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
 		yield return new WaitForSeconds(3);
 		Global.AnimationDeathWaiterDestroyer(((UnityEngine.GameObject)gameObject), 5);
 		if ( this.test_tile1 != null)
@@ -557,7 +557,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	public virtual GameObject getOnDistanceMadnessEnemyForDamaging()
 	{
 		 GameObject an = null;
-		 System.Collections.Hashtable mashroom = (System.Collections.Hashtable)Boo.Lang.Runtime.RuntimeServices.Coerce(Global._mobs[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()], typeof(System.Collections.Hashtable));
+		 System.Collections.Hashtable mashroom = (System.Collections.Hashtable)Boo.Lang.Runtime.RuntimeServices.Coerce(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()], typeof(System.Collections.Hashtable));
 		{
 			System.Collections.IEnumerator iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(mashroom);
 			while ( iterator.MoveNext())
@@ -575,9 +575,9 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
 					if ( mwname != ((UnityEngine.Object)gameObject).name)
 					{
-						if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing)
+						if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
 						{
-							if ( !isDead && isMadness && (npcCell == ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward - 1))
+							if ( !isDead && isMadness && (npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward - 1))
 							{
 								if ( npcCell >= -1)
 								{
@@ -585,7 +585,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 								}
 							}
 						}
-						else if ( !isDead && isMadness && (npcCell == ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward + 1))
+						else if ( !isDead && isMadness && (npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward + 1))
 						{
 							if ( npcCell >= -1)
 							{
@@ -602,7 +602,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	public virtual GameObject getOnDistanceNotMadnessEnemyForDamaging()
 	{
 		 GameObject an = null;
-		 System.Collections.Hashtable mashroom = (System.Collections.Hashtable)Boo.Lang.Runtime.RuntimeServices.Coerce(Global._mobs[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()], typeof(System.Collections.Hashtable));
+		 System.Collections.Hashtable mashroom = (System.Collections.Hashtable)Boo.Lang.Runtime.RuntimeServices.Coerce(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()], typeof(System.Collections.Hashtable));
 		{
 			System.Collections.IEnumerator iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(mashroom);
 			while ( iterator.MoveNext())
@@ -618,7 +618,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
 					 string mwname = ((UnityEngine.Object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject)).name;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					if ( mwname != ((UnityEngine.Object)gameObject).name && !isDead && !isMadness && (npcCell == ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward - 1))
+					if ( mwname != ((UnityEngine.Object)gameObject).name && !isDead && !isMadness && (npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward - 1))
 					{
 						if ( npcCell >= -1)
 						{
@@ -633,7 +633,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	public virtual GameObject getOnDistanceEnemyForDamaging()
 	{
-		if ( ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMadness)
+		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness)
 		{
 			GameObject an = getOnDistanceNotMadnessEnemyForDamaging();
 			return an != null ? an : null;
@@ -667,30 +667,30 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	private string getOnDistanceEnemyForDamagingSubSome( int dist)
 	{
-		return ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString() + "_" + (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward + (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing ? dist : - 1 * dist)).ToString();
+		return ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString() + "_" + (((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward + (((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing ? dist : - 1 * dist)).ToString();
 	}
 	
 	public virtual System.Collections.IEnumerator s_AI_npc_Dreven_command_makeDamageForCurrentTarget()
 	{
 		if ( this._aiCurrentTarget != null && !this.isFreezed)
 		{
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = false;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			if ( !this.isDroppingHand)
 			{
-				((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAttackAnimation();
+				((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAttackAnimation();
 			}
 			if ( !this.isDroppingHand)
 			{
-				((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).StartCoroutine_Auto(((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setAttackAnimation());
+				((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).StartCoroutine_Auto(((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setAttackAnimation());
 			}
-			yield return new WaitForSeconds(((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["attack"].length - 0.2f);
+			yield return new WaitForSeconds(((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).animationt["attack"].length - 0.2f);
 			if ( !this.isFreezed)
 			{
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			}
 			if ( this._aiCurrentTarget != null && !this.isFreezed)
 			{
-				 int damage = Mathf.FloorToInt(Random.Range(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).damage_MIN, ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).damage_MAX));
+				 int damage = Mathf.FloorToInt(Random.Range(((s_NpcParams)GetComponent(typeof(s_NpcParams))).damage_MIN, ((s_NpcParams)GetComponent(typeof(s_NpcParams))).damage_MAX));
 				damage = Global.addDamageBonusFromDrummer(damage);
 				damage = Global.absorbDamageForSpellMagicBarrier(damage);
 				this.attackRealTarget(damage);
@@ -721,19 +721,19 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	{
 		 GameObject someFreezeFX = null;
 		 float prstoredAnimationSpeed;
-		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
 			this.isFreezed = true;
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isFrozen = true;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen = true;
 			freezeSpellCount++;
 			someFreezeFX = ((GameObject)Instantiate(Global.gass.Load("spells_spellfreezing"), transform.position, Quaternion.identity));
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
 			someFreezeFX.transform.localScale = new Vector3( 1, 1, 1);
-			prstoredAnimationSpeed = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(0);
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = false;
+			prstoredAnimationSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(0);
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			this.s_AI_npc_Dreven_command_StopBeAutomaticBoy();
 			iTween.Stop(gameObject);
 			yield return new WaitForSeconds(System.Single.Parse(((string)Boo.Lang.Runtime.RuntimeServices.Coerce(spellhash[((object)"duration")], typeof(string))), System.Globalization.CultureInfo.InvariantCulture));
@@ -744,19 +744,19 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 				if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
 				yield break;
 			}
-			if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isSlept)
+			if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept)
 			{
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			}
 			if ( ((UnityEngine.Object)gameObject) != null)
 			{
-				if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isSlept)
+				if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept)
 				{
 					this.isFreezed = false;
 				}
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isFrozen = false;
-				((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(prstoredAnimationSpeed);
-				if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isSlept)
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen = false;
+				((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(prstoredAnimationSpeed);
+				if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept)
 				{
 					this.s_AI_npc_Dreven_command_BeginBeAutomaticBoy();
 				}
@@ -775,7 +775,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	public virtual System.Collections.IEnumerator s_AI_npc_Dreven_TOWER_somefreeze( float duration)
 	{
 		 GameObject someFreezeFX = null;
-		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
+		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
 		{
 			this.someFreezeStack.Push(true);
 			someFreezeFX = ((GameObject)Instantiate(Global.gass.Load("spells_spellfreezing"), transform.position, Quaternion.identity));
@@ -783,17 +783,17 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
 			someFreezeFX.transform.localScale = new Vector3( 1, 1, 1);
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed);
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed);
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
 			yield return new WaitForSeconds(duration);
 			this.someFreezeStack.Pop();
 			if ( ((UnityEngine.Object)gameObject) != null && this.someFreezeStack.length <= 0)
 			{
 				if ( !this.isFreezed)
 				{
-					((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+					((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
 				}
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
 			}
 			if ( someFreezeFX != null)
 			{
@@ -809,32 +809,32 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	public virtual System.Collections.IEnumerator s_AI_npc_Dreven_POPPY_sleep( float duration)
 	{
 		 GameObject someFreezeFX = null;
-		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
 			this.isFreezed = true;
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isSlept = true;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept = true;
 			someFreezeFX = ((GameObject)Instantiate(Global.gass.Load("spells_spellsleeping"), transform.position, Quaternion.identity));
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
 			someFreezeFX.transform.localScale = new Vector3( 1, 1, 1);
-			((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAnimation();
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = false;
+			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAnimation();
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			this.s_AI_npc_Dreven_command_StopBeAutomaticBoy();
 			iTween.Stop(gameObject);
 			yield return new WaitForSeconds(duration);
-			if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isFrozen)
+			if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen)
 			{
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			}
 			if ( ((UnityEngine.Object)gameObject) != null)
 			{
-				if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isFrozen)
+				if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen)
 				{
 					this.isFreezed = false;
 				}
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isSlept = false;
-				if ( !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isFrozen)
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept = false;
+				if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen)
 				{
 					this.s_AI_npc_Dreven_command_BeginBeAutomaticBoy();
 				}
@@ -852,18 +852,18 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	public virtual void s_AI_npc_Dreven_SPELL_spellmadness( System.Collections.Hashtable spellhash)
 	{
-		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMadness)
+		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness)
 		{
 			GameObject someMadnessFX = ((GameObject)Instantiate(Global.gass.Load("spells_spellmadness"), transform.position, Quaternion.identity));
 			someMadnessFX.transform.parent = Global.TraverseHierarchy(transform, "HITPOINT").transform;
 			someMadnessFX.transform.localPosition = new Vector3( 0, 0, 0);
 			someMadnessFX.transform.localEulerAngles = Vector3.zero;
 			someMadnessFX.transform.localScale = new Vector3( 1, 1, 1);
-			((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
+			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
 			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( (object)"newbattleeffects" ), ( someMadnessFX )));
-			if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+			if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 			{
-				((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMadness = true;
+				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness = true;
 			}
 		}
 	}
@@ -871,8 +871,8 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	public virtual void s_AI_npc_Dreven_command_beeaten()
 	{
 		this.s_AI_npc_Dreven_command_StopBeAutomaticBoy();
-		((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead = true;
-		(Global._mobs[((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
+		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead = true;
+		(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
 
 		if ( ((UnityEngine.Object)gameObject) != null)
 		{

@@ -68,16 +68,16 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
         if (test_tile2 != null) {
             UnityEngine.Object.DestroyImmediate(test_tile2);
         }
-        test_tile1 = Global.testDrawTileUnderNpc(((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
-            .row, ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward);
-        test_tile2 = Global.testDrawTileUnderNpc(((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
-            .row, ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
+        test_tile1 = Global.testDrawTileUnderNpc(((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
+            .row, ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward);
+        test_tile2 = Global.testDrawTileUnderNpc(((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
+            .row, ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
             .cellBackward);
         _aiCurrentTarget = getOnDistanceEnemyForDamaging();
         if (_aiCurrentTarget != null) {
-            if (!(UnityEngine.Vector3.Distance(_aiCurrentTarget.transform.position, new UnityEngine.Vector3(((GameObject)gameObject).transform.position.x - ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).xcenteroffset, ((GameObject)gameObject).transform.position.y, ((GameObject)gameObject).transform.position.z)) <= ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing ||
-            !(UnityEngine.Vector3.Distance(_aiCurrentTarget.transform.position, new UnityEngine.Vector3(((GameObject)gameObject).transform.position.x + ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).xcenteroffset, ((GameObject)gameObject).transform.position.y, ((GameObject)gameObject).transform.position.z)) <= ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing) {
-                if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
+            if (!(UnityEngine.Vector3.Distance(_aiCurrentTarget.transform.position, new UnityEngine.Vector3(gameObject.transform.position.x - ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).xcenteroffset, gameObject.transform.position.y, gameObject.transform.position.z)) <= ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing ||
+            !(UnityEngine.Vector3.Distance(_aiCurrentTarget.transform.position, new UnityEngine.Vector3(gameObject.transform.position.x + ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).xcenteroffset, gameObject.transform.position.y, gameObject.transform.position.z)) <= ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
+                if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
                     self.makeStepToAttackingTarget();
                 }
             } else if (!isFirstTowerHasBeenJumped && _aiCurrentTarget.GetComponent(typeof(s_CardParams)) != null && ((s_CardParams)_aiCurrentTarget.GetComponent(typeof(s_CardParams))).label != "superwall") {
@@ -85,51 +85,51 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                     isFirstTowerHasBeenJumpedFlag = true;
                     StartCoroutine(s_AI_npc_FrogGnome_command_makeJumpOverCurrentTarget());
                 }
-            }  else if (creatureCanAttack && !isDroppingHand && ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
-                iTween.Stop(((GameObject)gameObject));
+            }  else if (creatureCanAttack && !isDroppingHand && ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
+                iTween.Stop(gameObject);
                 creatureCanAttack = false;
                 creatureCanAttackTime = Time.time;
                 StartCoroutine(s_AI_npc_FrogGnome_command_makeDamageForCurrentTarget());
             } else {
-                iTween.Stop(((GameObject)gameObject));
+                iTween.Stop(gameObject);
             }
-        } else if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward > -4 && ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMadness && 
-            !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing) {
-            if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
+        } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward > -4 && ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMadness && 
+            !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
+            if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
                 self.makeStepBackward();
             }
-        } else if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing) {
-            if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
+        } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
+            if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
                 self.makeStepForward();
             }
-        } else if (Global._battleEmeralds.ContainsKey(((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()) && RuntimeServices.ToBool((Global._battleEmeralds[((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["exists"]) && 
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward > 8) {
-            if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
+        } else if (Global._battleEmeralds.ContainsKey(((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()) && RuntimeServices.ToBool((Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["exists"]) && 
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward > 8) {
+            if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
                 self.makeEmeraldOnTopOfMob();
             }
-        } else if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing) {
-            if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
+        } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
+            if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
                 self.makeStepForwardToEmeraldCastle();
             }
-        } else if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing) {
-            if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
+        } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
+            if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
                 self.makeStepBackward();
             }
-        } else if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward <= -4 && 
-            !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing) {
-            if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isEmerald) {
-                (Global._battleEmeralds[((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["onthefield"] = false;
+        } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward <= -4 && 
+            !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
+            if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isEmerald) {
+                (Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["onthefield"] = false;
             }
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = false;
-            iTween.Stop(((GameObject)gameObject));
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead = true;
-            UnityEngine.Object.Destroy(((GameObject)gameObject));
-            (Global._mobs[((s_NpcParams)((GameObject)gameObject)
-                        .GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable).Remove(((GameObject)gameObject).name);
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = false;
+            iTween.Stop(gameObject);
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead = true;
+            UnityEngine.Object.Destroy(gameObject);
+            (Global._mobs[((s_NpcParams)gameObject
+                        .GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable).Remove(gameObject.name);
         }
-        if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward <= -1 && 
-            !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isEmerald) {
-            (Global._battleEmeralds[((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["onthefield"] = false;
+        if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward <= -1 && 
+            !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isEmerald) {
+            (Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["onthefield"] = false;
         }
         automaticMashineIntervalReal = UnityEngine.Random.Range(automaticMashineIntervalMin, automaticMashineIntervalMax);
     }
@@ -137,67 +137,67 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     private void makeEmeraldOnTopOfMob()
     {
         s_AI_npc_FrogGnome self = this;
-        (Global._battleEmeralds[((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["exists"] = false;
-        UnityEngine.Object.Destroy((UnityEngine.Object)RuntimeServices.Coerce((Global._battleEmeralds[((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["go"], typeof(UnityEngine.Object)));
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isEmerald = true;
+        (Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["exists"] = false;
+        UnityEngine.Object.Destroy((UnityEngine.Object)RuntimeServices.Coerce((Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["go"], typeof(UnityEngine.Object)));
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isEmerald = true;
         _someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), UnityEngine.Vector3.zero, Quaternion.identity);
-        _someEmerald.transform.parent = ((GameObject)gameObject).transform;
+        _someEmerald.transform.parent = gameObject.transform;
         _someEmerald.transform.localPosition = new UnityEngine.Vector3(0, 6, 0);
         if (!_isSpeedWasSlowed) {
             _isSpeedWasSlowed = true;
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed;
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
         }
         self.makeStepBackward();
     }
     
     private void makeStepToAttackingTarget()
     {
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
-        iTween.Stop(((GameObject)gameObject));
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
+        iTween.Stop(gameObject);
         UnityEngine.Vector3 realTargetPosition = _aiCurrentTarget.transform.position;
-        float realDistance = UnityEngine.Vector3.Distance(realTargetPosition, ((GameObject)gameObject).transform.position);
-        ((GameObject)gameObject).transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x, ((GameObject)gameObject).transform
+        float realDistance = UnityEngine.Vector3.Distance(realTargetPosition, gameObject.transform.position);
+        gameObject.transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x, gameObject.transform
             .position.y, realTargetPosition.z));
-        iTween.MoveTo(((GameObject)gameObject), iTween.Hash("x", realTargetPosition.x, "y", realTargetPosition.y, 
-                    "z", realTargetPosition.z, "time", realDistance * 1f / (((s_NpcParams)((GameObject)gameObject)
+        iTween.MoveTo(gameObject, iTween.Hash("x", realTargetPosition.x, "y", realTargetPosition.y, 
+                    "z", realTargetPosition.z, "time", realDistance * 1f / (((s_NpcParams)gameObject
                             .GetComponent(typeof(s_NpcParams))).walkSpeed * 1f), "delay", 0, "easetype", "linear"));
         if (isFirstTowerHasBeenJumped) {
-            if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-                ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+            if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+                ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                     .setWalkAnimation();
             }
-        } else if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+        } else if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                 .setRunAnimation();
         }
     }
     
     private void makeStepForwardToEmeraldCastle()
     {
-        if (RuntimeServices.ToBool((Global._battleEmeralds[((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["onthefield"])) {
+        if (RuntimeServices.ToBool((Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["onthefield"])) {
             Global._letNotLooseBattleTime = Time.time;
-            (Global._battleEmeralds[((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["onthefield"] = false;
-            Global.globalBus.SendMessage("c_GameController_Battle_command_LetEmeraldExplodeOnBattleRow", ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
+            (Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["onthefield"] = false;
+            Global.globalBus.SendMessage("c_GameController_Battle_command_LetEmeraldExplodeOnBattleRow", ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
                 .row);
         } else {
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
-            iTween.Stop(((GameObject)gameObject));
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
+            iTween.Stop(gameObject);
             UnityEngine.Vector3 realTargetPosition = new UnityEngine.Vector3(-0.9429848f, 0, 15.65416f);
-            float realDistance = UnityEngine.Vector3.Distance(realTargetPosition, ((GameObject)gameObject).transform.position);
-            ((GameObject)gameObject).transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x, ((GameObject)gameObject).transform
+            float realDistance = UnityEngine.Vector3.Distance(realTargetPosition, gameObject.transform.position);
+            gameObject.transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x, gameObject.transform
                 .position.y, realTargetPosition.z));
-            iTween.MoveTo(((GameObject)gameObject), iTween.Hash("x", realTargetPosition.x, "y", realTargetPosition.y, "z", realTargetPosition.z, "time", realDistance * 
-                            1f / (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed * 1f), "delay", 0, "easetype", "linear"));
+            iTween.MoveTo(gameObject, iTween.Hash("x", realTargetPosition.x, "y", realTargetPosition.y, "z", realTargetPosition.z, "time", realDistance * 
+                            1f / (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f), "delay", 0, "easetype", "linear"));
             if (isFirstTowerHasBeenJumped) {
-                if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-                    ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+                if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+                    ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                         .setWalkAnimation();
                 }
-            } else if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-                ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+            } else if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+                ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                     .setRunAnimation();
             }
             if (!Global._isFadeDownCounterForLooseBattleGame && !(Time.time - Global._letNotLooseBattleTime <= 4)) {
@@ -208,110 +208,110 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     private void makeStepForward()
     {
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
-        iTween.Stop(((GameObject)gameObject));
-        UnityEngine.Vector3 realTargetPosition = Global.getVector3OfTileByRowCol(((s_NpcParams)((GameObject)gameObject)
-            .GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
-            .cellForward + (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isScared ? 0 : 1), false, false);
-        float realDistance = UnityEngine.Vector3.Distance(realTargetPosition, ((GameObject)gameObject).transform.position);
-        ((GameObject)gameObject).transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x, ((GameObject)gameObject).transform
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
+        iTween.Stop(gameObject);
+        UnityEngine.Vector3 realTargetPosition = Global.getVector3OfTileByRowCol(((s_NpcParams)gameObject
+            .GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
+            .cellForward + (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isScared ? 0 : 1), false, false);
+        float realDistance = UnityEngine.Vector3.Distance(realTargetPosition, gameObject.transform.position);
+        gameObject.transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x, gameObject.transform
             .position.y, realTargetPosition.z));
-        iTween.MoveTo(((GameObject)gameObject), iTween.Hash("x", realTargetPosition.x, "y", realTargetPosition.y, 
-                    "z", realTargetPosition.z, "time", realDistance * 1f / (((s_NpcParams)((GameObject)gameObject)
+        iTween.MoveTo(gameObject, iTween.Hash("x", realTargetPosition.x, "y", realTargetPosition.y, 
+                    "z", realTargetPosition.z, "time", realDistance * 1f / (((s_NpcParams)gameObject
                             .GetComponent(typeof(s_NpcParams))).walkSpeed * 1f), "delay", 0, "easetype", "linear"));
         if (isFirstTowerHasBeenJumped) {
-            if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-                ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+            if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+                ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                     .setWalkAnimation();
             }
-        } else if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+        } else if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                 .setRunAnimation();
         }
     }
     
     private void makeStepBackward()
     {
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
-        iTween.Stop(((GameObject)gameObject));
-        UnityEngine.Vector3 realTargetPosition = Global.getVector3OfTileByRowCol(((s_NpcParams)((GameObject)gameObject)
-            .GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
-            .cellForward - (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isScared ? 0 : 1), false, false);
-        float realDistance = UnityEngine.Vector3.Distance(realTargetPosition, ((GameObject)gameObject).transform.position);
-        ((GameObject)gameObject).transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x, ((GameObject)gameObject).transform
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
+        iTween.Stop(gameObject);
+        UnityEngine.Vector3 realTargetPosition = Global.getVector3OfTileByRowCol(((s_NpcParams)gameObject
+            .GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
+            .cellForward - (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isScared ? 0 : 1), false, false);
+        float realDistance = UnityEngine.Vector3.Distance(realTargetPosition, gameObject.transform.position);
+        gameObject.transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x, gameObject.transform
             .position.y, realTargetPosition.z));
-        iTween.MoveTo(((GameObject)gameObject), iTween.Hash("x", realTargetPosition.x, "y", realTargetPosition.y, 
-                    "z", realTargetPosition.z, "time", realDistance * 1f / (((s_NpcParams)((GameObject)gameObject)
+        iTween.MoveTo(gameObject, iTween.Hash("x", realTargetPosition.x, "y", realTargetPosition.y, 
+                    "z", realTargetPosition.z, "time", realDistance * 1f / (((s_NpcParams)gameObject
                             .GetComponent(typeof(s_NpcParams))).walkSpeed * 1f), "delay", 0, "easetype", "linear"));
-        if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+        if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                 .setWalkAnimation();
         }
     }
     
     private void calculateCurrentCells()
     {
-        UnityEngine.Vector3 gp = ((GameObject)gameObject).transform.position;
-        int curCell = Global.getCellByVector3(new UnityEngine.Vector3(gp.x - ((s_NpcParams)((GameObject)gameObject)
-            .GetComponent(typeof(s_NpcParams))).xcenteroffset * (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
-            .isForwardGoing ? -1 : 1), ((GameObject)gameObject).transform.position.y, ((GameObject)gameObject).transform
+        UnityEngine.Vector3 gp = gameObject.transform.position;
+        int curCell = Global.getCellByVector3(new UnityEngine.Vector3(gp.x - ((s_NpcParams)gameObject
+            .GetComponent(typeof(s_NpcParams))).xcenteroffset * (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
+            .isForwardGoing ? -1 : 1), gameObject.transform.position.y, gameObject.transform
             .position.z), false);
-        if (curCell != ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward) {
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellBackward = ((s_NpcParams)((GameObject)
+        if (curCell != ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward) {
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellBackward = ((s_NpcParams)((GameObject)
                         gameObject).GetComponent(typeof(s_NpcParams))).cellForward;
             IEnumerator iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Global._battleEmeraldBotles);
             while (iterator.MoveNext()) {
                 DictionaryEntry nuIterator = (DictionaryEntry)iterator.Current;
                 if (!RuntimeServices.EqualityOperator(nuIterator.Value, null) && ((s_EmeraldParams)(nuIterator.Value as GameObject)
                             .transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == curCell && ((s_EmeraldParams)(nuIterator.Value as GameObject)
-                        .transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row) {
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward = curCell;
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isEmerald = true;
+                        .transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row) {
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward = curCell;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isEmerald = true;
                     _someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), UnityEngine.Vector3.zero, 
                         Quaternion.identity);
-                    _someEmerald.transform.parent = ((GameObject)gameObject).transform;
+                    _someEmerald.transform.parent = gameObject.transform;
                     _someEmerald.transform.localPosition = new UnityEngine.Vector3(0, 6, 0);
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward = curCell;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward = curCell;
                     UnityEngine.Object.Destroy((UnityEngine.Object)RuntimeServices.Coerce(nuIterator.Value, typeof(UnityEngine.Object)));
                     UnityScript.Lang.UnityRuntimeServices.Update(iterator, nuIterator);
                     break;
                 }
             }
         }
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward = curCell;
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward = curCell;
     }
     
     public virtual void Update()
     {
         s_AI_npc_FrogGnome self = this;
-        if (!isAutomaticMode || ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead || 
+        if (!isAutomaticMode || ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead || 
             isDroppingHand) {
         }  else if (Global._isTutorial_woodsoldier_stop) {
-            iTween.Stop(((GameObject)gameObject));
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setIdleAnimation();
+            iTween.Stop(gameObject);
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).setIdleAnimation();
         } else {
             if (Time.time - lastAutomaticMashineTime > automaticMashineIntervalReal) {
                 self.aiStateMashine();
                 lastAutomaticMashineTime = Time.time;
             }
-            if (!creatureCanAttack && Time.time - creatureCanAttackTime > ((s_NpcParams)((GameObject)gameObject)
+            if (!creatureCanAttack && Time.time - creatureCanAttackTime > ((s_NpcParams)gameObject
                 .GetComponent(typeof(s_NpcParams))).speedAttack + ((s_CreatureFrogAnimationController)((GameObject)
                         gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).animationt["attack"].length) {
                 creatureCanAttack = true;
                 creatureCanAttackTime = Time.time;
             }
             if (Time.time - deathCheckTime > 0.2f) {
-                if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).life_CUR <= 0) {
+                if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).life_CUR <= 0) {
                     StartCoroutine(self.getToDeath());
                 }
                 deathCheckTime = Time.time;
             }
             if (Time.time - lastIdleMusikTime > 20) {
                 lastIdleMusikTime = Time.time;
-                if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving) {
-                    Global._playSound(((GameObject)gameObject), "sound_obj_npcs_npc_froggnome_frogidle");
-                    Global._playSound(((GameObject)gameObject), "sound_obj_npcs_npc_froggnome_rideridle");
+                if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
+                    Global._playSound(gameObject, "sound_obj_npcs_npc_froggnome_frogidle");
+                    Global._playSound(gameObject, "sound_obj_npcs_npc_froggnome_rideridle");
                 }
             }
         }
@@ -322,13 +322,13 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
         if (!isFreezed && !isUnderStrike && !isDroppingHand) {
             if (!isFirstTowerHasBeenJumped && !isFirstTowerHasBeenJumpedFlag || isFirstTowerHasBeenJumped && isFirstTowerHasBeenJumpedFlag) {
                 isUnderStrike = true;
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = false;
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = false;
                 s_AI_npc_FrogGnome_command_StopBeAutomaticBoy();
-                iTween.Stop(((GameObject)gameObject));
+                iTween.Stop(gameObject);
                 if (isCrit) {
-                    ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)(
-                                RuntimeServices.Coerce(((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)), typeof(s_CreatureFrogAnimationController)))).setHitAnimation());
-                    float realanimlengthFULL = ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+                    ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)(
+                                RuntimeServices.Coerce(gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)), typeof(s_CreatureFrogAnimationController)))).setHitAnimation());
+                    float realanimlengthFULL = ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                         .animationt[!hasHand ? "hit" : "hitfrog"].length;
                     if (someFreezeStack.length > 0) {
                         realanimlengthFULL = Global.addPercentOfNumber(realanimlengthFULL, Global._icetower_percentslowage);
@@ -336,9 +336,9 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                     yield return new WaitForSeconds(realanimlengthFULL - (someFreezeStack.length <= 0 ? 0.6f : Global.addPercentOfNumber(
                                 0.6f, Global._icetower_percentslowage)));
                 } else {
-                    ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)(
-                                RuntimeServices.Coerce(((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)), typeof(s_CreatureFrogAnimationController)))).setHitShortAnimation());
-                    float realanimlengthSHORT = ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+                    ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)(
+                                RuntimeServices.Coerce(gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)), typeof(s_CreatureFrogAnimationController)))).setHitShortAnimation());
+                    float realanimlengthSHORT = ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                         .animationt[!hasHand ? "hitshort" : "hitshortfrog"].length;
                     if (someFreezeStack.length > 0) {
                         realanimlengthSHORT = Global.addPercentOfNumber(realanimlengthSHORT, Global._icetower_percentslowage);
@@ -349,11 +349,11 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                     s_AI_npc_FrogGnome_command_BeginBeAutomaticBoy();
                 }
                 if (!isFreezed) {
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
                 }
                 yield return new WaitForSeconds(someFreezeStack.length <= 0 ? 0.7f : Global.addPercentOfNumber(0.7f, Global._icetower_percentslowage));
                 if (!isFreezed) {
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
                 }
                 isUnderStrike = false;
             }
@@ -363,37 +363,37 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     public virtual IEnumerator s_AI_npc_FrogGnome_command_dropoffhand()
     {
         if (!isFreezed) {
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = false;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = false;
             isDroppingHand = true;
             s_AI_npc_FrogGnome_command_StopBeAutomaticBoy();
             hasHand = false;
             isFirstTowerHasBeenJumped = true;
             isFirstTowerHasBeenJumpedFlag = true;
-            iTween.Stop(((GameObject)gameObject));
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setDestroyAnimation(someFreezeStack.length));
-            float realanimlength = ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).animationt["deathfrog"].length;
+            iTween.Stop(gameObject);
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).setDestroyAnimation(someFreezeStack.length));
+            float realanimlength = ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).animationt["deathfrog"].length;
             if (someFreezeStack.length > 0) {
                 realanimlength = Global.addPercentOfNumber(realanimlength, Global._icetower_percentslowage);
             }
             yield return new WaitForSeconds(realanimlength - (someFreezeStack.length <= 0 ? 0.6f : Global.addPercentOfNumber(
                         0.6f, Global._icetower_percentslowage)));
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).xcenteroffset = 1.3f;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).xcenteroffset = 1.3f;
             if (!_isSpeedWasSlowed) {
                 _isSpeedWasSlowed = true;
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed;
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed;
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
             }
-            if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-                ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setWalkAnimation();
+            if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+                ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).setWalkAnimation();
             }
             s_AI_npc_FrogGnome_command_BeginBeAutomaticBoy();
             if (!isFreezed) {
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
             }
             yield return new WaitForSeconds(someFreezeStack.length <= 0 ? 0.7f : Global.addPercentOfNumber(0.7f, Global._icetower_percentslowage));
             if (!isFreezed) {
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
             }
             isDroppingHand = false;
         }
@@ -401,18 +401,18 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
 
     private IEnumerator getToDeath()
     {
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead = true;
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = false;
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead = true;
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = false;
         if (_someEmerald != null) {
             UnityEngine.Object.DestroyImmediate(_someEmerald);
         }
-        if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isEmerald && !RuntimeServices.ToBool(
-                        Global._emeraldsSteps[((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()])) {
+        if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isEmerald && !RuntimeServices.ToBool(
+                        Global._emeraldsSteps[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()])) {
             GameObject someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emeraldback"), new UnityEngine.Vector3(41 - (
-                            (s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward * 4, 0.4f, 23 - ((s_NpcParams)((GameObject)gameObject)
+                            (s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward * 4, 0.4f, 23 - ((s_NpcParams)gameObject
                                 .GetComponent(typeof(s_NpcParams))).row * 4), Quaternion.identity);
-            ((s_EmeraldParams)((someEmerald.transform.Find("mesh"))).GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row;
-            ((s_EmeraldParams)((someEmerald.transform.Find("mesh"))).GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward;
+            ((s_EmeraldParams)((someEmerald.transform.Find("mesh"))).GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row;
+            ((s_EmeraldParams)((someEmerald.transform.Find("mesh"))).GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward;
             someEmerald.name = "emerald_" + UnityEngine.Random.Range(
                             1111, 9999).ToString() + "_" + UnityEngine.Random.Range(1111, 9999).ToString();
             Global._battleEmeraldBotleHoverToons.Add(someEmerald.name, 
@@ -422,23 +422,23 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             Global._battleEmeraldBotles.Add(someEmerald.name, someEmerald);
             Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", someEmerald);
         }
-        if (((GameObject)gameObject) != null) {
+        if (gameObject != null) {
             isFreezed = false;
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(1f);
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(1f);
         }
-        iTween.Stop(((GameObject)gameObject));
-        ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+        iTween.Stop(gameObject);
+        ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
             .setDeathAnimation();
-        yield return new WaitForSeconds(((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+        yield return new WaitForSeconds(((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
             .animationt["death"].length + 1);
-        GameObject somebspGO = Global.TraverseHierarchy(((GameObject)gameObject).transform, "bspdummy");
+        GameObject somebspGO = Global.TraverseHierarchy(gameObject.transform, "bspdummy");
         if (somebspGO != null) {
             UnityEngine.Object.DestroyImmediate(somebspGO);
         }
-        (Global._mobs[((s_NpcParams)((GameObject)gameObject)
-                    .GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable).Remove(((GameObject)gameObject).name);
+        (Global._mobs[((s_NpcParams)gameObject
+                    .GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable).Remove(gameObject.name);
         yield return new WaitForSeconds(3);
-        Global.AnimationDeathWaiterDestroyer(((GameObject)gameObject), 5);
+        Global.AnimationDeathWaiterDestroyer(gameObject, 5);
         if (test_tile1 != null) {
             UnityEngine.Object.DestroyImmediate(test_tile1);
         }
@@ -451,7 +451,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     {
         GameObject target = null;
         Hashtable rowc = ((Hashtable)RuntimeServices.Coerce(Global._mobs[
-                        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()], 
+                        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()], 
                     typeof(Hashtable)));
         IEnumerator iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(rowc);
         while (iterator.MoveNext()) {
@@ -469,11 +469,11 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                 string cura = ((realEnemy.Value as Hashtable)[
                         "go"] as GameObject).name;
                 UnityScript.Lang.UnityRuntimeServices.Update(iterator, realEnemy);
-                if (cura != ((GameObject)gameObject).name) {
-                    if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing == false) {
+                if (cura != gameObject.name) {
+                    if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing == false) {
                         if (!enemyIsDead) {
                             if (enemyIsMadness) {
-                                if (enemyCellForChecking == ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward || enemyCellForChecking == ((s_NpcParams)((GameObject)
+                                if (enemyCellForChecking == ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward || enemyCellForChecking == ((s_NpcParams)((GameObject)
                                             gameObject).GetComponent(typeof(s_NpcParams))).cellForward - 1) {
                                     if (enemyCellForChecking >= -1) {
                                         object somebigattackingtower = (realEnemy.Value as Hashtable)[
@@ -486,7 +486,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                         }
                     } else if (!enemyIsDead) {
                         if (enemyIsMadness) {
-                            if (enemyCellForChecking == ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward || enemyCellForChecking == ((s_NpcParams)((GameObject)
+                            if (enemyCellForChecking == ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward || enemyCellForChecking == ((s_NpcParams)((GameObject)
                                         gameObject).GetComponent(typeof(s_NpcParams))).cellForward + 1) {
                                 if (enemyCellForChecking >= -1) {
                                     object somebigattackingtower = (realEnemy.Value as Hashtable)[
@@ -507,7 +507,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     {
         GameObject target = null;
         Hashtable rowc = ((Hashtable)RuntimeServices.Coerce(Global._mobs[
-                        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString()], 
+                        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()], 
                     typeof(Hashtable)));
         IEnumerator iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(rowc);
         while (iterator.MoveNext()) {
@@ -525,9 +525,9 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                 string cura = ((realEnemy.Value as Hashtable)[
                         "go"] as GameObject).name;
                 UnityScript.Lang.UnityRuntimeServices.Update(iterator, realEnemy);
-                if (cura != ((GameObject)gameObject).name && !enemyIsDead && !enemyIsMadness) {
-                    if (enemyCellForChecking == ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward || 
-                        enemyCellForChecking == ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward - 1) {
+                if (cura != gameObject.name && !enemyIsDead && !enemyIsMadness) {
+                    if (enemyCellForChecking == ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward || 
+                        enemyCellForChecking == ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward - 1) {
                         if (enemyCellForChecking >= -1) {
                             object somebigattackingtower = (realEnemy.Value as Hashtable)[
                                 "go"];
@@ -544,7 +544,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     public virtual GameObject getOnDistanceEnemyForDamaging()
     {
         s_AI_npc_FrogGnome self = this;
-        if (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMadness) {
+        if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMadness) {
             GameObject notmadnessenemy = self.getOnDistanceNotMadnessEnemyForDamaging();
             return notmadnessenemy != null ? notmadnessenemy : null;
         }
@@ -568,62 +568,62 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     private string getOnDistanceEnemyForDamagingSubSome(int dist)
     {
-        return ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).row.ToString(
-                    ) + "_" + (((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).cellForward + (((s_NpcParams)((GameObject)
+        return ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString(
+                    ) + "_" + (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward + (((s_NpcParams)((GameObject)
                                 gameObject).GetComponent(typeof(s_NpcParams))).isForwardGoing ? dist : -1 * dist)).ToString();
     }
     
     private void makeStepForward_forJump()
     {
-        float spl = ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).animationt[
+        float spl = ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).animationt[
                 "runfrog"].length / 2;
-        iTween.Stop(((GameObject)gameObject));
-        UnityEngine.Vector3 realTargetPosition = Global.getVector3OfTileByRowCol(((s_NpcParams)((GameObject)gameObject)
-            .GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
+        iTween.Stop(gameObject);
+        UnityEngine.Vector3 realTargetPosition = Global.getVector3OfTileByRowCol(((s_NpcParams)gameObject
+            .GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
             .cellForward + 1, false, false);
-        ((GameObject)gameObject).transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x - 2, ((GameObject)gameObject).transform.position.y, realTargetPosition.z));
-        iTween.MoveTo(((GameObject)gameObject), iTween.Hash("x", realTargetPosition.x - 2, "y", realTargetPosition.y, 
+        gameObject.transform.LookAt(new UnityEngine.Vector3(realTargetPosition.x - 2, gameObject.transform.position.y, realTargetPosition.z));
+        iTween.MoveTo(gameObject, iTween.Hash("x", realTargetPosition.x - 2, "y", realTargetPosition.y, 
                     "z", realTargetPosition.z, "time", spl, "delay", 0, "easetype", "linear"));
     }
     
     public virtual IEnumerator s_AI_npc_FrogGnome_command_makeJumpOverCurrentTarget()
     {
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = false;
-        ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)(
-                    RuntimeServices.Coerce(((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)), typeof(s_CreatureFrogAnimationController)))).setJumpAnimation());
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = false;
+        ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)(
+                    RuntimeServices.Coerce(gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)), typeof(s_CreatureFrogAnimationController)))).setJumpAnimation());
         makeStepForward_forJump();
-        yield return new WaitForSeconds(((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+        yield return new WaitForSeconds(((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
             .animationt["runfrog"].length);
         if (!_isSpeedWasSlowed) {
             _isSpeedWasSlowed = true;
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed;
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
         }
         isFirstTowerHasBeenJumped = true;
         if (!isFreezed) {
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
         } else {
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(0);
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(0);
         }
     }
     
     public virtual IEnumerator s_AI_npc_FrogGnome_command_makeDamageForCurrentTarget()
     {
         if (_aiCurrentTarget != null && !isFreezed) {
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = false;
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = false;
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                 .setIdleAttackAnimation();
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)(
-                        RuntimeServices.Coerce(((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)), typeof(s_CreatureFrogAnimationController)))).setAttackAnimation());
-            yield return new WaitForSeconds(((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).StartCoroutine(((s_CreatureFrogAnimationController)(
+                        RuntimeServices.Coerce(gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)), typeof(s_CreatureFrogAnimationController)))).setAttackAnimation());
+            yield return new WaitForSeconds(((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                 .animationt["attack"].length - 0.2f);
             if (!isFreezed) {
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
             }
             if (_aiCurrentTarget != null && !isFreezed) {
-                int damage = (int)Mathf.FloorToInt(UnityEngine.Random.Range(((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).damage_MIN, 
-                            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).damage_MAX));
+                int damage = (int)Mathf.FloorToInt(UnityEngine.Random.Range(((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).damage_MIN, 
+                            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).damage_MAX));
                 damage = Global.addDamageBonusFromDrummer(damage);
                 damage = Global.absorbDamageForSpellMagicBarrier(damage);
                 attackRealTarget(damage);
@@ -650,24 +650,24 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     public virtual IEnumerator s_AI_npc_FrogGnome_SPELL_spellfreezing(Hashtable spellhash)
     {
-                if (((GameObject)gameObject) != null && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
+                if (gameObject != null && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
             isFreezed = true;
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isFrozen = true;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isFrozen = true;
             freezeSpellCount++;
-            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), ((GameObject)gameObject)
+            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), gameObject
                 .transform.position, Quaternion.identity);
-            someFreezeFX.transform.parent = Global.TraverseHierarchy(((GameObject)gameObject).transform, "HITPOINT").transform;
+            someFreezeFX.transform.parent = Global.TraverseHierarchy(gameObject.transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = UnityEngine.Vector3.zero;
             someFreezeFX.transform.localEulerAngles = UnityEngine.Vector3.zero;
             someFreezeFX.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
-            float etalonSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
+            float etalonSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
             if (isFirstTowerHasBeenJumpedFlag && isFirstTowerHasBeenJumped || !isFirstTowerHasBeenJumpedFlag && !isFirstTowerHasBeenJumped) {
-                ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+                ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                     .setSpeedForAnimations(0);
             }
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = false;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = false;
             s_AI_npc_FrogGnome_command_StopBeAutomaticBoy();
-            iTween.Stop(((GameObject)gameObject));
+            iTween.Stop(gameObject);
             yield return new WaitForSeconds((float)float.Parse((string)RuntimeServices.Coerce(spellhash[
                                 "duration"], typeof(string)), System.Globalization.CultureInfo.InvariantCulture));
             freezeSpellCount--;
@@ -676,17 +676,17 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                 if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
                 yield break;
             }
-            if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isSlept) {
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
+            if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isSlept) {
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
             }
-            if (((GameObject)gameObject) != null) {
-                if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isSlept) {
+            if (gameObject != null) {
+                if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isSlept) {
                     isFreezed = false;
                 }
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isFrozen = false;
-                ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isFrozen = false;
+                ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                     .setSpeedForAnimations(etalonSpeed);
-                if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isSlept) {
+                if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isSlept) {
                     s_AI_npc_FrogGnome_command_BeginBeAutomaticBoy();
                 }
             }
@@ -701,30 +701,30 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     public virtual IEnumerator s_AI_npc_FrogGnome_POPPY_sleep(float duration)
     {
-                if (((GameObject)gameObject) != null && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
+                if (gameObject != null && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
             isFreezed = true;
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isSlept = true;
-            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellsleeping"), ((GameObject)gameObject)
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isSlept = true;
+            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellsleeping"), gameObject
                 .transform.position, Quaternion.identity);
-            someFreezeFX.transform.parent = Global.TraverseHierarchy(((GameObject)gameObject).transform, "HITPOINT").transform;
+            someFreezeFX.transform.parent = Global.TraverseHierarchy(gameObject.transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = UnityEngine.Vector3.zero;
             someFreezeFX.transform.localEulerAngles = UnityEngine.Vector3.zero;
             someFreezeFX.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
                 .setIdleAnimation();
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = false;
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = false;
             s_AI_npc_FrogGnome_command_StopBeAutomaticBoy();
-            iTween.Stop(((GameObject)gameObject));
+            iTween.Stop(gameObject);
             yield return new WaitForSeconds(duration);
-            if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isFrozen) {
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMoving = true;
+            if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isFrozen) {
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving = true;
             }
-            if (((GameObject)gameObject) != null) {
-                if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isFrozen) {
+            if (gameObject != null) {
+                if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isFrozen) {
                     isFreezed = false;
                 }
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isSlept = false;
-                if (!((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isFrozen) {
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isSlept = false;
+                if (!((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isFrozen) {
                     s_AI_npc_FrogGnome_command_BeginBeAutomaticBoy();
                 }
             }
@@ -739,26 +739,26 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     public virtual IEnumerator s_AI_npc_FrogGnome_TOWER_somefreeze(float duration)
     {
-                if (((GameObject)gameObject) != null && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead && !isFreezed) {
+                if (gameObject != null && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead && !isFreezed) {
             someFreezeStack.Push(true);
-            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), ((GameObject)gameObject)
+            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), gameObject
                 .transform.position, Quaternion.identity);
-            someFreezeFX.transform.parent = Global.TraverseHierarchy(((GameObject)gameObject).transform, "HITPOINT").transform;
+            someFreezeFX.transform.parent = Global.TraverseHierarchy(gameObject.transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = UnityEngine.Vector3.zero;
             someFreezeFX.transform.localEulerAngles = UnityEngine.Vector3.zero;
             someFreezeFX.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
-            ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController)))
-                .setSpeedForAnimations(((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed);
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
+            ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController)))
+                .setSpeedForAnimations(((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed);
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
                 .someFreezeWalkSpeed;
             yield return new WaitForSeconds(duration);
             someFreezeStack.Pop();
-            if (((GameObject)gameObject) != null) {
+            if (gameObject != null) {
                 if (someFreezeStack.length <= 0) {
                     if (!isFreezed) {
-                        ((s_CreatureFrogAnimationController)((GameObject)gameObject).GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                        ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
                     }
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
                 }
             }
             if (someFreezeFX != null) {
@@ -772,27 +772,27 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     public virtual void s_AI_npc_FrogGnome_SPELL_spellmadness(Hashtable spellhash)
     {
-                if (((GameObject)gameObject) != null && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isMadness) {
-            GameObject legsGO = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmadness"), ((GameObject)gameObject)
+                if (gameObject != null && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMadness) {
+            GameObject legsGO = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmadness"), gameObject
                 .transform.position, Quaternion.identity);
-            legsGO.transform.parent = Global.TraverseHierarchy(((GameObject)gameObject).transform, "HITPOINT").transform;
+            legsGO.transform.parent = Global.TraverseHierarchy(gameObject.transform, "HITPOINT").transform;
             legsGO.transform.localPosition = new UnityEngine.Vector3(0, 0, 0);
             legsGO.transform.localEulerAngles = UnityEngine.Vector3.zero;
             legsGO.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
-            ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
+            ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
                 .isForwardGoing = false;
             Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[]{"newbattleeffects", 
                         legsGO}));
-            if (((GameObject)gameObject) != null && !((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead) {
-                ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams)))
+            if (gameObject != null && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead) {
+                ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams)))
                     .isMadness = true;
                 if (!_isSpeedWasSlowed) {
                     _isSpeedWasSlowed = true;
                     isFirstTowerHasBeenJumped = true;
                     isFirstTowerHasBeenJumpedFlag = true;
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed;
-                    ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed;
+                    ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
                 }
             }
         }
@@ -801,12 +801,12 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     public virtual void s_AI_npc_FrogGnome_command_beeaten()
     {
         s_AI_npc_FrogGnome_command_StopBeAutomaticBoy();
-        ((s_NpcParams)((GameObject)gameObject).GetComponent(typeof(s_NpcParams))).isDead = true;
-        (Global._mobs[((s_NpcParams)((GameObject)gameObject)
-                    .GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable).Remove(((GameObject)gameObject)
+        ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead = true;
+        (Global._mobs[((s_NpcParams)gameObject
+                    .GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable).Remove(gameObject
                 .name);
-        if (((GameObject)gameObject) != null) {
-            UnityEngine.Object.DestroyImmediate(((GameObject)gameObject));
+        if (gameObject != null) {
+            UnityEngine.Object.DestroyImmediate(gameObject);
         }
     }
 }

@@ -63,86 +63,86 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile1);
         if (this.test_tile2 != (UnityEngine.Object)null)
             UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile2);
-        this.test_tile1 = Global.testDrawTileUnderNpc((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row, (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward);
-        this.test_tile2 = Global.testDrawTileUnderNpc((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row, (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellBackward);
+        this.test_tile1 = Global.testDrawTileUnderNpc((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row, (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward);
+        this.test_tile2 = Global.testDrawTileUnderNpc((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row, (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellBackward);
         this._aiCurrentTarget = this.getOnDistanceEnemyForDamaging();
         if ((UnityEngine.Object) this._aiCurrentTarget != (UnityEngine.Object) null)
         {
-            if (!(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(((Component)this).gameObject.transform.position.x - ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).xcenteroffset, ((Component)this).gameObject.transform.position.y, ((Component)this).gameObject.transform.position.z)) <= (double)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing || !(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(((Component)this).gameObject.transform.position.x + ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).xcenteroffset, ((Component)this).gameObject.transform.position.y, ((Component)this).gameObject.transform.position.z)) <= (double)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing)
+            if (!(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(this.gameObject.transform.position.x - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= (double)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing || !(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(this.gameObject.transform.position.x + ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= (double)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
             {
-                if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving)
+                if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                     hh.makeStepToAttackingTarget();
             }
-            else if (this.creatureCanAttack && !this.isDroppingHand && ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving)
+            else if (this.creatureCanAttack && !this.isDroppingHand && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
             {
-                iTween.Stop(((Component)this).gameObject);
+                iTween.Stop(this.gameObject);
                 this.creatureCanAttack = false;
                 this.creatureCanAttackTime = Time.time;
                 this.StartCoroutine_Auto(this.s_AI_npc_WoodCapral_command_makeDamageForCurrentTarget());
             }
             else
-                iTween.Stop(((Component)this).gameObject);
+                iTween.Stop(this.gameObject);
         }
-        else if ((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward > -4 && ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMadness && !((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing)
+        else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > -4 && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
-            if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving)
+            if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 hh.makeStepBackward();
         }
-        else if ((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing)
+        else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
-            if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving)
+            if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 hh.makeStepForward();
         }
-        else if (Global._battleEmeralds.ContainsKey((object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()) && Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"exists"]) && (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward > 8)
+        else if (Global._battleEmeralds.ContainsKey((object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()) && Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"exists"]) && (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > 8)
         {
-            if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving)
+            if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 hh.makeEmeraldOnTopOfMob();
         }
-        else if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing)
+        else if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
-            if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving)
+            if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 hh.makeStepForwardToEmeraldCastle();
         }
-        else if ((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing)
+        else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
-            if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving)
+            if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 hh.makeStepBackward();
         }
-        else if ((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward <= -4 && !((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing)
+        else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= -4 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
-            if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isEmerald)
-                (Global._battleEmeralds[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
-            ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = false;
-            iTween.Stop(((Component)this).gameObject);
-            ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead = true;
-            UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this).gameObject);
-            (Global._mobs[(object) Convert.ToString(((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)((Component)this).gameObject).name);
+            if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald)
+                (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
+            iTween.Stop(this.gameObject);
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
+            UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+            (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)this.gameObject).name);
         }
-        if ((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isEmerald)
-            (Global._battleEmeralds[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
+        if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald)
+            (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
         this.automaticMashineIntervalReal = UnityEngine.Random.Range(this.automaticMashineIntervalMin, this.automaticMashineIntervalMax);
     }
 
     private void makeEmeraldOnTopOfMob()
     {
         s_AI_npc_WoodCapral c = this;
-        (Global._battleEmeralds[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"exists"] = false;
-        object a = (Global._battleEmeralds[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"go"];
+        (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"exists"] = false;
+        object a = (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"go"];
         if (!(a is UnityEngine.Object))
             a = Boo.Lang.Runtime.RuntimeServices.Coerce(a, typeof(UnityEngine.Object));
         UnityEngine.Object.Destroy((UnityEngine.Object)a);
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isEmerald = true;
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald = true;
         this._someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
-        this._someEmerald.transform.parent = ((Component)this).gameObject.transform;
+        this._someEmerald.transform.parent = this.gameObject.transform;
         this._someEmerald.transform.localPosition = new Vector3(0.0f, 6f, 0.0f);
         c.makeStepBackward();
     }
 
     private void makeStepToAttackingTarget()
     {
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
-        iTween.Stop(((Component)this).gameObject);
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
+        iTween.Stop(this.gameObject);
         Hash hash = new Hash();
         Vector3 position = this._aiCurrentTarget.transform.position;
         float num1 = (float)position.x;
@@ -151,52 +151,52 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         position = this._aiCurrentTarget.transform.position;
         float num3 = (float)position.z;
         Vector3 vector3 = new Vector3(num1, num2, num3);
-        float num4 = UnityEngine.Vector3.Distance(vector3, ((Component)this).gameObject.transform.position);
+        float num4 = UnityEngine.Vector3.Distance(vector3, this.gameObject.transform.position);
         float num5 = (float)vector3.x;
-        position = ((Component)this).gameObject.transform.position;
+        position = this.gameObject.transform.position;
         float num6 = (float)position.y;
         float num7 = (float)vector3.z;
-        ((Component)this).gameObject.transform.LookAt(new Vector3(num5, num6, num7));
+        this.gameObject.transform.LookAt(new Vector3(num5, num6, num7));
         ((Hashtable)hash).Add((object)"x", (object)vector3.x);
         ((Hashtable)hash).Add((object)"y", (object)vector3.y);
         ((Hashtable)hash).Add((object)"z", (object)vector3.z);
-        ((Hashtable)hash).Add((object)"time", (object)(num4 * 1f / ((float)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
+        ((Hashtable)hash).Add((object)"time", (object)(num4 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
         ((Hashtable)hash).Add((object)"delay", (object)0);
         ((Hashtable)hash).Add((object)"easetype", (object)"linear");
-        iTween.MoveTo(((Component)this).gameObject, (Hashtable)hash);
-        if (!((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead)
-            ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
+        iTween.MoveTo(this.gameObject, (Hashtable)hash);
+        if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
     }
 
     private void makeStepForwardToEmeraldCastle()
     {
-        if (Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"]))
+        if (Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"]))
         {
             Global._letNotLooseBattleTime = Time.time;
-            (Global._battleEmeralds[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
-            Global.globalBus.SendMessage("c_GameController_Battle_command_LetEmeraldExplodeOnBattleRow", (object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row));
+            (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
+            Global.globalBus.SendMessage("c_GameController_Battle_command_LetEmeraldExplodeOnBattleRow", (object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row));
         }
         else
         {
-            ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
-            iTween.Stop(((Component)this).gameObject);
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
+            iTween.Stop(this.gameObject);
             Hash hash = new Hash();
             Vector3 vector3 = new Vector3(-0.9429848f, 0.0f, 15.65416f);
-            float num1 = UnityEngine.Vector3.Distance(vector3, ((Component)this).gameObject.transform.position);
+            float num1 = UnityEngine.Vector3.Distance(vector3, this.gameObject.transform.position);
             float num2 = (float)vector3.x;
-            Vector3 position = ((Component)this).gameObject.transform.position;
+            Vector3 position = this.gameObject.transform.position;
             float num3 = (float)position.y;
             float num4 = (float)vector3.z;
-            ((Component)this).gameObject.transform.LookAt(new Vector3(num2, num3, num4));
+            this.gameObject.transform.LookAt(new Vector3(num2, num3, num4));
             ((Hashtable)hash).Add((object)"x", (object)vector3.x);
             ((Hashtable)hash).Add((object)"y", (object)vector3.y);
             ((Hashtable)hash).Add((object)"z", (object)vector3.z);
-            ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
+            ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
             ((Hashtable)hash).Add((object)"delay", (object)0);
             ((Hashtable)hash).Add((object)"easetype", (object)"linear");
-            iTween.MoveTo(((Component)this).gameObject, (Hashtable)hash);
-            if (!((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead)
-                ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
+            iTween.MoveTo(this.gameObject, (Hashtable)hash);
+            if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+                ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
             if (!Global._isFadeDownCounterForLooseBattleGame && !((double)Time.time - (double) Global._letNotLooseBattleTime <= 4.0))
                 Global.globalBus.SendMessage("c_GameController_Battle_command_LetLooseBattleGame");
         }
@@ -204,72 +204,72 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     private void makeStepForward()
     {
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
-        iTween.Stop(((Component)this).gameObject);
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
+        iTween.Stop(this.gameObject);
         Hash hash = new Hash();
-        int row = (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row;
-        int num = (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward + (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isScared ? 0 : 1);
+        int row = (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row;
+        int num = (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward + (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isScared ? 0 : 1);
         Vector3 vector3 = Global.getVector3OfTileByRowCol(row, num, false, false);
-        float num1 = UnityEngine.Vector3.Distance(vector3, ((Component)this).gameObject.transform.position);
+        float num1 = UnityEngine.Vector3.Distance(vector3, this.gameObject.transform.position);
         float num2 = (float)vector3.x;
-        Vector3 position = ((Component)this).gameObject.transform.position;
+        Vector3 position = this.gameObject.transform.position;
         float num3 = (float)position.y;
         float num4 = (float)vector3.z;
-        ((Component)this).gameObject.transform.LookAt(new Vector3(num2, num3, num4));
+        this.gameObject.transform.LookAt(new Vector3(num2, num3, num4));
         ((Hashtable)hash).Add((object)"x", (object)vector3.x);
         ((Hashtable)hash).Add((object)"y", (object)vector3.y);
         ((Hashtable)hash).Add((object)"z", (object)vector3.z);
-        ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
+        ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
         ((Hashtable)hash).Add((object)"delay", (object)0);
         ((Hashtable)hash).Add((object)"easetype", (object)"linear");
-        iTween.MoveTo(((Component)this).gameObject, (Hashtable)hash);
-        if (!((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead)
-            ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
+        iTween.MoveTo(this.gameObject, (Hashtable)hash);
+        if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
     }
 
     private void makeStepBackward()
     {
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
-        iTween.Stop(((Component)this).gameObject);
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
+        iTween.Stop(this.gameObject);
         Hash hash = new Hash();
-        int row = (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row;
-        int num = (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward - (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isScared ? 0 : 1);
+        int row = (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row;
+        int num = (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isScared ? 0 : 1);
         Vector3 vector3 = Global.getVector3OfTileByRowCol(row, num, false, false);
-        float num1 = UnityEngine.Vector3.Distance(vector3, ((Component)this).gameObject.transform.position);
+        float num1 = UnityEngine.Vector3.Distance(vector3, this.gameObject.transform.position);
         float num2 = (float)vector3.x;
-        Vector3 position = ((Component)this).gameObject.transform.position;
+        Vector3 position = this.gameObject.transform.position;
         float num3 = (float)position.y;
         float num4 = (float)vector3.z;
-        ((Component)this).gameObject.transform.LookAt(new Vector3(num2, num3, num4));
+        this.gameObject.transform.LookAt(new Vector3(num2, num3, num4));
         ((Hashtable)hash).Add((object)"x", (object)vector3.x);
         ((Hashtable)hash).Add((object)"y", (object)vector3.y);
         ((Hashtable)hash).Add((object)"z", (object)vector3.z);
-        ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
+        ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
         ((Hashtable)hash).Add((object)"delay", (object)0);
         ((Hashtable)hash).Add((object)"easetype", (object)"linear");
-        iTween.MoveTo(((Component)this).gameObject, (Hashtable)hash);
-        if (!((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead)
-            ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
+        iTween.MoveTo(this.gameObject, (Hashtable)hash);
+        if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
     }
 
     private void calculateCurrentCells()
     {
-        int cellByVector3 = Global.getCellByVector3(new Vector3(((Component)this).gameObject.transform.position.x - ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).xcenteroffset * (float)(!((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing ? -1 : 1), ((Component)this).gameObject.transform.position.y, ((Component)this).gameObject.transform.position.z), false);
-        if (cellByVector3 != (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward)
+        int cellByVector3 = Global.getCellByVector3(new Vector3(this.gameObject.transform.position.x - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset * (float)(!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing ? -1 : 1), this.gameObject.transform.position.y, this.gameObject.transform.position.z), false);
+        if (cellByVector3 != (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward)
         {
-            ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellBackward = ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellBackward = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward;
             foreach (DictionaryEntry dictionaryEntry in Global._battleEmeraldBotles)
 
             {
-                if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(dictionaryEntry.Value, (object)null) && (int)((s_EmeraldParams)(dictionaryEntry.Value as GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == cellByVector3 && (int)((s_EmeraldParams)(dictionaryEntry.Value as GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row)
+                if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(dictionaryEntry.Value, (object)null) && (int)((s_EmeraldParams)(dictionaryEntry.Value as GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == cellByVector3 && (int)((s_EmeraldParams)(dictionaryEntry.Value as GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)
                 {
-                    ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward = cellByVector3;
-                    ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
-                    ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isEmerald = true;
+                    ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = cellByVector3;
+                    ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
+                    ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald = true;
                     this._someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
-                    this._someEmerald.transform.parent = ((Component)this).gameObject.transform;
+                    this._someEmerald.transform.parent = this.gameObject.transform;
                     this._someEmerald.transform.localPosition = new Vector3(0.0f, 6f, 0.0f);
-                    ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward = cellByVector3;
+                    ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = cellByVector3;
                     object obj = dictionaryEntry.Value;
                     if (!(obj is UnityEngine.Object))
                         obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(UnityEngine.Object));
@@ -278,24 +278,24 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 }
             }
         }
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward = cellByVector3;
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = cellByVector3;
     }
 
     public virtual void Update()
     {
         s_AI_npc_WoodCapral b = this;
-        if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead)
+        if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
             return;
         if (Global._isTutorial_woodsoldier_stop)
         {
-            iTween.Stop(((Component)this).gameObject);
-            ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
+            iTween.Stop(this.gameObject);
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
         }
         else
         {
             if ((double)Time.time - (double) this.deathCheckTime > 0.200000002980232)
             {
-                if ((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
+                if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
                     this.StartCoroutine_Auto(b.getToDeath());
                 this.deathCheckTime = Time.time;
             }
@@ -306,7 +306,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                     b.aiStateMashine();
                     this.lastAutomaticMashineTime = Time.time;
                 }
-                if (!this.creatureCanAttack && ((double)Time.time - (double) this.creatureCanAttackTime > (double) ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).speedAttack + (double)((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length))
+                if (!this.creatureCanAttack && ((double)Time.time - (double) this.creatureCanAttackTime > (double) ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).speedAttack + (double)((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length))
                 {
                     this.creatureCanAttack = true;
                     this.creatureCanAttackTime = Time.time;
@@ -320,31 +320,31 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         if (!this.isFreezed && !this.isUnderStrike && !this.isDroppingHand)
         {
             this.isUnderStrike = true;
-            ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = false;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             this.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
-            iTween.Stop(((Component)this).gameObject);
+            iTween.Stop(this.gameObject);
             if (isCrit)
             {
-                ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setHitAnimation());
-                float realanimlengthFULL = ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).animationt["hit"].length;
+                ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setHitAnimation());
+                float realanimlengthFULL = ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["hit"].length;
                 if (this.someFreezeStack.length > 0)
                     realanimlengthFULL = Global.addPercentOfNumber(realanimlengthFULL, Global._icetower_percentslowage);
                 yield return (object)new WaitForSeconds(realanimlengthFULL - (this.someFreezeStack.length > 0 ? Global.addPercentOfNumber(0.6f, Global._icetower_percentslowage) : 0.6f));
             }
             else
             {
-                ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setHitShortAnimation());
-                float realanimlengthSHORT = ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).animationt["hitshort"].length;
+                ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setHitShortAnimation());
+                float realanimlengthSHORT = ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["hitshort"].length;
                 if (this.someFreezeStack.length > 0)
                     realanimlengthSHORT = Global.addPercentOfNumber(realanimlengthSHORT, Global._icetower_percentslowage);
                 yield return (object)new WaitForSeconds(realanimlengthSHORT);
             }
             this.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
             if (!this.isFreezed)
-                ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
             yield return (object)new WaitForSeconds(this.someFreezeStack.length > 0 ? Global.addPercentOfNumber(0.7f, Global._icetower_percentslowage) : 0.7f);
             if (!this.isFreezed)
-                ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
             this.isUnderStrike = false;
         }
     }
@@ -353,22 +353,22 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     {
         if (!this.isFreezed)
         {
-            ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = false;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             this.isDroppingHand = true;
             this.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
             this.hasHand = false;
-            iTween.Stop(((Component)this).gameObject);
-            ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setDestroyAnimation(this.someFreezeStack.length));
-            float realanimlength = ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).animationt["destroy"].length;
+            iTween.Stop(this.gameObject);
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setDestroyAnimation(this.someFreezeStack.length));
+            float realanimlength = ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["destroy"].length;
             if (this.someFreezeStack.length > 0)
                 realanimlength = Global.addPercentOfNumber(realanimlength, Global._icetower_percentslowage);
             yield return (object)new WaitForSeconds(realanimlength - (this.someFreezeStack.length > 0 ? Global.addPercentOfNumber(0.6f, Global._icetower_percentslowage) : 0.6f));
             this.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
             if (!this.isFreezed)
-                ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
             yield return (object)new WaitForSeconds(this.someFreezeStack.length > 0 ? Global.addPercentOfNumber(0.7f, Global._icetower_percentslowage) : 0.7f);
             if (!this.isFreezed)
-                ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
             this.isDroppingHand = false;
         }
     }
@@ -376,19 +376,19 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     private IEnumerator getToDeath()
 
     {
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead = true;
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = false;
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
         if ((UnityEngine.Object) this._someEmerald != (UnityEngine.Object) null)
             UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this._someEmerald);
-        if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isEmerald && !Boo.Lang.Runtime.RuntimeServices.ToBool(Global._emeraldsSteps[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()]))
+        if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald && !Boo.Lang.Runtime.RuntimeServices.ToBool(Global._emeraldsSteps[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()]))
 
         {
-            GameObject someEmerald = (GameObject) UnityEngine.Object.Instantiate(Global.gass.Load("common_emeraldback"), new Vector3((float) (41 - (int) ((s_NpcParams) ((Component) this).GetComponent(typeof (s_NpcParams))).cellForward * 4), 0.4f, (float) (23 - (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row * 4)), Quaternion.identity);
-            ((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row;
-            ((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward;
+            GameObject someEmerald = (GameObject) UnityEngine.Object.Instantiate(Global.gass.Load("common_emeraldback"), new Vector3((float) (41 - (int) ((s_NpcParams) this.GetComponent(typeof (s_NpcParams))).cellForward * 4), 0.4f, (float) (23 - (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row * 4)), Quaternion.identity);
+            ((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row;
+            ((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward;
             ((UnityEngine.Object)someEmerald).name = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("emerald_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1111, 9999).ToString());
 
-            s_EmeraldHoverToon component = ((s_EmeraldHoverToon) ((Component) someEmerald.transform.Find("mesh")).gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
+            s_EmeraldHoverToon component = ((s_EmeraldHoverToon) someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
             Global._battleEmeraldBotleHoverToons.Add(((UnityEngine.Object) someEmerald).name, component);
             Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new UnityScript.Lang.Array(new object[] { (object) "newbattleemerald", (object) someEmerald }));
 
@@ -397,20 +397,20 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", (object) someEmerald);
         }
 
-        if ((UnityEngine.Object) ((Component) this).gameObject != (UnityEngine.Object) null)
+        if ((UnityEngine.Object) this.gameObject != (UnityEngine.Object) null)
         {
             this.isFreezed = false;
-            ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(1f);
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(1f);
         }
-        iTween.Stop(((Component)this).gameObject);
-        ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setDeathAnimation();
-        yield return (object)new WaitForSeconds(((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).animationt["death"].length + 1f);
-        GameObject somebspGO = Global.TraverseHierarchy(((Component)this).transform, "bspdummy");
+        iTween.Stop(this.gameObject);
+        ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setDeathAnimation();
+        yield return (object)new WaitForSeconds(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["death"].length + 1f);
+        GameObject somebspGO = Global.TraverseHierarchy(this.transform, "bspdummy");
         if ((UnityEngine.Object) somebspGO != (UnityEngine.Object) null)
             UnityEngine.Object.DestroyImmediate((UnityEngine.Object) somebspGO);
-        (Global._mobs[(object) Convert.ToString(((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)((Component)this).gameObject).name);
+        (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)this.gameObject).name);
         yield return (object)new WaitForSeconds(3f);
-        Global.AnimationDeathWaiterDestroyer(((Component)this).gameObject, 5);
+        Global.AnimationDeathWaiterDestroyer(this.gameObject, 5);
         if ((UnityEngine.Object) this.test_tile1 != (UnityEngine.Object) null)
             UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this.test_tile1);
         if ((UnityEngine.Object) this.test_tile2 != (UnityEngine.Object) null)
@@ -420,7 +420,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     public virtual GameObject getOnDistanceMadnessEnemyForDamaging()
     {
         GameObject gameObject = (GameObject)null;
-        object a = Global._mobs[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()];
+        object a = Global._mobs[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()];
         if (!(a is Hashtable))
             a = Boo.Lang.Runtime.RuntimeServices.Coerce(a, typeof(Hashtable));
         Hashtable hashtable = (Hashtable)a;
@@ -432,11 +432,11 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 bool isDead = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isDead;
                 bool isMadness = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
                 string name = ((UnityEngine.Object)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject)).name;
-                if (name != ((UnityEngine.Object)((Component)this).gameObject).name)
+                if (name != ((UnityEngine.Object)this.gameObject).name)
                 {
-                    if (!((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing)
+                    if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
                     {
-                        if (!isDead && isMadness && (cellForward == (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
+                        if (!isDead && isMadness && (cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
                         {
                             object obj = (dictionaryEntry.Value as Hashtable)[(object)"go"];
                             if (!(obj is GameObject))
@@ -445,7 +445,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                             break;
                         }
                     }
-                    else if (!isDead && isMadness && (cellForward == (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward + 1) && cellForward >= -1)
+                    else if (!isDead && isMadness && (cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward + 1) && cellForward >= -1)
                     {
                         object obj = (dictionaryEntry.Value as Hashtable)[(object)"go"];
                         if (!(obj is GameObject))
@@ -462,7 +462,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     public virtual GameObject getOnDistanceNotMadnessEnemyForDamaging()
     {
         GameObject gameObject = (GameObject)null;
-        object a = Global._mobs[(object)((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString()];
+        object a = Global._mobs[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()];
         if (!(a is Hashtable))
             a = Boo.Lang.Runtime.RuntimeServices.Coerce(a, typeof(Hashtable));
         Hashtable hashtable = (Hashtable)a;
@@ -474,7 +474,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 bool isDead = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isDead;
                 bool isMadness = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
                 string name = ((UnityEngine.Object)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject)).name;
-                if (name != ((UnityEngine.Object)((Component)this).gameObject).name && !isDead && !isMadness && (cellForward == (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
+                if (name != ((UnityEngine.Object)this.gameObject).name && !isDead && !isMadness && (cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
                 {
                     object obj = (dictionaryEntry.Value as Hashtable)[(object)"go"];
                     if (!(obj is GameObject))
@@ -490,7 +490,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     public virtual GameObject getOnDistanceEnemyForDamaging()
     {
         s_AI_npc_WoodCapral b = this;
-        if (((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMadness)
+        if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
         {
             GameObject distanceNotMadnessEnemyForDamaging = this.getOnDistanceNotMadnessEnemyForDamaging();
             return !((UnityEngine.Object)distanceNotMadnessEnemyForDamaging != (UnityEngine.Object)null) ? null : distanceNotMadnessEnemyForDamaging;
@@ -516,24 +516,24 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     private string getOnDistanceEnemyForDamagingSubSome(int dist)
     {
-        return Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row).ToString(), "_"), (((int)((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).cellForward + (!((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing ? -1 : 1) * dist)).ToString());
+        return Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString(), "_"), (((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward + (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing ? -1 : 1) * dist)).ToString());
     }
 
     public virtual IEnumerator s_AI_npc_WoodCapral_command_makeDamageForCurrentTarget()
     {
         if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null && !this.isFreezed)
         {
-            ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = false;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             if (!this.isDroppingHand)
-                ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setIdleAttackAnimation();
+                ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setIdleAttackAnimation();
             if (!this.isDroppingHand)
-                ((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).setAttackAnimation());
-            yield return (object)new WaitForSeconds(((s_CreatureAnimationController)((Component)this).GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length - 0.2f);
+                ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setAttackAnimation());
+            yield return (object)new WaitForSeconds(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length - 0.2f);
             if (!this.isFreezed)
-                ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMoving = true;
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
             if ((UnityEngine.Object) this._aiCurrentTarget != (UnityEngine.Object) null && !this.isFreezed)
             {
-                int damage = (int) Mathf.FloorToInt((float) UnityEngine.Random.Range((int) ((s_NpcParams) ((Component) this).GetComponent(typeof (s_NpcParams))).damage_MIN, (int) ((s_NpcParams) ((Component) this).GetComponent(typeof (s_NpcParams))).damage_MAX));
+                int damage = (int) Mathf.FloorToInt((float) UnityEngine.Random.Range((int) ((s_NpcParams) this.GetComponent(typeof (s_NpcParams))).damage_MIN, (int) ((s_NpcParams) this.GetComponent(typeof (s_NpcParams))).damage_MAX));
                 damage = Global.addDamageBonusFromDrummer(damage);
                 damage = Global.absorbDamageForSpellMagicBarrier(damage);
                 this.attackRealTarget(damage);
@@ -561,21 +561,21 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     public virtual IEnumerator s_AI_npc_WoodCapral_SPELL_spellfreezing(Hashtable spellhash)
     {
         s_AI_npc_WoodCapral caiNpcWoodCapral = this;
-        if ((UnityEngine.Object)((Component)caiNpcWoodCapral).gameObject != (UnityEngine.Object)null && !((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isDead)
+        if ((UnityEngine.Object)caiNpcWoodCapral.gameObject != (UnityEngine.Object)null && !((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isDead)
         {
             caiNpcWoodCapral.isFreezed = true;
-            ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isFrozen = true;
+            ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen = true;
             freezeSpellCount++;
-            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), ((Component)caiNpcWoodCapral).transform.position, Quaternion.identity);
-            someFreezeFX.transform.parent = Global.TraverseHierarchy(((Component)caiNpcWoodCapral).transform, "HITPOINT").transform;
+            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), caiNpcWoodCapral.transform.position, Quaternion.identity);
+            someFreezeFX.transform.parent = Global.TraverseHierarchy(caiNpcWoodCapral.transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = Vector3.zero;
             someFreezeFX.transform.localEulerAngles = Vector3.zero;
             someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
-            float sped = ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
-            ((s_CreatureAnimationController)((Component)caiNpcWoodCapral).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(0.0f);
-            ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isMoving = false;
+            float sped = ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
+            ((s_CreatureAnimationController)caiNpcWoodCapral.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(0.0f);
+            ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isMoving = false;
             caiNpcWoodCapral.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
-            iTween.Stop(((Component)caiNpcWoodCapral).gameObject);
+            iTween.Stop(caiNpcWoodCapral.gameObject);
             object duration = spellhash[(object)"duration"];
             if (!(duration is string))
                 duration = Boo.Lang.Runtime.RuntimeServices.Coerce(duration, typeof(string));
@@ -587,15 +587,15 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
                 yield break;
             }
-            if (!((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isSlept)
-                ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isMoving = true;
-            if ((UnityEngine.Object)((Component)caiNpcWoodCapral).gameObject != (UnityEngine.Object)null)
+            if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept)
+                ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isMoving = true;
+            if ((UnityEngine.Object)caiNpcWoodCapral.gameObject != (UnityEngine.Object)null)
             {
-                if (!((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isSlept)
+                if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept)
                     caiNpcWoodCapral.isFreezed = false;
-                ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isFrozen = false;
-                ((s_CreatureAnimationController)((Component)caiNpcWoodCapral).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(sped);
-                if (!((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isSlept)
+                ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen = false;
+                ((s_CreatureAnimationController)caiNpcWoodCapral.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(sped);
+                if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept)
                     caiNpcWoodCapral.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
             }
             if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
@@ -608,28 +608,28 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     public virtual IEnumerator s_AI_npc_WoodCapral_POPPY_sleep(float duration)
     {
         s_AI_npc_WoodCapral caiNpcWoodCapral = this;
-        if ((UnityEngine.Object)((Component)caiNpcWoodCapral).gameObject != (UnityEngine.Object)null && !((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isDead)
+        if ((UnityEngine.Object)caiNpcWoodCapral.gameObject != (UnityEngine.Object)null && !((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isDead)
         {
             caiNpcWoodCapral.isFreezed = true;
-            ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isSlept = true;
-            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellsleeping"), ((Component)caiNpcWoodCapral).transform.position, Quaternion.identity);
-            someFreezeFX.transform.parent = Global.TraverseHierarchy(((Component)caiNpcWoodCapral).transform, "HITPOINT").transform;
+            ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept = true;
+            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellsleeping"), caiNpcWoodCapral.transform.position, Quaternion.identity);
+            someFreezeFX.transform.parent = Global.TraverseHierarchy(caiNpcWoodCapral.transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = Vector3.zero;
             someFreezeFX.transform.localEulerAngles = Vector3.zero;
             someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
-            ((s_CreatureAnimationController)((Component)caiNpcWoodCapral).GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
-            ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isMoving = false;
+            ((s_CreatureAnimationController)caiNpcWoodCapral.GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
+            ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isMoving = false;
             caiNpcWoodCapral.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
-            iTween.Stop(((Component)caiNpcWoodCapral).gameObject);
+            iTween.Stop(caiNpcWoodCapral.gameObject);
             yield return (object)new WaitForSeconds(duration);
-            if (!((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isFrozen)
-                ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isMoving = true;
-            if ((UnityEngine.Object)((Component)caiNpcWoodCapral).gameObject != (UnityEngine.Object)null)
+            if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen)
+                ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isMoving = true;
+            if ((UnityEngine.Object)caiNpcWoodCapral.gameObject != (UnityEngine.Object)null)
             {
-                if (!((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isFrozen)
+                if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen)
                     caiNpcWoodCapral.isFreezed = false;
-                ((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isSlept = false;
-                if (!((s_NpcParams)((Component)caiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isFrozen)
+                ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept = false;
+                if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen)
                     caiNpcWoodCapral.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
             }
             if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
@@ -669,27 +669,27 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     public virtual void s_AI_npc_WoodCapral_SPELL_spellmadness(Hashtable spellhash)
     {
-        if ((UnityEngine.Object)((Component)this).gameObject != (UnityEngine.Object)null && !((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMadness)
+        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
         {
-            GameObject madnessFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmadness"), ((Component)this).transform.position, Quaternion.identity);
-            madnessFX.transform.parent = Global.TraverseHierarchy(((Component)this).transform, "HITPOINT").transform;
+            GameObject madnessFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmadness"), this.transform.position, Quaternion.identity);
+            madnessFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
             madnessFX.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
             madnessFX.transform.localEulerAngles = Vector3.zero;
             madnessFX.transform.localScale = new Vector3(1f, 1f, 1f);
-            ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
             Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new UnityScript.Lang.Array(new object[] { (object)"newbattleeffects", (object)madnessFX }));
-            if ((UnityEngine.Object)((Component)this).gameObject != (UnityEngine.Object)null && !((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead)
-                ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isMadness = true;
+            if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness = true;
         }
     }
 
     public virtual void s_AI_npc_WoodCapral_command_beeaten()
     {
         this.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
-        ((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).isDead = true;
-        (Global._mobs[(object) Convert.ToString(((s_NpcParams)((Component)this).GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)((Component)this).gameObject).name);
-        if ((UnityEngine.Object)((Component)this).gameObject != (UnityEngine.Object)null)
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)((Component)this).gameObject);
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
+        (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)this.gameObject).name);
+        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
+            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.gameObject);
     }
 
     public virtual void Main()
