@@ -247,7 +247,6 @@ public class c_StartController : MonoBehaviour
 
     public virtual void _read_ProfilesDatas()
     {
-        var self_ = this;
         bool isAstraDatFileExists = Persist._isExistsFile(Persist.pathForDocumentsFilePersist("astra.dat"));
         if (isAstraDatFileExists)
         {
@@ -258,13 +257,13 @@ public class c_StartController : MonoBehaviour
             }
             catch (Exception)
             {
-                self_.__read_ProfilesDatas_catch_for_ASTRADAT();
+                this.__read_ProfilesDatas_catch_for_ASTRADAT();
                 Global.globalBus.SendMessage("c_MessageController_command_setCorruptedFileMessage", "_read_ProfilesDatas_next_HLP");
             }
         }
         else
         {
-            self_.__read_ProfilesDatas_catch_for_ASTRADAT();
+            this.__read_ProfilesDatas_catch_for_ASTRADAT();
             _read_ProfilesDatas_next_HLP();
         }
     }
@@ -478,7 +477,6 @@ public class c_StartController : MonoBehaviour
 
     void _readLevels_onefile()
     {
-        var self_ = this;
             bool isLevelFileExists = Persist._isExistsFile(Persist.pathForDocumentsFile("levels.ini"));
             if (isLevelFileExists)
             {
@@ -495,7 +493,7 @@ public class c_StartController : MonoBehaviour
                     UnityScript.Lang.UnityRuntimeServices.Update(levelsEnum, levelLine);
                     levelLine = levelLine.Replace(" ", string.Empty);
                     UnityScript.Lang.UnityRuntimeServices.Update(levelsEnum, levelLine);
-                    self_._parseLevelAndAdd(CommonUtils.base64decode(levelLine), levelIndex);
+                    this._parseLevelAndAdd(CommonUtils.base64decode(levelLine), levelIndex);
                     UnityScript.Lang.UnityRuntimeServices.Update(levelsEnum, levelLine);
                     levelIndex++;
                 }
@@ -508,7 +506,6 @@ public class c_StartController : MonoBehaviour
 
     void _readLevelsBrief_onefile()
     {
-        var self_ = this;
             bool isLevelFileExists = Persist._isExistsFile(Persist.pathForDocumentsFile("lb.ini"));
             if (isLevelFileExists)
             {
@@ -525,7 +522,7 @@ public class c_StartController : MonoBehaviour
                     UnityScript.Lang.UnityRuntimeServices.Update(briefEnum, briefLine);
                     briefLine = briefLine.Replace(" ", string.Empty);
                     UnityScript.Lang.UnityRuntimeServices.Update(briefEnum, briefLine);
-                    self_._parseLevelBriefAndAdd(CommonUtils.base64decode(briefLine), briefIndex);
+                    this._parseLevelBriefAndAdd(CommonUtils.base64decode(briefLine), briefIndex);
                     UnityScript.Lang.UnityRuntimeServices.Update(briefEnum, briefLine);
                     briefIndex++;
                 }
@@ -534,15 +531,14 @@ public class c_StartController : MonoBehaviour
 
     void _readLevels_files()
     {
-        var self_ = this;
-            int LevelsCount = self_.howManyLevelsWeHave();
+            int LevelsCount = this.howManyLevelsWeHave();
             for (int i = 0; i < LevelsCount; i++)
             {
                 string levelname = "level" + (i + 1).ToString() + ".txt";
                 if (Persist._isExistsFile(Persist.pathForDocumentsFile(levelname)))
                 {
                     string levelText = Persist.readStringFromFile(levelname);
-                    self_._parseLevelAndAdd(levelText, i);
+                    this._parseLevelAndAdd(levelText, i);
                 }
             }
             Global._gameLevels.Add(LevelsCount.ToString(), new Hashtable { { "map", 1 }, { "cards", new Hashtable() }, { "waves", new UnityScript.Lang.Array() }, { "waveshash", new Hashtable() }, { "slots", 10 } });

@@ -66,9 +66,8 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
 
     private void aiStateMashine()
     {
-        s_AI_npc_OzMonkey hh = this;
 
-        hh.calculateCurrentCells();
+        this.calculateCurrentCells();
 
         if (this.test_tile1 != null)
         {
@@ -90,7 +89,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
             if (!(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new UnityEngine.Vector3(this.gameObject.transform.position.x - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing || !(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new UnityEngine.Vector3(this.gameObject.transform.position.x + ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
             {
 				if(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving) {
-					hh.makeStepToAttackingTarget();
+					this.makeStepToAttackingTarget();
 				}
             }
             else
@@ -113,7 +112,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
             {
 				if(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving) {
-					hh.makeStepForward();
+					this.makeStepForward();
 				}
             }
             else
@@ -121,13 +120,13 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
                 if (Global._battleEmeralds.ContainsKey(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()) && Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)["exists"]) && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > 8)
                 {
 					if(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving) {
-						hh.makeEmeraldOnTopOfMob();
+						this.makeEmeraldOnTopOfMob();
 					}
                 }
                 else
                 {
 					if(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving) {
-						hh.makeStepForwardToEmeraldCastle();
+						this.makeStepForwardToEmeraldCastle();
 					}
                 }
             }
@@ -138,7 +137,6 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
 
     private void makeEmeraldOnTopOfMob()
     {
-        s_AI_npc_OzMonkey c = this;
 
         (Global._battleEmeralds[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)["exists"] = false;
         UnityEngine.Object.Destroy((UnityEngine.Object)(Global._battleEmeralds[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)["go"]);
@@ -151,7 +149,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
         this._someEmerald.transform.parent = this.gameObject.transform;
         this._someEmerald.transform.localPosition = new UnityEngine.Vector3(0, 6, 0);
 
-        c.StartCoroutine_Auto(c.makeFly());
+        this.StartCoroutine_Auto(this.makeFly());
     }
 
     private void makeStepToAttackingTarget()
@@ -263,7 +261,6 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
 
     private System.Collections.IEnumerator makeFly()
     {
-        s_AI_npc_OzMonkey c = this;
         ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).life_CUR = 1000;
         this.s_AI_npc_OzMonkey_command_StopBeAutomaticBoy();
         ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
@@ -302,7 +299,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
 
         yield return new UnityEngine.WaitForSeconds(nextDistance / (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 4f));
 
-        c.StartCoroutine_Auto(c.getToDeath());
+        this.StartCoroutine_Auto(this.getToDeath());
     }
 
     private void calculateCurrentCells()
@@ -341,7 +338,6 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
 
     public virtual void Update()
     {
-        s_AI_npc_OzMonkey uu = this;
         if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
         {
         }
@@ -359,7 +355,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
                 {
                     if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
                     {
-                        this.StartCoroutine_Auto(uu.getToDeath());
+                        this.StartCoroutine_Auto(this.getToDeath());
                     }
                     this.deathCheckTime = UnityEngine.Time.time;
                 }
@@ -368,7 +364,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
                 {
                     if (UnityEngine.Time.time - this.lastAutomaticMashineTime > this.automaticMashineIntervalReal)
                     {
-                        uu.aiStateMashine();
+                        this.aiStateMashine();
                         this.lastAutomaticMashineTime = UnityEngine.Time.time;
                     }
 
@@ -509,10 +505,9 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
 
     public virtual UnityEngine.GameObject getOnDistanceEnemyForDamaging()
     {
-        s_AI_npc_OzMonkey ff = this;
         for (int i = 0; i <= 1; i++)
         {
-            string u = ff.getOnDistanceEnemyForDamagingSubSome(i);
+            string u = this.getOnDistanceEnemyForDamagingSubSome(i);
 
             if (Global._towers.ContainsKey(u))
             {

@@ -103,7 +103,6 @@ public class s_AI_tower_StarTower : MonoBehaviour
 	
 	[Boo.Lang.DuckTyped]
 	public virtual object getOnDistanceEnemyForDamaging (){
-		s_AI_tower_StarTower self_ = this;
 		for (int i = 0; i <= 4; i ++) {
 			Hashtable mobsForFinding = (Hashtable) Boo.Lang.Runtime.RuntimeServices.Coerce(Global._mobs[i.ToString()], typeof(Hashtable));
 			foreach (DictionaryEntry mob in mobsForFinding) {
@@ -119,7 +118,7 @@ public class s_AI_tower_StarTower : MonoBehaviour
 						dwarfIsOnTheGround = true;
 					}
 					if ( !isDwarf ||  isDwarf  &&  dwarfIsOnTheGround != false ) {
-						if ( mobIsDead != true && isOzmonkey != true && self_.isAffectedAreaForShot ( rowNum  ,   cellNum )) {
+						if ( mobIsDead != true && isOzmonkey != true && this.isAffectedAreaForShot ( rowNum  ,   cellNum )) {
 							return (mob.Value as Hashtable)["go"];
 						}
 					}
@@ -130,12 +129,11 @@ public class s_AI_tower_StarTower : MonoBehaviour
 	}
 	
 	public virtual void  s_AI_tower_StarTower_command_makeDamageForCurrentTarget (){
-		s_AI_tower_StarTower self_ = this;
 		if ( this._aiCurrentTarget != null ) {
 			Global._playSound ( this.gameObject , "sound_obj_towers_startower_attack" );
 			if ( this._aiCurrentTarget != null ) {
 				for ( int i = 1; i <= 5; i++ ) {
-					self_.createStarForDamage ( i );
+					this.createStarForDamage ( i );
 				}
 				this.creatureCanAttackTime = Time.time;
 				this._isCurrentAttackForTargetFinal = true;

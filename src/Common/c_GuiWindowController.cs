@@ -35,7 +35,6 @@ public class c_GuiWindowController : MonoBehaviour
 
     public virtual void c_GuiWindowController_command_SetInterface(string what)
     {
-        c_GuiWindowController _GuiWindowController = this;
         
         if (what == "等级 ")
         {
@@ -58,7 +57,7 @@ public class c_GuiWindowController : MonoBehaviour
                     if (what == "Library")
                     {
                         Global._libraryTabsCurrent = "towers";
-                        _GuiWindowController._firstSetCardSelected("towers");
+                        this._firstSetCardSelected("towers");
                         currentInterface = WindowGameInterfaces.Library;
                     }
                     else
@@ -109,7 +108,6 @@ public class c_GuiWindowController : MonoBehaviour
 
     public virtual void OnGUI()
     {
-        c_GuiWindowController _GuiWindowController = this;
         GUI.depth = 2;
         if (Global._isTutorialShowing)
         {
@@ -126,27 +124,27 @@ public class c_GuiWindowController : MonoBehaviour
         WindowGameInterfaces current = currentInterface;
         if (current == WindowGameInterfaces.Rating) {
             Global.setBlackSquareOnScreen();
-            _GuiWindowController.showRatingGraphicFace();
+            this.showRatingGraphicFace();
         }
         else { if (current == WindowGameInterfaces.Briefing) {
             Global.setBlackSquareOnScreen();
-            _GuiWindowController.showBriefingGraphicFace();
+            this.showBriefingGraphicFace();
         }
         else { if (current == WindowGameInterfaces.ProfileList) {
             Global.setBlackSquareOnScreen();
-            _GuiWindowController.showProfileListGraphicFace();
+            this.showProfileListGraphicFace();
         }
         else { if (current == WindowGameInterfaces.Library) {
             Global.setBlackSquareOnScreen();
-            _GuiWindowController.showLibraryGraphicFace();
+            this.showLibraryGraphicFace();
         }
         else { if (current == WindowGameInterfaces.PauseMenu) {
             Global.setBlackSquareOnScreen();
-            _GuiWindowController.showPauseMenuGraphicFace();
+            this.showPauseMenuGraphicFace();
         }
         else { if (current == WindowGameInterfaces.NewCardsAndMobs) {
             Global.setBlackSquareOnScreen();
-            _GuiWindowController.showNewCardsAndMobsGraphicFace();
+            this.showNewCardsAndMobsGraphicFace();
         }
         } } } } }
         if (Global.isGUIWindowDisableFace)
@@ -230,7 +228,6 @@ public class c_GuiWindowController : MonoBehaviour
 
     private void showLibraryGraphicFace()
     {
-        c_GuiWindowController _GuiWindowController = this;
         Event cacheevent = Event.current;
         if (cacheevent.isMouse)
         {
@@ -261,13 +258,13 @@ public class c_GuiWindowController : MonoBehaviour
             {
                 float newoff = (-114 + Screen.height / 2f - Global._mouseX_pos_for_library_slide_off) * (Global._library_deck_height - 293) / 222;
                 float offset = (Global._library_deck_offset_y - newoff) * -1;
-                _GuiWindowController.setLibraryDeckOffset(offset);
+                this.setLibraryDeckOffset(offset);
             }
             if (Global._library_deck_offset_y < 0)
             {
                 if (GUI.RepeatButton(new Rect(521, 109, 22, 23), string.Empty, gstyle_common.new_libraryscreen_btn_slider_up))
                 {
-                    _GuiWindowController.setLibraryDeckOffset(15);
+                    this.setLibraryDeckOffset(15);
                 }
             }
             else
@@ -278,7 +275,7 @@ public class c_GuiWindowController : MonoBehaviour
             {
                 if (GUI.RepeatButton(new Rect(521, 381, 22, 23), string.Empty, gstyle_common.new_libraryscreen_btn_slider_down))
                 {
-                    _GuiWindowController.setLibraryDeckOffset(-15);
+                    this.setLibraryDeckOffset(-15);
                 }
             }
             else
@@ -292,7 +289,7 @@ public class c_GuiWindowController : MonoBehaviour
             if (GUI.Button(new Rect(43 + (slotCounter * 155), 20, 150, 60), string.Empty, Global._libraryTabsCurrent == tabkeyname ? gstyle_common.new_libraryscreen_btn_slot_active : gstyle_common.new_libraryscreen_btn_slot_unactive))
             {
                 Global._playUI("sound_ui_click");
-                _GuiWindowController._firstSetCardSelected(tabkeyname);
+                this._firstSetCardSelected(tabkeyname);
             }
             Global.GUILabelStroke(new Rect(43 + (slotCounter * 155), 32, 150, 60), (string)Global._libraryTabsNames[tabkeyname], gstyle_common.font_arial_24_bold_center_s, gstyle_common.font_arial_24_bold_center);
             slotCounter++;

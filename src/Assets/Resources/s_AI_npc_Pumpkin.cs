@@ -55,8 +55,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
     }
     private void aiStateMashine()
     {
-        s_AI_npc_Pumpkin _self_ = this;
-        _self_.calculateCurrentCells();
+        this.calculateCurrentCells();
         if (this.test_tile1 != null)
         {
             UnityEngine.Object.DestroyImmediate(this.test_tile1);
@@ -74,14 +73,14 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
             {
                 if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 {
-                    _self_.makeStepToAttackingTarget();
+                    this.makeStepToAttackingTarget();
                 }
             }
             else if (!(Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(this.gameObject.transform.position.x + ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
             {
                 if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 {
-                    _self_.makeStepToAttackingTarget();
+                    this.makeStepToAttackingTarget();
                 }
             }
             else
@@ -103,7 +102,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
         {
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
             {
-                _self_.makeStepForward();
+                this.makeStepForward();
             }
         }
         else if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > 15 && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
@@ -192,7 +191,6 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
     }
     public virtual void Update()
     {
-        s_AI_npc_Pumpkin _self_ = this;
         if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
         {
             return;
@@ -203,7 +201,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
             {
                 if (this._is_some_freezing)
                 {
-                    this.StartCoroutine_Auto(_self_.getToDeath());
+                    this.StartCoroutine_Auto(this.getToDeath());
                 }
                 else if (!this.isExploding)
                 {
@@ -220,7 +218,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
         {
             if (Time.time - this.lastAutomaticMashineTime > this.automaticMashineIntervalReal)
             {
-                _self_.aiStateMashine();
+                this.aiStateMashine();
                 this.lastAutomaticMashineTime = Time.time;
             }
             if (!this.creatureCanAttack && Time.time - this.creatureCanAttackTime > ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).speedAttack + ((s_CreaturePumpkinAnimationController)this.GetComponent(typeof(s_CreaturePumpkinAnimationController))).animationt["attack"].length)
@@ -388,15 +386,14 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
     }
     public virtual GameObject getOnDistanceEnemyForDamaging()
     {
-        s_AI_npc_Pumpkin _self_ = this;
         if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
         {
-            GameObject notMadnessUnit = _self_.getOnDistanceNotMadnessEnemyForDamaging();
+            GameObject notMadnessUnit = this.getOnDistanceNotMadnessEnemyForDamaging();
             return (!(notMadnessUnit != null)) ? null : notMadnessUnit;
         }
         else
         {
-            GameObject madnessUnit = _self_.getOnDistanceMadnessEnemyForDamaging();
+            GameObject madnessUnit = this.getOnDistanceMadnessEnemyForDamaging();
             if (madnessUnit != null)
             {
                 return madnessUnit;
@@ -405,7 +402,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
             {
                 for (int i = 0; i <= 1; i++)
                 {
-                    string tmpObjPlace = _self_.getOnDistanceEnemyForDamagingSubSome(i);
+                    string tmpObjPlace = this.getOnDistanceEnemyForDamagingSubSome(i);
                     if (Global._towers.ContainsKey(tmpObjPlace))
                     {
                         GameObject someTower = (GameObject)RuntimeServices.Coerce(((Hashtable)Global._towers[tmpObjPlace])["go"], typeof(GameObject));

@@ -65,8 +65,7 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 
 	private void aiStateMashine()
 	{
-		s_AI_npc_MushRoom s_AI_npc_MushRoom = this;
-		s_AI_npc_MushRoom.calculateCurrentCells();
+		this.calculateCurrentCells();
 		if (this.test_tile1 != null)
 		{
 			UnityEngine.Object.DestroyImmediate(this.test_tile1);
@@ -84,14 +83,14 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 			{
 				if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving)
 				{
-					s_AI_npc_MushRoom.makeStepToAttackingTarget();
+					this.makeStepToAttackingTarget();
 				}
 			}
 			else if (!(Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(base.gameObject.transform.position.x + ((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).xcenteroffset, base.gameObject.transform.position.y, base.gameObject.transform.position.z)) <= ((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isForwardGoing)
 			{
 				if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving)
 				{
-					s_AI_npc_MushRoom.makeStepToAttackingTarget();
+					this.makeStepToAttackingTarget();
 				}
 			}
 			else if (this.creatureCanAttack && !this.isDroppingHand && ((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving)
@@ -110,35 +109,35 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 		{
 			if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving)
 			{
-				s_AI_npc_MushRoom.makeStepBackward();
+				this.makeStepBackward();
 			}
 		}
 		else if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isForwardGoing)
 		{
 			if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving)
 			{
-				s_AI_npc_MushRoom.makeStepForward();
+				this.makeStepForward();
 			}
 		}
 		else if (Global._battleEmeralds.ContainsKey(((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).row.ToString()) && RuntimeServices.ToBool((Global._battleEmeralds[((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["exists"]) && ((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).cellForward > 8)
 		{
 			if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving)
 			{
-				s_AI_npc_MushRoom.makeEmeraldOnTopOfMob();
+				this.makeEmeraldOnTopOfMob();
 			}
 		}
 		else if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isForwardGoing)
 		{
 			if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving)
 			{
-				s_AI_npc_MushRoom.makeStepForwardToEmeraldCastle();
+				this.makeStepForwardToEmeraldCastle();
 			}
 		}
 		else if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isForwardGoing)
 		{
 			if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMoving)
 			{
-				s_AI_npc_MushRoom.makeStepBackward();
+				this.makeStepBackward();
 			}
 		}
 		else if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).cellForward <= -4 && !((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isForwardGoing)
@@ -162,7 +161,6 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 
 	private void makeEmeraldOnTopOfMob()
 	{
-		s_AI_npc_MushRoom s_AI_npc_MushRoom = this;
 		(Global._battleEmeralds[((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["exists"] = false;
 		object obj = (Global._battleEmeralds[((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["go"];
 
@@ -172,7 +170,7 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 		this._someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
 		this._someEmerald.transform.parent = base.gameObject.transform;
 		this._someEmerald.transform.localPosition = new Vector3(0f, 6f, 0f);
-		s_AI_npc_MushRoom.makeStepBackward();
+		this.makeStepBackward();
 	}
 
 	private void makeStepToAttackingTarget()
@@ -341,7 +339,6 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 
 	public virtual void Update()
 	{
-		s_AI_npc_MushRoom self = this;
 		if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isDead)
 		{
 		}
@@ -356,7 +353,7 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 			{
 				if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
 				{
-					base.StartCoroutine_Auto(self.getToDeath());
+					base.StartCoroutine_Auto(this.getToDeath());
 				}
 				this.deathCheckTime = Time.time;
 			}
@@ -364,7 +361,7 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 			{
 				if (!((Time.time - this.lastAutomaticMashineTime <= this.automaticMashineIntervalReal)))
 				{
-					self.aiStateMashine();
+					this.aiStateMashine();
 					this.lastAutomaticMashineTime = Time.time;
 				}
 				if (!this.creatureCanAttack && !((Time.time - this.creatureCanAttackTime <= ((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).speedAttack + ((s_CreatureAnimationController)base.GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length)))
@@ -616,7 +613,6 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 
 	public virtual GameObject getOnDistanceEnemyForDamaging()
 	{
-		s_AI_npc_MushRoom self = this;
 		object result;
 		if (((s_NpcParams)base.GetComponent(typeof(s_NpcParams))).isMadness)
 		{
@@ -642,7 +638,7 @@ public class s_AI_npc_MushRoom : MonoBehaviour
 			{
 				for (int i = 0; i <= 1; i++)
 				{
-					string onDistanceEnemyForDamagingSubSome = self.getOnDistanceEnemyForDamagingSubSome(i);
+					string onDistanceEnemyForDamagingSubSome = this.getOnDistanceEnemyForDamagingSubSome(i);
 					if (Global._towers.ContainsKey(onDistanceEnemyForDamagingSubSome))
 					{
 						object obj = (Global._towers[onDistanceEnemyForDamagingSubSome] as Hashtable)["go"];

@@ -106,8 +106,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour
 
     private void aiStateMashine()
     {
-        s_AI_npc_Dwarf self = this;
-        self.calculateCurrentCells();
+        this.calculateCurrentCells();
         if (test_tile1 != null)
         {
             DestroyImmediate(test_tile1);
@@ -125,7 +124,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour
             {
                 if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
                 {
-                    self.makeStepToAttackingTarget();
+                    this.makeStepToAttackingTarget();
                 }
             }
             else if (creatureCanAttack && !isDroppingHand && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
@@ -144,28 +143,28 @@ public class s_AI_npc_Dwarf : MonoBehaviour
         {
             if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
             {
-                self.makeStepBackward();
+                this.makeStepBackward();
             }
         }
         else if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward <= 7 && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
             if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
             {
-                self.makeStepForward();
+                this.makeStepForward();
             }
         }
         else if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward > 7 && !_isDwarfOnTheGround)
         {
             if (!_isDwarfOnTheGround_inging)
             {
-                StartCoroutine_Auto(self.setDwarfOnTheGround());
+                StartCoroutine_Auto(this.setDwarfOnTheGround());
             }
         }
         else if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
             if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
             {
-                self.makeStepBackward();
+                this.makeStepBackward();
             }
         }
         else if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward <= -4 && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
@@ -338,7 +337,6 @@ public class s_AI_npc_Dwarf : MonoBehaviour
 
     public virtual void Update()
     {
-        s_AI_npc_Dwarf self = this;
         if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
         {
             return;
@@ -353,7 +351,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour
         {
             if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
             {
-                StartCoroutine_Auto(self.getToDeath());
+                StartCoroutine_Auto(this.getToDeath());
             }
             deathCheckTime = Time.time;
         }
@@ -363,7 +361,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour
         }
         if (!(Time.time - lastAutomaticMashineTime <= automaticMashineIntervalReal))
         {
-            self.aiStateMashine();
+            this.aiStateMashine();
             lastAutomaticMashineTime = Time.time;
         }
         if (!creatureCanAttack && !(Time.time - creatureCanAttackTime <= ((s_NpcParams)GetComponent(typeof(s_NpcParams))).speedAttack + ((s_CreatureDwarfAnimationController)GetComponent(typeof(s_CreatureDwarfAnimationController))).animationt["attack"].length))
@@ -538,7 +536,6 @@ public class s_AI_npc_Dwarf : MonoBehaviour
 
     public virtual GameObject getOnDistanceEnemyForDamaging()
     {
-        s_AI_npc_Dwarf self = this;
         GameObject result;
         if (((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness)
         {
@@ -556,7 +553,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour
             {
                 for (int i = 0; i <= 1; i++)
                 {
-                    string towerKey = self.getOnDistanceEnemyForDamagingSubSome(i);
+                    string towerKey = this.getOnDistanceEnemyForDamagingSubSome(i);
                     if (!Global._towers.ContainsKey(towerKey))
                     {
                         continue;

@@ -26,7 +26,6 @@ public class s_AI_tower_SuperWall : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		s_AI_tower_SuperWall self = this;
 		if (((s_CardParams) GetComponent(typeof(s_CardParams))).isDead)
 		{
 			return;
@@ -45,7 +44,7 @@ public class s_AI_tower_SuperWall : MonoBehaviour
 			}
 			else if (((s_CardParams) GetComponent(typeof(s_CardParams))).life_CUR <= 0)
 			{
-				StartCoroutine_Auto(self.getToDeath());
+				StartCoroutine_Auto(this.getToDeath());
 			}
 			deathCheckTime = Time.time;
 		}

@@ -72,14 +72,13 @@ public class s_AI_tower_Kustarium : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		s_AI_tower_Kustarium self = this;
 		if (!isAutomaticMode || ((s_CardParams) GetComponent(typeof(s_CardParams))).isDead)
 		{
 			return;
 		}
 		if (!(Time.time - lastAutomaticMashineTime <= automaticMashineIntervalReal))
 		{
-			self.aiStateMashine();
+			this.aiStateMashine();
 			lastAutomaticMashineTime = Time.time;
 		}
 		if (_isCurrentAttackForTargetFinal && !(Time.time - creatureCanAttackTime <= ((s_CardParams) GetComponent(typeof(s_CardParams))).speedAttack))
@@ -91,7 +90,7 @@ public class s_AI_tower_Kustarium : MonoBehaviour
 		{
 			if (((s_CardParams) GetComponent(typeof(s_CardParams))).life_CUR <= 0 || chargesFear <= 0)
 			{
-				StartCoroutine_Auto(self.getToDeath());
+				StartCoroutine_Auto(this.getToDeath());
 			}
 			deathCheckTime = Time.time;
 		}

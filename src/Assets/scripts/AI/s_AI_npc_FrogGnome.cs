@@ -60,8 +60,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     private void aiStateMashine()
     {
-        s_AI_npc_FrogGnome self = this;
-        self.calculateCurrentCells();
+        this.calculateCurrentCells();
         if (test_tile1 != null) {
             UnityEngine.Object.DestroyImmediate(test_tile1);
         }
@@ -78,7 +77,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             if (!(UnityEngine.Vector3.Distance(_aiCurrentTarget.transform.position, new UnityEngine.Vector3(gameObject.transform.position.x - ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).xcenteroffset, gameObject.transform.position.y, gameObject.transform.position.z)) <= ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing ||
             !(UnityEngine.Vector3.Distance(_aiCurrentTarget.transform.position, new UnityEngine.Vector3(gameObject.transform.position.x + ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).xcenteroffset, gameObject.transform.position.y, gameObject.transform.position.z)) <= ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
                 if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
-                    self.makeStepToAttackingTarget();
+                    this.makeStepToAttackingTarget();
                 }
             } else if (!isFirstTowerHasBeenJumped && _aiCurrentTarget.GetComponent(typeof(s_CardParams)) != null && ((s_CardParams)_aiCurrentTarget.GetComponent(typeof(s_CardParams))).label != "superwall") {
                 if (!isFirstTowerHasBeenJumpedFlag) {
@@ -96,24 +95,24 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
         } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward > -4 && ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMadness && 
             !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
             if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
-                self.makeStepBackward();
+                this.makeStepBackward();
             }
         } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
             if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
-                self.makeStepForward();
+                this.makeStepForward();
             }
         } else if (Global._battleEmeralds.ContainsKey(((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()) && RuntimeServices.ToBool((Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["exists"]) && 
             ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward > 8) {
             if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
-                self.makeEmeraldOnTopOfMob();
+                this.makeEmeraldOnTopOfMob();
             }
         } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
             if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
-                self.makeStepForwardToEmeraldCastle();
+                this.makeStepForwardToEmeraldCastle();
             }
         } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
             if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMoving) {
-                self.makeStepBackward();
+                this.makeStepBackward();
             }
         } else if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).cellForward <= -4 && 
             !((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing) {
@@ -136,7 +135,6 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     private void makeEmeraldOnTopOfMob()
     {
-        s_AI_npc_FrogGnome self = this;
         (Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["exists"] = false;
         UnityEngine.Object.Destroy((UnityEngine.Object)RuntimeServices.Coerce((Global._battleEmeralds[((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).row.ToString()] as Hashtable)["go"], typeof(UnityEngine.Object)));
         ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
@@ -150,7 +148,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed;
             ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
         }
-        self.makeStepBackward();
+        this.makeStepBackward();
     }
     
     private void makeStepToAttackingTarget()
@@ -284,7 +282,6 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     public virtual void Update()
     {
-        s_AI_npc_FrogGnome self = this;
         if (!isAutomaticMode || ((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isDead || 
             isDroppingHand) {
         }  else if (Global._isTutorial_woodsoldier_stop) {
@@ -292,7 +289,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             ((s_CreatureFrogAnimationController)gameObject.GetComponent(typeof(s_CreatureFrogAnimationController))).setIdleAnimation();
         } else {
             if (Time.time - lastAutomaticMashineTime > automaticMashineIntervalReal) {
-                self.aiStateMashine();
+                this.aiStateMashine();
                 lastAutomaticMashineTime = Time.time;
             }
             if (!creatureCanAttack && Time.time - creatureCanAttackTime > ((s_NpcParams)gameObject
@@ -303,7 +300,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             }
             if (Time.time - deathCheckTime > 0.2f) {
                 if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).life_CUR <= 0) {
-                    StartCoroutine(self.getToDeath());
+                    StartCoroutine(this.getToDeath());
                 }
                 deathCheckTime = Time.time;
             }
@@ -543,17 +540,16 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
     
     public virtual GameObject getOnDistanceEnemyForDamaging()
     {
-        s_AI_npc_FrogGnome self = this;
         if (((s_NpcParams)gameObject.GetComponent(typeof(s_NpcParams))).isMadness) {
-            GameObject notmadnessenemy = self.getOnDistanceNotMadnessEnemyForDamaging();
+            GameObject notmadnessenemy = this.getOnDistanceNotMadnessEnemyForDamaging();
             return notmadnessenemy != null ? notmadnessenemy : null;
         }
-        GameObject madnessenemy = self.getOnDistanceMadnessEnemyForDamaging();
+        GameObject madnessenemy = this.getOnDistanceMadnessEnemyForDamaging();
         if (madnessenemy != null) {
             return madnessenemy;
         }
         for (int ixx = 0; ixx <= 1; ixx++) {
-            string enemyhashString = self.getOnDistanceEnemyForDamagingSubSome(ixx);
+            string enemyhashString = this.getOnDistanceEnemyForDamagingSubSome(ixx);
             if (Global._towers.ContainsKey(enemyhashString)) {
                 object somebigattackingtower = (Global._towers[enemyhashString] as Hashtable)[
                     "go"];

@@ -57,7 +57,6 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     private void aiStateMashine()
 
     {
-        s_AI_npc_WoodCapral hh = this;
         this.calculateCurrentCells();
         if (this.test_tile1 != (UnityEngine.Object)null)
             UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile1);
@@ -71,7 +70,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             if (!(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(this.gameObject.transform.position.x - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= (double)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing || !(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(this.gameObject.transform.position.x + ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= (double)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
             {
                 if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
-                    hh.makeStepToAttackingTarget();
+                    this.makeStepToAttackingTarget();
             }
             else if (this.creatureCanAttack && !this.isDroppingHand && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
             {
@@ -86,27 +85,27 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > -4 && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
-                hh.makeStepBackward();
+                this.makeStepBackward();
         }
         else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= 8 && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
-                hh.makeStepForward();
+                this.makeStepForward();
         }
         else if (Global._battleEmeralds.ContainsKey((object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()) && Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"exists"]) && (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > 8)
         {
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
-                hh.makeEmeraldOnTopOfMob();
+                this.makeEmeraldOnTopOfMob();
         }
         else if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
-                hh.makeStepForwardToEmeraldCastle();
+                this.makeStepForwardToEmeraldCastle();
         }
         else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > -4 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
-                hh.makeStepBackward();
+                this.makeStepBackward();
         }
         else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= -4 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
@@ -125,7 +124,6 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     private void makeEmeraldOnTopOfMob()
     {
-        s_AI_npc_WoodCapral c = this;
         (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"exists"] = false;
         object a = (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"go"];
         if (!(a is UnityEngine.Object))
@@ -136,7 +134,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         this._someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
         this._someEmerald.transform.parent = this.gameObject.transform;
         this._someEmerald.transform.localPosition = new Vector3(0.0f, 6f, 0.0f);
-        c.makeStepBackward();
+        this.makeStepBackward();
     }
 
     private void makeStepToAttackingTarget()
@@ -283,7 +281,6 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     public virtual void Update()
     {
-        s_AI_npc_WoodCapral b = this;
         if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
             return;
         if (Global._isTutorial_woodsoldier_stop)
@@ -296,14 +293,14 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             if ((double)Time.time - (double) this.deathCheckTime > 0.200000002980232)
             {
                 if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
-                    this.StartCoroutine_Auto(b.getToDeath());
+                    this.StartCoroutine_Auto(this.getToDeath());
                 this.deathCheckTime = Time.time;
             }
             if (this.isAutomaticMode && !this.isDroppingHand)
             {
                 if ((double)Time.time - (double) this.lastAutomaticMashineTime > (double) this.automaticMashineIntervalReal)
                 {
-                    b.aiStateMashine();
+                    this.aiStateMashine();
                     this.lastAutomaticMashineTime = Time.time;
                 }
                 if (!this.creatureCanAttack && ((double)Time.time - (double) this.creatureCanAttackTime > (double) ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).speedAttack + (double)((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length))
@@ -489,7 +486,6 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     public virtual GameObject getOnDistanceEnemyForDamaging()
     {
-        s_AI_npc_WoodCapral b = this;
         if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
         {
             GameObject distanceNotMadnessEnemyForDamaging = this.getOnDistanceNotMadnessEnemyForDamaging();
@@ -500,7 +496,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             return distanceMadnessEnemyForDamaging;
         for (int index = 0; index <= 1; ++index)
         {
-            string key = b.getOnDistanceEnemyForDamagingSubSome(index);
+            string key = this.getOnDistanceEnemyForDamagingSubSome(index);
             if (Global._towers.ContainsKey((object)key))
             {
                 object obj = (Global._towers[(object)key] as Hashtable)[(object)"go"];
@@ -560,22 +556,21 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     public virtual IEnumerator s_AI_npc_WoodCapral_SPELL_spellfreezing(Hashtable spellhash)
     {
-        s_AI_npc_WoodCapral caiNpcWoodCapral = this;
-        if ((UnityEngine.Object)caiNpcWoodCapral.gameObject != (UnityEngine.Object)null && !((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isDead)
+        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
         {
-            caiNpcWoodCapral.isFreezed = true;
-            ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen = true;
+            this.isFreezed = true;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = true;
             freezeSpellCount++;
-            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), caiNpcWoodCapral.transform.position, Quaternion.identity);
-            someFreezeFX.transform.parent = Global.TraverseHierarchy(caiNpcWoodCapral.transform, "HITPOINT").transform;
+            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
+            someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = Vector3.zero;
             someFreezeFX.transform.localEulerAngles = Vector3.zero;
             someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
-            float sped = ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
-            ((s_CreatureAnimationController)caiNpcWoodCapral.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(0.0f);
-            ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isMoving = false;
-            caiNpcWoodCapral.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
-            iTween.Stop(caiNpcWoodCapral.gameObject);
+            float sped = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(0.0f);
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
+            this.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
+            iTween.Stop(this.gameObject);
             object duration = spellhash[(object)"duration"];
             if (!(duration is string))
                 duration = Boo.Lang.Runtime.RuntimeServices.Coerce(duration, typeof(string));
@@ -587,16 +582,16 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
                 yield break;
             }
-            if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept)
-                ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isMoving = true;
-            if ((UnityEngine.Object)caiNpcWoodCapral.gameObject != (UnityEngine.Object)null)
+            if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
+            if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
             {
-                if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept)
-                    caiNpcWoodCapral.isFreezed = false;
-                ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen = false;
-                ((s_CreatureAnimationController)caiNpcWoodCapral.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(sped);
-                if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept)
-                    caiNpcWoodCapral.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
+                if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
+                    this.isFreezed = false;
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = false;
+                ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(sped);
+                if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
+                    this.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
             }
             if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
                 Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
@@ -607,30 +602,29 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     public virtual IEnumerator s_AI_npc_WoodCapral_POPPY_sleep(float duration)
     {
-        s_AI_npc_WoodCapral caiNpcWoodCapral = this;
-        if ((UnityEngine.Object)caiNpcWoodCapral.gameObject != (UnityEngine.Object)null && !((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isDead)
+        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
         {
-            caiNpcWoodCapral.isFreezed = true;
-            ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept = true;
-            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellsleeping"), caiNpcWoodCapral.transform.position, Quaternion.identity);
-            someFreezeFX.transform.parent = Global.TraverseHierarchy(caiNpcWoodCapral.transform, "HITPOINT").transform;
+            this.isFreezed = true;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept = true;
+            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellsleeping"), this.transform.position, Quaternion.identity);
+            someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = Vector3.zero;
             someFreezeFX.transform.localEulerAngles = Vector3.zero;
             someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
-            ((s_CreatureAnimationController)caiNpcWoodCapral.GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
-            ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isMoving = false;
-            caiNpcWoodCapral.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
-            iTween.Stop(caiNpcWoodCapral.gameObject);
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
+            this.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
+            iTween.Stop(this.gameObject);
             yield return (object)new WaitForSeconds(duration);
-            if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen)
-                ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isMoving = true;
-            if ((UnityEngine.Object)caiNpcWoodCapral.gameObject != (UnityEngine.Object)null)
+            if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen)
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
+            if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
             {
-                if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen)
-                    caiNpcWoodCapral.isFreezed = false;
-                ((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isSlept = false;
-                if (!((s_NpcParams)caiNpcWoodCapral.GetComponent(typeof(s_NpcParams))).isFrozen)
-                    caiNpcWoodCapral.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
+                if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen)
+                    this.isFreezed = false;
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept = false;
+                if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen)
+                    this.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
             }
             if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
                 Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
@@ -641,24 +635,23 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     public virtual IEnumerator s_AI_npc_WoodCapral_TOWER_somefreeze(float duration)
     {
-        s_AI_npc_WoodCapral aiNpcWoodCapral = this;
-        if ((UnityEngine.Object)((Component)aiNpcWoodCapral).gameObject != (UnityEngine.Object)null && !((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).isDead && !aiNpcWoodCapral.isFreezed)
+        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
         {
-            aiNpcWoodCapral.someFreezeStack.Push((object)true);
-            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), ((Component)aiNpcWoodCapral).transform.position, Quaternion.identity);
-            someFreezeFX.transform.parent = Global.TraverseHierarchy(((Component)aiNpcWoodCapral).transform, "HITPOINT").transform;
+            this.someFreezeStack.Push((object)true);
+            GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
+            someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
             someFreezeFX.transform.localPosition = Vector3.zero;
             someFreezeFX.transform.localEulerAngles = Vector3.zero;
             someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
-            ((s_CreatureAnimationController)((Component)aiNpcWoodCapral).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed);
-            ((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed);
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
             yield return (object)new WaitForSeconds(duration);
-            aiNpcWoodCapral.someFreezeStack.Pop();
-            if ((UnityEngine.Object)((Component)aiNpcWoodCapral).gameObject != (UnityEngine.Object)null && (int)aiNpcWoodCapral.someFreezeStack.length <= 0)
+            this.someFreezeStack.Pop();
+            if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && (int)this.someFreezeStack.length <= 0)
             {
-                if (!aiNpcWoodCapral.isFreezed)
-                    ((s_CreatureAnimationController)((Component)aiNpcWoodCapral).GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
-                ((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)((Component)aiNpcWoodCapral).GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
+                if (!this.isFreezed)
+                    ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
             }
             if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
                 Global.TurnOffEmittersHierarchy(someFreezeFX.transform);

@@ -43,12 +43,11 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
     }
     void aiStateMashine() {
         UnityScript.Lang.Array targetInfo = getOnDistanceEnemyForDamaging();
-        s_AI_tower_IcetowerMunchkins self = this;
         object targetObject = targetInfo[0];
         if (!(targetObject is GameObject)) {
             targetObject = Boo.Lang.Runtime.RuntimeServices.Coerce(targetObject, typeof(UnityEngine.GameObject));
         }
-        self._aiCurrentTarget = (UnityEngine.GameObject) targetObject;
+        this._aiCurrentTarget = (UnityEngine.GameObject) targetObject;
         _aiCurrentTarget_flag = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(targetInfo[1]);
         if (_aiCurrentTarget_flag && (((UnityEngine.Object)_aiCurrentTarget) != ((UnityEngine.Object)null)) && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isMadness && creatureCanAttack) {
             creatureCanAttack = false;
@@ -158,12 +157,11 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
         if (_aiCurrentTarget != null) {
             UnityEngine.Vector3 spellPosition = spellFlyGO.transform.position;
             if (!((spellPosition.x - Global._offset_shell_charge) <= _aiCurrentTarget.transform.position.x)) {
-                s_AI_tower_IcetowerMunchkins self = this;
                 object emptyEnemy = Global._battleEmptyEnemy[((s_CardParams) GetComponent(typeof(s_CardParams))).row.ToString()];
                 if (!(emptyEnemy is UnityEngine.GameObject)) {
                     emptyEnemy = Boo.Lang.Runtime.RuntimeServices.Coerce(emptyEnemy, typeof(UnityEngine.GameObject));
                 }
-                self._aiCurrentTarget = (UnityEngine.GameObject) emptyEnemy;
+                this._aiCurrentTarget = (UnityEngine.GameObject) emptyEnemy;
             }
             GameObject hitpoint = Global.TraverseHierarchy(_aiCurrentTarget.transform, "HITPOINT");
             iTween.Stop(spellFlyGO);
