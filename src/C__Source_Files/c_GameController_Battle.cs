@@ -1334,13 +1334,13 @@ public class c_GameController_Battle : MonoBehaviour
         }
 
         Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_BeginBeAutomaticBoy", someHorse);
-        if (!((Hashtable) Global._mobs[randomRow.ToString()]).ContainsKey(((UnityEngine.Object) someHorse).name)) 
+        if (!((Hashtable) Global._mobs[randomRow.ToString()]).ContainsKey(someHorse.name)) 
         {
-            ((Hashtable) Global._mobs[randomRow.ToString()]).Add(((UnityEngine.Object) someHorse).name, new Hashtable());
+            ((Hashtable) Global._mobs[randomRow.ToString()]).Add(someHorse.name, new Hashtable());
         }
 
-        ((Hashtable) (((Hashtable) Global._mobs[randomRow.ToString()]))[((UnityEngine.Object) someHorse).name])["hash"] = someMob;
-        ((Hashtable) (((Hashtable) Global._mobs[randomRow.ToString()]))[((UnityEngine.Object) someHorse).name])["go"] = someHorse;
+        ((Hashtable) (((Hashtable) Global._mobs[randomRow.ToString()]))[someHorse.name])["hash"] = someMob;
+        ((Hashtable) (((Hashtable) Global._mobs[randomRow.ToString()]))[someHorse.name])["go"] = someHorse;
         Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[] {
             "newbattlenpcs",
             someHorse

@@ -162,13 +162,13 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		((s_NpcParams)(object)anotherMushroom.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)(object)anotherMushroom.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)(object)anotherMushroom.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
 		((s_CreatureAnimationController)(object)anotherMushroom.GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
 		Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_BeginBeAutomaticBoy", anotherMushroom);
-		if ( !((System.Collections.Hashtable)(Global._mobs[currentRow.ToString()] as System.Collections.Hashtable)).ContainsKey(((UnityEngine.Object)anotherMushroom).name))
+		if ( !((System.Collections.Hashtable)(Global._mobs[currentRow.ToString()] as System.Collections.Hashtable)).ContainsKey(anotherMushroom.name))
 		{
-			(Global._mobs[currentRow.ToString()] as System.Collections.Hashtable).Add(((UnityEngine.Object)anotherMushroom).name, new System.Collections.Hashtable());
+			(Global._mobs[currentRow.ToString()] as System.Collections.Hashtable).Add(anotherMushroom.name, new System.Collections.Hashtable());
 		}
-		System.Collections.Hashtable hash = ((System.Collections.Hashtable)Global._mobs[(currentRow).ToString()])[((UnityEngine.Object)anotherMushroom).name] as System.Collections.Hashtable;
+		System.Collections.Hashtable hash = ((System.Collections.Hashtable)Global._mobs[(currentRow).ToString()])[anotherMushroom.name] as System.Collections.Hashtable;
 		hash[((object)"hash")] = new System.Collections.Hashtable(new Boo.Lang.Hash { { "type", "mushroom" }, { "formation", 0 }, { "isHuge", false }, { "wpause", "20" } });
-		(((System.Collections.Hashtable)Global._mobs[(currentRow).ToString()])[((UnityEngine.Object)anotherMushroom).name] as System.Collections.Hashtable)[((object)"go")] = anotherMushroom;
+		(((System.Collections.Hashtable)Global._mobs[(currentRow).ToString()])[anotherMushroom.name] as System.Collections.Hashtable)[((object)"go")] = anotherMushroom;
 		Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( (object)"newbattlenpcs"), ( anotherMushroom)));
 		return (GameObject)anotherMushroom;
 	}
@@ -253,7 +253,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			iTween.Stop(gameObject);
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead = true;
 			GameObject.Destroy(((UnityEngine.GameObject)gameObject));
-			(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
+			(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(gameObject.name);
 		}
 		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald)
 		{
@@ -523,12 +523,12 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			((s_EmeraldParams)(object)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row;
 			((s_EmeraldParams)(object)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
 			((UnityEngine.GameObject)someEmerald).name = "emerald_" + Random.Range(1111, 9999).ToString() + "_" + Random.Range(1111, 9999).ToString();
-			Global._battleEmeraldBotleHoverToons.Add(((UnityEngine.Object)someEmerald).name, (s_EmeraldHoverToon)someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
+			Global._battleEmeraldBotleHoverToons.Add(someEmerald.name, (s_EmeraldHoverToon)someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
 			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( (object)"newbattleemerald" ), ( ((UnityEngine.GameObject)someEmerald) )));
-			Global._battleEmeraldBotles.Add(((UnityEngine.Object)someEmerald).name, (object)someEmerald);
+			Global._battleEmeraldBotles.Add(someEmerald.name, (object)someEmerald);
 			Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", someEmerald);
 		}
-		if ( ((UnityEngine.Object)gameObject) != null)
+		if ( gameObject != null)
 		{
 			this.isFreezed = false;
 			((s_CreatureDrevenAnimationController)GetComponent(typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(1);
@@ -541,7 +541,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		{
 			GameObject.DestroyImmediate(somebspGO);
 		}
-		(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
+		(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(gameObject.name);
 		yield return new WaitForSeconds(3);
 		Global.AnimationDeathWaiterDestroyer(((UnityEngine.GameObject)gameObject), 5);
 		if ( this.test_tile1 != null)
@@ -573,7 +573,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
 					 string mwname = ((UnityEngine.Object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject)).name;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					if ( mwname != ((UnityEngine.Object)gameObject).name)
+					if ( mwname != gameObject.name)
 					{
 						if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing)
 						{
@@ -618,7 +618,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
 					 string mwname = ((UnityEngine.Object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject)).name;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					if ( mwname != ((UnityEngine.Object)gameObject).name && !isDead && !isMadness && (npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward - 1))
+					if ( mwname != gameObject.name && !isDead && !isMadness && (npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward - 1))
 					{
 						if ( npcCell >= -1)
 						{
@@ -721,7 +721,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	{
 		 GameObject someFreezeFX = null;
 		 float prstoredAnimationSpeed;
-		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
+		if ( gameObject != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
 			this.isFreezed = true;
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen = true;
@@ -748,7 +748,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			{
 				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			}
-			if ( ((UnityEngine.Object)gameObject) != null)
+			if ( gameObject != null)
 			{
 				if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept)
 				{
@@ -775,7 +775,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	public virtual System.Collections.IEnumerator s_AI_npc_Dreven_TOWER_somefreeze( float duration)
 	{
 		 GameObject someFreezeFX = null;
-		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
+		if ( gameObject != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
 		{
 			this.someFreezeStack.Push(true);
 			someFreezeFX = ((GameObject)Instantiate(Global.gass.Load("spells_spellfreezing"), transform.position, Quaternion.identity));
@@ -787,7 +787,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
 			yield return new WaitForSeconds(duration);
 			this.someFreezeStack.Pop();
-			if ( ((UnityEngine.Object)gameObject) != null && this.someFreezeStack.length <= 0)
+			if ( gameObject != null && this.someFreezeStack.length <= 0)
 			{
 				if ( !this.isFreezed)
 				{
@@ -809,7 +809,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	public virtual System.Collections.IEnumerator s_AI_npc_Dreven_POPPY_sleep( float duration)
 	{
 		 GameObject someFreezeFX = null;
-		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
+		if ( gameObject != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 		{
 			this.isFreezed = true;
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isSlept = true;
@@ -827,7 +827,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			{
 				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = true;
 			}
-			if ( ((UnityEngine.Object)gameObject) != null)
+			if ( gameObject != null)
 			{
 				if ( !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isFrozen)
 				{
@@ -852,7 +852,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	public virtual void s_AI_npc_Dreven_SPELL_spellmadness( System.Collections.Hashtable spellhash)
 	{
-		if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness)
+		if ( gameObject != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness)
 		{
 			GameObject someMadnessFX = ((GameObject)Instantiate(Global.gass.Load("spells_spellmadness"), transform.position, Quaternion.identity));
 			someMadnessFX.transform.parent = Global.TraverseHierarchy(transform, "HITPOINT").transform;
@@ -861,7 +861,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			someMadnessFX.transform.localScale = new Vector3( 1, 1, 1);
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
 			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( (object)"newbattleeffects" ), ( someMadnessFX )));
-			if ( ((UnityEngine.Object)gameObject) != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
+			if ( gameObject != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 			{
 				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness = true;
 			}
@@ -872,9 +872,9 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	{
 		this.s_AI_npc_Dreven_command_StopBeAutomaticBoy();
 		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead = true;
-		(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(((UnityEngine.Object)gameObject).name);
+		(Global._mobs[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable).Remove(gameObject.name);
 
-		if ( ((UnityEngine.Object)gameObject) != null)
+		if ( gameObject != null)
 		{
 			GameObject.DestroyImmediate(gameObject);
 		}

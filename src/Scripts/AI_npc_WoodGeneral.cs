@@ -144,7 +144,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			iTween.Stop(this.gameObject);
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
 			UnityEngine.Object.Destroy(this.gameObject);
-			((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(((UnityEngine.Object)this.gameObject).name);
+			((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(this.gameObject.name);
 		}
 		if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald)
 		{
@@ -159,7 +159,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		UnityEngine.Object.Destroy((UnityEngine.Object)((Hashtable)Global._battleEmeralds[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()])["go"]);
 		((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
 		((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald = true;
-		_someEmerald = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
+		_someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
 		_someEmerald.transform.parent = this.gameObject.transform;
 		_someEmerald.transform.localPosition = new Vector3((float)0, (float)6, (float)0);
 		makeStepBackward();
@@ -253,7 +253,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 					((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = num;
 					((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
 					((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald = true;
-					_someEmerald = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
+					_someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
 					_someEmerald.transform.parent = this.gameObject.transform;
 					_someEmerald.transform.localPosition = new Vector3((float)0, (float)6, (float)0);
 					((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = num;
@@ -381,13 +381,13 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		}
 		if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald && !RuntimeServices.ToBool(Global._emeraldsSteps[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]))
 		{
-			GameObject someEmerald = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Global.gass.Load("common_emeraldback"), new Vector3((float)(41 - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward * 4), 0.4f, (float)(23 - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row * 4)), Quaternion.identity);
+			GameObject someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emeraldback"), new Vector3((float)(41 - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward * 4), 0.4f, (float)(23 - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row * 4)), Quaternion.identity);
 			((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row;
 			((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward;
-			((UnityEngine.Object)someEmerald).name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("emerald_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1111, 9999).ToString());
-			Global._battleEmeraldBotleHoverToons.Add((object)((UnityEngine.Object)someEmerald).name, (object)(s_EmeraldHoverToon)someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
+			someEmerald.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("emerald_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1111, 9999).ToString());
+			Global._battleEmeraldBotleHoverToons.Add((object)someEmerald.name, (object)(s_EmeraldHoverToon)someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
 			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new Array(new object[2] { "newbattleemerald", someEmerald }));
-			Global._battleEmeraldBotles.Add((object)((UnityEngine.Object)someEmerald).name, (object)someEmerald);
+			Global._battleEmeraldBotles.Add((object)someEmerald.name, (object)someEmerald);
 			Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", someEmerald);
 		}
 		if (this.gameObject != null)
@@ -403,7 +403,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		{
 			DestroyImmediate(somebspGO);
 		}
-		((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(((UnityEngine.Object)this.gameObject).name);
+		((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(this.gameObject.name);
 		yield return new WaitForSeconds(3f);
 		Global.AnimationDeathWaiterDestroyer(this.gameObject, 5);
 		if (test_tile1 != null)
@@ -436,7 +436,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
 			string text = ((UnityEngine.Object)(GameObject)((Hashtable)dictionaryEntry.Value)["go"]).name;
 			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
-			if (!(text != ((UnityEngine.Object)this.gameObject).name))
+			if (!(text != this.gameObject.name))
 			{
 				continue;
 			}
@@ -477,7 +477,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
 			string text = ((UnityEngine.Object)(GameObject)((Hashtable)dictionaryEntry.Value)["go"]).name;
 			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
-			if (text != ((UnityEngine.Object)this.gameObject).name && !isDead && !isMadness && (cellForward == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
+			if (text != this.gameObject.name && !isDead && !isMadness && (cellForward == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
 			{
 				result = (GameObject)((Hashtable)dictionaryEntry.Value)["go"];
 				break;
@@ -582,7 +582,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			isFreezed = true;
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = true;
 			freezeSpellCount++;
-			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
+			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
@@ -634,7 +634,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		{
 			isFreezed = true;
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept = true;
-			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Global.gass.Load("spells_spellsleeping"), this.transform.position, Quaternion.identity);
+			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellsleeping"), this.transform.position, Quaternion.identity);
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
@@ -676,7 +676,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !isFreezed)
 		{
 			someFreezeStack.Push((object)true);
-			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
+			GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
@@ -708,7 +708,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 	{
 		if (!(this.gameObject == null) && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Global.gass.Load("spells_spellmadness"), this.transform.position, Quaternion.identity);
+			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmadness"), this.transform.position, Quaternion.identity);
 			gameObject.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
 			gameObject.transform.localPosition = new Vector3((float)0, (float)0, (float)0);
 			gameObject.transform.localEulerAngles = Vector3.zero;
@@ -726,7 +726,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 	{
 		s_AI_npc_WoodGeneral_command_StopBeAutomaticBoy();
 		((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
-		((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(((UnityEngine.Object)this.gameObject).name);
+		((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(this.gameObject.name);
 		if (this.gameObject != null)
 		{
 			DestroyImmediate(this.gameObject);

@@ -415,11 +415,11 @@ GameObject generateBrakeCursor() {
 }
 
 void _activateAllTilesOnCatapultCursor() {
-	if (!((UnityEngine.Object) Global._currentSelectedCardCatapultCursorGO == (UnityEngine.Object) null)) {
+	if (!(Global._currentSelectedCardCatapultCursorGO == null)) {
 		for (int r = 0; r < 3; r++) {
 			for (int c = 0; c < 3; c++) {
 				var go = GameObject.Find(((("tilespell_" + r)) + c));
-				if (!((UnityEngine.Object) go == (UnityEngine.Object) null)) {
+				if (!(go == null)) {
 					go.renderer.enabled = true;
 				}
 			}
@@ -428,9 +428,9 @@ void _activateAllTilesOnCatapultCursor() {
 }
 
 void _deactivateTileOnCatapultCursor(int r, int c) {
-	if (!((UnityEngine.Object) Global._currentSelectedCardCatapultCursorGO == (UnityEngine.Object) null)) {
+	if (!(Global._currentSelectedCardCatapultCursorGO == null)) {
 		var go = GameObject.Find(((("tilespell_" + r)) + c));
-		if (!((UnityEngine.Object) go == (UnityEngine.Object) null)) {
+		if (!(go == null)) {
 			go.renderer.enabled = false;
 		}
 	}
@@ -496,7 +496,7 @@ bool isDeathAllMobsInWaves() {
 		System.Collections.Hashtable waveHashTable = (System.Collections.Hashtable) Global._mobs[row.ToString()];
 		foreach (System.Collections.DictionaryEntry wve in waveHashTable) {
 			var go = ((wve.Value as System.Collections.Hashtable)["go"] as GameObject);
-			if ((!((UnityEngine.Object) go == (UnityEngine.Object) null))) {
+			if ((!(go == null))) {
 				if ((!((s_NpcParams)go.GetComponent(typeof(s_NpcParams))).isDead)) {
 					if ((!((s_NpcParams)go.GetComponent(typeof(s_NpcParams))).isMadness)) {
 						return false;
@@ -517,12 +517,12 @@ void breakCardGOOnTheBattleField(Vector3 pos, int r, int c) {
 	if (Global._towers.ContainsKey((r + "_") + c)) {
 		target = ((GameObject) ((System.Collections.Hashtable) Global._towers[((r + "_") + c)])["go"]);
 	}
-	if ((UnityEngine.Object) target == (UnityEngine.Object) null) {
+	if (target == null) {
 		if (Global._traps.ContainsKey((r + "_") + c)) {
 			target = ((GameObject) ((System.Collections.Hashtable) Global._traps[((r + "_") + c)])["go"]);
 		}
 	}
-	if ((!((UnityEngine.Object) target == (UnityEngine.Object) null))) {
+	if ((!(target == null))) {
 		if (!((s_CardParams)target.GetComponent(typeof(s_CardParams))).isDead) {
 			Global.globalBus.SendMessage("c_GameController_CardClassDistribution_command_BrakeBuilding", target);
 		}

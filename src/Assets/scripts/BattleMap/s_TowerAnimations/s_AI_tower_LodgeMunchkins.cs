@@ -66,7 +66,7 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
 
         _aiCurrentTarget = (GameObject)target;
         _aiCurrentTarget_flag = RuntimeServices.UnboxBoolean(targetInfo[1]);
-        if (_aiCurrentTarget_flag && (UnityEngine.Object)_aiCurrentTarget != (UnityEngine.Object)null && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isMadness && creatureCanAttack)
+        if (_aiCurrentTarget_flag && _aiCurrentTarget != null && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isMadness && creatureCanAttack)
         {
             creatureCanAttack = false;
             _isCurrentAttackForTargetFinal = false;
@@ -158,7 +158,7 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
             }
         }
 
-        if ((UnityEngine.Object)nearestEnemy == (UnityEngine.Object)null)
+        if (nearestEnemy == null)
         {
             object emptyEnemy = Global._battleEmptyEnemy[((s_CardParams)this.GetComponent(typeof(s_CardParams))).row.ToString()];
             if (!(emptyEnemy is GameObject))
@@ -174,11 +174,11 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
 
     public virtual IEnumerator s_AI_tower_LodgeMunchkins_command_makeDamageForCurrentTarget()
     {
-        if (this._aiCurrentTarget != (UnityEngine.Object)null)
+        if (this._aiCurrentTarget != null)
         {
             Global._playSound(this.gameObject, "sound_obj_towers_lodgemunchkins_attack");
             yield return new WaitForSeconds(0.1f);
-            if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null)
+            if (this._aiCurrentTarget != null)
             {
                 UnityEngine.GameObject spellFlyGO = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(
                     Global.gass.Load("spells_fireball_fly"),
@@ -207,7 +207,7 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
         float npcGoDistanceWhileFireBallFly = 0;
         float fireDistance = 0;
 
-        if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null)
+        if (this._aiCurrentTarget != null)
         {
             if (spellFlyGO.transform.position.x - Global._offset_shell_charge > this._aiCurrentTarget.transform.position.x)
             {
@@ -249,7 +249,7 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
                 yield return new WaitForSeconds(someTime / 1.5f);
                 StartCoroutine_Auto(this.go_fire_effects(spellFlyGO, depth - 1));
             }
-            else if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null)
+            else if (this._aiCurrentTarget != null)
             {
                 iTween.Stop(spellFlyGO);
                 fireDistance = Vector3.Distance(hitpoint.transform.position, spellFlyGO.transform.position);
@@ -272,7 +272,7 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
 
                 yield return new WaitForSeconds(fireDistance * 1.0f / (this.fireBallSpeed * 1.0f));
 
-                if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null)
+                if (this._aiCurrentTarget != null)
                 {
                     UnityEngine.GameObject spellBumGO = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(
                         Global.gass.Load("spells_fireball_explosion"),
@@ -305,12 +305,12 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
 
                     yield return new WaitForSeconds(1f);
 
-                    if ((UnityEngine.Object)spellBumGO != (UnityEngine.Object)null)
+                    if (spellBumGO != null)
                     {
                         Global.TurnOffEmittersHierarchy(spellBumGO.transform);
                     }
 
-                    if ((UnityEngine.Object)spellBumGO != (UnityEngine.Object)null)
+                    if (spellBumGO != null)
                     {
                         Global.WaiterDestroyer(spellBumGO, 5f);
                     }
@@ -334,12 +334,12 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
 
     private void destroyFireballSpellGO(UnityEngine.GameObject spellFlyGO)
     {
-        if ((UnityEngine.Object)spellFlyGO != (UnityEngine.Object)null)
+        if (spellFlyGO != null)
         {
             Global.TurnOffEmittersHierarchy(spellFlyGO.transform);
         }
 
-        if ((UnityEngine.Object)spellFlyGO != (UnityEngine.Object)null)
+        if (spellFlyGO != null)
         {
             Global.WaiterDestroyer(spellFlyGO, 5f);
         }
@@ -350,12 +350,12 @@ public class s_AI_tower_LodgeMunchkins : MonoBehaviour
 
     private void destroyFireballSpellGOFast(UnityEngine.GameObject spellFlyGO)
     {
-        if ((UnityEngine.Object)spellFlyGO != (UnityEngine.Object)null)
+        if (spellFlyGO != null)
         {
             Global.TurnOffEmittersHierarchy(spellFlyGO.transform);
         }
 
-        if ((UnityEngine.Object)spellFlyGO != (UnityEngine.Object)null)
+        if (spellFlyGO != null)
         {
             Global.WaiterDestroyer(spellFlyGO, 0.3f);
         }

@@ -58,14 +58,14 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     {
         this.calculateCurrentCells();
-        if (this.test_tile1 != (UnityEngine.Object)null)
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile1);
-        if (this.test_tile2 != (UnityEngine.Object)null)
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile2);
+        if (this.test_tile1 != null)
+            UnityEngine.Object.DestroyImmediate(this.test_tile1);
+        if (this.test_tile2 != null)
+            UnityEngine.Object.DestroyImmediate(this.test_tile2);
         this.test_tile1 = Global.testDrawTileUnderNpc((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row, (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward);
         this.test_tile2 = Global.testDrawTileUnderNpc((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row, (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellBackward);
         this._aiCurrentTarget = this.getOnDistanceEnemyForDamaging();
-        if ((UnityEngine.Object) this._aiCurrentTarget != (UnityEngine.Object) null)
+        if (this._aiCurrentTarget != null)
         {
             if (!(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(this.gameObject.transform.position.x - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= (double)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing || !(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new Vector3(this.gameObject.transform.position.x + ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= (double)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
             {
@@ -114,8 +114,8 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             iTween.Stop(this.gameObject);
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
-            (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)this.gameObject).name);
+            UnityEngine.Object.Destroy(this.gameObject);
+            (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)this.gameObject.name);
         }
         if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald)
             (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
@@ -375,26 +375,26 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     {
         ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
         ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
-        if ((UnityEngine.Object) this._someEmerald != (UnityEngine.Object) null)
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this._someEmerald);
+        if (this._someEmerald != null)
+            UnityEngine.Object.DestroyImmediate(this._someEmerald);
         if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald && !Boo.Lang.Runtime.RuntimeServices.ToBool(Global._emeraldsSteps[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()]))
 
         {
             GameObject someEmerald = (GameObject) UnityEngine.Object.Instantiate(Global.gass.Load("common_emeraldback"), new Vector3((float) (41 - (int) ((s_NpcParams) this.GetComponent(typeof (s_NpcParams))).cellForward * 4), 0.4f, (float) (23 - (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row * 4)), Quaternion.identity);
             ((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row;
             ((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward;
-            ((UnityEngine.Object)someEmerald).name = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("emerald_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1111, 9999).ToString());
+            someEmerald.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("emerald_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1111, 9999).ToString());
 
             s_EmeraldHoverToon component = ((s_EmeraldHoverToon) someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
-            Global._battleEmeraldBotleHoverToons.Add(((UnityEngine.Object) someEmerald).name, component);
+            Global._battleEmeraldBotleHoverToons.Add(someEmerald.name, component);
             Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new UnityScript.Lang.Array(new object[] { (object) "newbattleemerald", (object) someEmerald }));
 
-            Global._battleEmeraldBotles.Add(((UnityEngine.Object)someEmerald).name, (object)someEmerald);
+            Global._battleEmeraldBotles.Add(someEmerald.name, (object)someEmerald);
 
             Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", (object) someEmerald);
         }
 
-        if ((UnityEngine.Object) this.gameObject != (UnityEngine.Object) null)
+        if (this.gameObject != null)
         {
             this.isFreezed = false;
             ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(1f);
@@ -403,15 +403,15 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setDeathAnimation();
         yield return (object)new WaitForSeconds(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["death"].length + 1f);
         GameObject somebspGO = Global.TraverseHierarchy(this.transform, "bspdummy");
-        if ((UnityEngine.Object) somebspGO != (UnityEngine.Object) null)
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object) somebspGO);
-        (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)this.gameObject).name);
+        if (somebspGO != null)
+            UnityEngine.Object.DestroyImmediate(somebspGO);
+        (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)this.gameObject.name);
         yield return (object)new WaitForSeconds(3f);
         Global.AnimationDeathWaiterDestroyer(this.gameObject, 5);
-        if ((UnityEngine.Object) this.test_tile1 != (UnityEngine.Object) null)
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this.test_tile1);
-        if ((UnityEngine.Object) this.test_tile2 != (UnityEngine.Object) null)
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this.test_tile2);
+        if (this.test_tile1 != null)
+            UnityEngine.Object.DestroyImmediate(this.test_tile1);
+        if (this.test_tile2 != null)
+            UnityEngine.Object.DestroyImmediate(this.test_tile2);
     }
 
     public virtual GameObject getOnDistanceMadnessEnemyForDamaging()
@@ -429,7 +429,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 bool isDead = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isDead;
                 bool isMadness = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
                 string name = ((UnityEngine.Object)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject)).name;
-                if (name != ((UnityEngine.Object)this.gameObject).name)
+                if (name != this.gameObject.name)
                 {
                     if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
                     {
@@ -471,7 +471,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 bool isDead = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isDead;
                 bool isMadness = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
                 string name = ((UnityEngine.Object)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject)).name;
-                if (name != ((UnityEngine.Object)this.gameObject).name && !isDead && !isMadness && (cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
+                if (name != this.gameObject.name && !isDead && !isMadness && (cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
                 {
                     object obj = (dictionaryEntry.Value as Hashtable)[(object)"go"];
                     if (!(obj is GameObject))
@@ -489,10 +489,10 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
         {
             GameObject distanceNotMadnessEnemyForDamaging = this.getOnDistanceNotMadnessEnemyForDamaging();
-            return !((UnityEngine.Object)distanceNotMadnessEnemyForDamaging != (UnityEngine.Object)null) ? null : distanceNotMadnessEnemyForDamaging;
+            return !(distanceNotMadnessEnemyForDamaging != null) ? null : distanceNotMadnessEnemyForDamaging;
         }
         GameObject distanceMadnessEnemyForDamaging = this.getOnDistanceMadnessEnemyForDamaging();
-        if ((UnityEngine.Object)distanceMadnessEnemyForDamaging != (UnityEngine.Object)null)
+        if (distanceMadnessEnemyForDamaging != null)
             return distanceMadnessEnemyForDamaging;
         for (int index = 0; index <= 1; ++index)
         {
@@ -503,7 +503,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 if (!(obj is GameObject))
                     obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(GameObject));
                 GameObject gameObject = (GameObject)obj;
-                if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null && !(bool)((s_CardParams)gameObject.GetComponent(typeof(s_CardParams))).isDead)
+                if (gameObject != null && !(bool)((s_CardParams)gameObject.GetComponent(typeof(s_CardParams))).isDead)
                     return gameObject;
             }
         }
@@ -517,7 +517,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     public virtual IEnumerator s_AI_npc_WoodCapral_command_makeDamageForCurrentTarget()
     {
-        if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null && !this.isFreezed)
+        if (this._aiCurrentTarget != null && !this.isFreezed)
         {
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             if (!this.isDroppingHand)
@@ -527,7 +527,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             yield return (object)new WaitForSeconds(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length - 0.2f);
             if (!this.isFreezed)
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
-            if ((UnityEngine.Object) this._aiCurrentTarget != (UnityEngine.Object) null && !this.isFreezed)
+            if (this._aiCurrentTarget != null && !this.isFreezed)
             {
                 int damage = (int) Mathf.FloorToInt((float) UnityEngine.Random.Range((int) ((s_NpcParams) this.GetComponent(typeof (s_NpcParams))).damage_MIN, (int) ((s_NpcParams) this.GetComponent(typeof (s_NpcParams))).damage_MAX));
                 damage = Global.addDamageBonusFromDrummer(damage);
@@ -556,7 +556,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     public virtual IEnumerator s_AI_npc_WoodCapral_SPELL_spellfreezing(Hashtable spellhash)
     {
-        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+        if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
         {
             this.isFreezed = true;
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = true;
@@ -584,7 +584,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             }
             if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
-            if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
+            if (this.gameObject != null)
             {
                 if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
                     this.isFreezed = false;
@@ -593,16 +593,16 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
                     this.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
             }
-            if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
+            if (someFreezeFX != null)
                 Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
-            if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
+            if (someFreezeFX != null)
                 Global.WaiterDestroyer(someFreezeFX, 10);
         }
     }
 
     public virtual IEnumerator s_AI_npc_WoodCapral_POPPY_sleep(float duration)
     {
-        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+        if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
         {
             this.isFreezed = true;
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept = true;
@@ -618,7 +618,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             yield return (object)new WaitForSeconds(duration);
             if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen)
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
-            if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
+            if (this.gameObject != null)
             {
                 if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen)
                     this.isFreezed = false;
@@ -626,16 +626,16 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                 if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen)
                     this.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
             }
-            if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
+            if (someFreezeFX != null)
                 Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
-            if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
+            if (someFreezeFX != null)
                 Global.WaiterDestroyer(someFreezeFX, 10);
         }
     }
 
     public virtual IEnumerator s_AI_npc_WoodCapral_TOWER_somefreeze(float duration)
     {
-        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
+        if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
         {
             this.someFreezeStack.Push((object)true);
             GameObject someFreezeFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, Quaternion.identity);
@@ -647,22 +647,22 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
             yield return (object)new WaitForSeconds(duration);
             this.someFreezeStack.Pop();
-            if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && (int)this.someFreezeStack.length <= 0)
+            if (this.gameObject != null && (int)this.someFreezeStack.length <= 0)
             {
                 if (!this.isFreezed)
                     ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
             }
-            if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
+            if (someFreezeFX != null)
                 Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
-            if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null)
+            if (someFreezeFX != null)
                 Global.WaiterDestroyer(someFreezeFX, 10);
         }
     }
 
     public virtual void s_AI_npc_WoodCapral_SPELL_spellmadness(Hashtable spellhash)
     {
-        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
+        if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
         {
             GameObject madnessFX = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmadness"), this.transform.position, Quaternion.identity);
             madnessFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
@@ -671,7 +671,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             madnessFX.transform.localScale = new Vector3(1f, 1f, 1f);
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
             Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new UnityScript.Lang.Array(new object[] { (object)"newbattleeffects", (object)madnessFX }));
-            if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+            if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness = true;
         }
     }
@@ -680,9 +680,9 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
     {
         this.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
         ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
-        (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)((UnityEngine.Object)this.gameObject).name);
-        if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.gameObject);
+        (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)this.gameObject.name);
+        if (this.gameObject != null)
+            UnityEngine.Object.DestroyImmediate(this.gameObject);
     }
 
     public virtual void Main()

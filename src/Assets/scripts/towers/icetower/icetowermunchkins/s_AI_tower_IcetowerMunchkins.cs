@@ -49,7 +49,7 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
         }
         this._aiCurrentTarget = (UnityEngine.GameObject) targetObject;
         _aiCurrentTarget_flag = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(targetInfo[1]);
-        if (_aiCurrentTarget_flag && (((UnityEngine.Object)_aiCurrentTarget) != ((UnityEngine.Object)null)) && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isMadness && creatureCanAttack) {
+        if (_aiCurrentTarget_flag && (_aiCurrentTarget != null) && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isMadness && creatureCanAttack) {
             creatureCanAttack = false;
             _isCurrentAttackForTargetFinal = false;
             StartCoroutine_Auto(s_AI_tower_IcetowerMunchkins_command_makeDamageForCurrentTarget());
@@ -140,8 +140,8 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
             Global._playSound(gameObject, "sound_obj_towers_icetowermunchkins_attack");
             ((s_CardAnimationDistribution) GetComponent(typeof(s_CardAnimationDistribution))).setAnimation("attack");
             yield return new UnityEngine.WaitForSeconds(0.1f);
-            if ((((UnityEngine.Object)_aiCurrentTarget) != ((UnityEngine.Object)null))) {
-                GameObject spellFlyGO = (UnityEngine.GameObject) ((UnityEngine.Object) UnityEngine.Object.Instantiate(Global.gass.Load("spells_iceball_fly"), new UnityEngine.Vector3(gameObject.transform.position.x + 1.7f, gameObject.transform.position.y + 3.4f, gameObject.transform.position.z), UnityEngine.Quaternion.identity));
+            if ((_aiCurrentTarget != null)) {
+                GameObject spellFlyGO = (UnityEngine.GameObject) (UnityEngine.Object.Instantiate(Global.gass.Load("spells_iceball_fly"), new UnityEngine.Vector3(gameObject.transform.position.x + 1.7f, gameObject.transform.position.y + 3.4f, gameObject.transform.position.z), UnityEngine.Quaternion.identity));
                 Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[]{"newbattleeffects",spellFlyGO}));
                 StartCoroutine_Auto(go_fire_effects(spellFlyGO, 50));
             } else {
@@ -183,7 +183,7 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
                 iTween.MoveTo(spellFlyGO, flyArgs);
                 yield return new UnityEngine.WaitForSeconds(someTime / 1.5f);
                 StartCoroutine_Auto(go_fire_effects(spellFlyGO,depth-1));
-            } else if ((((UnityEngine.Object)_aiCurrentTarget) != ((UnityEngine.Object)null))) {
+            } else if ((_aiCurrentTarget != null)) {
                 iTween.Stop(spellFlyGO);
                 fireDistance = UnityEngine.Vector3.Distance(hitpoint.transform.position, spellFlyGO.transform.position);
                 npcGoDistanceWhileFireBallFly = fireDistance * 1f / (fireBallSpeed * 1f) * ((s_NpcParams) _aiCurrentTarget.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f;
@@ -201,7 +201,7 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
                 iTween.MoveTo(spellFlyGO, finalFlyArgs);
                 yield return new UnityEngine.WaitForSeconds(fireDistance * 1f / (fireBallSpeed * 1f));
                 if (_aiCurrentTarget != null) {
-                    UnityEngine.GameObject spellBumGO = (UnityEngine.GameObject) ((UnityEngine.Object) UnityEngine.Object.Instantiate(Global.gass.Load("spells_iceball_explosion"), new UnityEngine.Vector3(_aiCurrentTarget.transform.position.x, _aiCurrentTarget.transform.position.y + 0.4f, _aiCurrentTarget.transform.position.z), UnityEngine.Quaternion.identity));
+                    UnityEngine.GameObject spellBumGO = (UnityEngine.GameObject) (UnityEngine.Object.Instantiate(Global.gass.Load("spells_iceball_explosion"), new UnityEngine.Vector3(_aiCurrentTarget.transform.position.x, _aiCurrentTarget.transform.position.y + 0.4f, _aiCurrentTarget.transform.position.z), UnityEngine.Quaternion.identity));
                     Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[]{"newbattleeffects",spellBumGO}));
                     int damage = UnityEngine.Mathf.FloorToInt((float)UnityEngine.Random.Range(((s_CardParams) GetComponent(typeof(s_CardParams))).damage_MIN, ((s_CardParams) GetComponent(typeof(s_CardParams))).damage_MAX));
                     damage = Global.increaseDamageForSpellCallToArms(damage);
@@ -211,7 +211,7 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
                     Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_TOWER_strikevisualty" , new UnityScript.Lang.Array(new object[]{isCrit,_aiCurrentTarget}));
                     Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_TOWER_somefreezing" , new UnityScript.Lang.Array(new object[]{Global._icetower_durationslowage,_aiCurrentTarget}));
                     destroyFireballSpellGO(spellFlyGO);
-                    if ((((UnityEngine.Object)spellFlyGO) != ((UnityEngine.Object)null))) {
+                    if ((spellFlyGO != null)) {
                         System.Collections.Hashtable dropArgs = new System.Collections.Hashtable();
                         dropArgs.Add("x", spellFlyGO.transform.position.x);
                         dropArgs.Add("y", spellFlyGO.transform.position.y - 10);
@@ -223,10 +223,10 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
                         iTween.MoveTo(spellFlyGO, dropArgs);
                     }
                     yield return new UnityEngine.WaitForSeconds(0.5f);
-                    if ((((UnityEngine.Object)spellBumGO) != ((UnityEngine.Object)null))) {
+                    if ((spellBumGO != null)) {
                         Global.TurnOffEmittersHierarchy(spellBumGO.transform);
                     }
-                    if ((((UnityEngine.Object)spellBumGO) != ((UnityEngine.Object)null))) {
+                    if ((spellBumGO != null)) {
                         Global.WaiterDestroyer(spellBumGO, 5);
                     }
                 } else {
@@ -240,32 +240,32 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
         }
     }
     void destroyFireballSpellGO(GameObject spellFlyGO) {
-        if ((((UnityEngine.Object)spellFlyGO) != ((UnityEngine.Object)null))) {
+        if ((spellFlyGO != null)) {
             Global.TurnOffEmittersHierarchy(spellFlyGO.transform);
         }
-        if ((((UnityEngine.Object)spellFlyGO) != ((UnityEngine.Object)null))) {
+        if ((spellFlyGO != null)) {
             Global.WaiterDestroyer(spellFlyGO, (float)5);
         }
         creatureCanAttackTime = UnityEngine.Time.time;
         _isCurrentAttackForTargetFinal = true;
     }
     void destroyFireballSpellGOFast(GameObject spellFlyGO) {
-        if ((((UnityEngine.Object)spellFlyGO) != ((UnityEngine.Object)null))) {
+        if ((spellFlyGO != null)) {
             Global.TurnOffEmittersHierarchy(spellFlyGO.transform);
         }
-        if ((((UnityEngine.Object)spellFlyGO) != ((UnityEngine.Object)null))) {
+        if ((spellFlyGO != null)) {
             Global.WaiterDestroyer(spellFlyGO, ((float)0.3f));
         }
         creatureCanAttackTime = UnityEngine.Time.time;
         _isCurrentAttackForTargetFinal = true;
     }
     public virtual void s_AI_tower_IcetowerMunchkins_SPELL_spellmagicalbarrier() {
-        UnityEngine.GameObject barrierGO = (UnityEngine.GameObject) ((UnityEngine.Object) UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmagicalbarrier"), transform.position, UnityEngine.Quaternion.identity));
+        UnityEngine.GameObject barrierGO = (UnityEngine.GameObject) (UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmagicalbarrier"), transform.position, UnityEngine.Quaternion.identity));
         Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[]{"newbattle",barrierGO}));
         Global._commonSpellMagicbarrierEffs.Push(barrierGO);
     }
     public virtual void s_AI_tower_IcetowerMunchkins_SPELL_spellcalltoarms() {
-        UnityEngine.GameObject callToArmsGO = (UnityEngine.GameObject) ((UnityEngine.Object) UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellcalltoarms"), transform.position, UnityEngine.Quaternion.identity));
+        UnityEngine.GameObject callToArmsGO = (UnityEngine.GameObject) (UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellcalltoarms"), transform.position, UnityEngine.Quaternion.identity));
         float raisedY = callToArmsGO.transform.position.y + 4.5f;
         UnityEngine.Vector3 position = callToArmsGO.transform.position;
         float newY = raisedY;
