@@ -507,7 +507,7 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 			
 			var oldWalkAnimationSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
 			
-			((s_CreatureJackPumpkinheadAnimationController)GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setSpeedForAnimations((float) 0);
+			((s_CreatureJackPumpkinheadAnimationController)GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setSpeedForAnimations(0f);
 			
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			

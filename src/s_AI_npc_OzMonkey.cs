@@ -40,8 +40,8 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
     public s_AI_npc_OzMonkey()
     {
         this.creatureCanAttack = true;
-        this.automaticMashineIntervalMin = (float)0.200000;
-        this.automaticMashineIntervalMax = (float)0.200000;
+        this.automaticMashineIntervalMin = 0.2f;
+        this.automaticMashineIntervalMax = 0.2f;
         this.someFreezeStack = new UnityScript.Lang.Array();
     }
 
@@ -191,7 +191,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
         {
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
             iTween.Stop(this.gameObject);
-            UnityEngine.Vector3 targetPosition = new UnityEngine.Vector3((float)-0.9429848, (float)0, (float)15.65416);
+            UnityEngine.Vector3 targetPosition = new UnityEngine.Vector3(-0.9429848f, 0f, 15.65416f);
             float nextDistance = UnityEngine.Vector3.Distance(targetPosition, this.gameObject.transform.position);
             this.gameObject.transform.LookAt(new UnityEngine.Vector3(targetPosition.x, this.gameObject.transform.position.y, targetPosition.z));
             UnityEngine.GameObject dd = this.gameObject;
@@ -351,7 +351,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
             }
             else
             {
-                if (UnityEngine.Time.time - this.deathCheckTime > (float)0.200000)
+                if (UnityEngine.Time.time - this.deathCheckTime > 0.2f)
                 {
                     if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).life_CUR <= 0)
                     {
@@ -399,7 +399,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
                     realanimlengthFULL = Global.addPercentOfNumber(realanimlengthFULL, Global._icetower_percentslowage);
                 }
 
-                yield return new UnityEngine.WaitForSeconds(realanimlengthFULL - (this.someFreezeStack.length <= 0 ? (float)0.600000 : Global.addPercentOfNumber((float)0.600000, Global._icetower_percentslowage)));
+                yield return new UnityEngine.WaitForSeconds(realanimlengthFULL - (this.someFreezeStack.length <= 0 ? 0.6f : Global.addPercentOfNumber(0.6f, Global._icetower_percentslowage)));
             }
             else
             {
@@ -422,7 +422,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
             }
 
-            yield return new UnityEngine.WaitForSeconds(this.someFreezeStack.length <= 0 ? (float)0.700000 : Global.addPercentOfNumber((float)0.700000, Global._icetower_percentslowage));
+            yield return new UnityEngine.WaitForSeconds(this.someFreezeStack.length <= 0 ? 0.7f : Global.addPercentOfNumber(0.7f, Global._icetower_percentslowage));
 
             if (!this.isFreezed)
             {
@@ -468,7 +468,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
         if (this.gameObject != null)
         {
             this.isFreezed = false;
-            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations((float)1);
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(1f);
         }
 
         iTween.Stop(this.gameObject);
@@ -575,7 +575,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
 
             ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setAttackAnimation());
 
-            yield return new UnityEngine.WaitForSeconds(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length - (float)0.200000);
+            yield return new UnityEngine.WaitForSeconds(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length - 0.2f);
 
             if (!this.isFreezed)
             {
@@ -588,7 +588,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
                 this._aiCurrentTarget.transform.parent = Global.TraverseHierarchy(this.transform, "TOWERPARENT").transform;
                 this._aiCurrentTarget.transform.localPosition = UnityEngine.Vector3.zero;
                 this._aiCurrentTarget.transform.localEulerAngles = UnityEngine.Vector3.zero;
-                this._aiCurrentTarget.transform.localScale = new UnityEngine.Vector3((float)1, (float)1, (float)1);
+                this._aiCurrentTarget.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
 
                 if (((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).label == "mine")
                 {
@@ -616,9 +616,9 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
             freezeEffect.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
             freezeEffect.transform.localPosition = UnityEngine.Vector3.zero;
             freezeEffect.transform.localEulerAngles = UnityEngine.Vector3.zero;
-            freezeEffect.transform.localScale = new UnityEngine.Vector3((float)1, (float)1, (float)1);
+            freezeEffect.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
             float savedAnimationSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
-            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations((float)0);
+            ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(0f);
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             this.s_AI_npc_OzMonkey_command_StopBeAutomaticBoy();
             iTween.Stop(this.gameObject);

@@ -167,9 +167,9 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			(Global._mobs[currentRow.ToString()] as System.Collections.Hashtable).Add(anotherMushroom.name, new System.Collections.Hashtable());
 		}
 		System.Collections.Hashtable hash = ((System.Collections.Hashtable)Global._mobs[(currentRow).ToString()])[anotherMushroom.name] as System.Collections.Hashtable;
-		hash[((object)"hash")] = new System.Collections.Hashtable(new Boo.Lang.Hash { { "type", "mushroom" }, { "formation", 0 }, { "isHuge", false }, { "wpause", "20" } });
-		(((System.Collections.Hashtable)Global._mobs[(currentRow).ToString()])[anotherMushroom.name] as System.Collections.Hashtable)[((object)"go")] = anotherMushroom;
-		Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( (object)"newbattlenpcs"), ( anotherMushroom)));
+		hash["hash"] = new System.Collections.Hashtable(new Boo.Lang.Hash { { "type", "mushroom" }, { "formation", 0 }, { "isHuge", false }, { "wpause", "20" } });
+		(((System.Collections.Hashtable)Global._mobs[(currentRow).ToString()])[anotherMushroom.name] as System.Collections.Hashtable)["go"] = anotherMushroom;
+		Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( "newbattlenpcs"), ( anotherMushroom)));
 		return (GameObject)anotherMushroom;
 	}
 	
@@ -222,7 +222,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 				this.makeStepForward();
 			}
 		}
-		else if ( Global._battleEmeralds.ContainsKey(((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()) && ( Boo.Lang.Runtime.RuntimeServices.ToBool(((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"exists")])) && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward > 8)
+		else if ( Global._battleEmeralds.ContainsKey(((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()) && ( Boo.Lang.Runtime.RuntimeServices.ToBool(((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])["exists"])) && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward > 8)
 		{
 			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving)
 			{
@@ -247,7 +247,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		{
 			if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald)
 			{
-				(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
+				(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)["onthefield"] = false;
 			}
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			iTween.Stop(gameObject);
@@ -257,15 +257,15 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		}
 		if ( ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald)
 		{
-			(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
+			(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)["onthefield"] = false;
 		}
 		this.automaticMashineIntervalReal = Random.Range(this.automaticMashineIntervalMin, this.automaticMashineIntervalMax);
 	}
 	
 	private void makeEmeraldOnTopOfMob()
 	{
-		(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"exists")] = false;
-		GameObject.Destroy((((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"go")] as UnityEngine.Object));
+		(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)["exists"] = false;
+		GameObject.Destroy((((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])["go"] as UnityEngine.Object));
 		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
 		((s_NpcParams)GetComponent(typeof(s_NpcParams))).isEmerald = true;
 		this._someEmerald = ((GameObject)Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity));
@@ -290,10 +290,10 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 	
 	private void makeStepForwardToEmeraldCastle()
 	{
-		if ( Boo.Lang.Runtime.RuntimeServices.ToBool((((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])[((object)"onthefield")])))
+		if ( Boo.Lang.Runtime.RuntimeServices.ToBool((((System.Collections.Hashtable)Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()])["onthefield"])))
 		{
 			Global._letNotLooseBattleTime = UnityEngine.Time.time;
-			(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)[((object)"onthefield")] = false;
+			(Global._battleEmeralds[((s_NpcParams)GetComponent(typeof(s_NpcParams))).row.ToString()] as System.Collections.Hashtable)["onthefield"] = false;
 			Global.globalBus.SendMessage("c_GameController_Battle_command_LetEmeraldExplodeOnBattleRow", ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row);
 		}
 		else
@@ -406,7 +406,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 		string cellROW = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row + "_" + ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
 		if ( Global._traps.ContainsKey(cellROW))
 		{
-			GameObject bg = (((System.Collections.Hashtable)Global._traps[cellROW])[((object)"go")] as UnityEngine.GameObject);
+			GameObject bg = (((System.Collections.Hashtable)Global._traps[cellROW])["go"] as UnityEngine.GameObject);
 			if ( bg != null && !((s_CardParams)(object)bg.GetComponent(typeof(s_CardParams))).isDead)
 			{
 				Global.globalBus.SendMessage("c_GameController_CardClassDistribution_command_BrakeBuilding", bg);
@@ -524,7 +524,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			((s_EmeraldParams)(object)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
 			((UnityEngine.GameObject)someEmerald).name = "emerald_" + Random.Range(1111, 9999).ToString() + "_" + Random.Range(1111, 9999).ToString();
 			Global._battleEmeraldBotleHoverToons.Add(someEmerald.name, (s_EmeraldHoverToon)someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
-			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( (object)"newbattleemerald" ), ( ((UnityEngine.GameObject)someEmerald) )));
+			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( "newbattleemerald" ), ( ((UnityEngine.GameObject)someEmerald) )));
 			Global._battleEmeraldBotles.Add(someEmerald.name, (object)someEmerald);
 			Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", someEmerald);
 		}
@@ -563,15 +563,15 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			while ( iterator.MoveNext())
 			{
 				System.Collections.DictionaryEntry pair = ((System.Collections.DictionaryEntry)iterator.Current);
-				if ( !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject), null))
+				if ( !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject), null))
 				{
-					 int npcCell = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
+					 int npcCell = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					 bool isDead = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isDead;
+					 bool isDead = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isDead;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					 bool isMadness = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
+					 bool isMadness = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					 string mwname = ((UnityEngine.Object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject)).name;
+					 string mwname = ((UnityEngine.Object)((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject)).name;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
 					if ( mwname != gameObject.name)
 					{
@@ -581,7 +581,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 							{
 								if ( npcCell >= -1)
 								{
-									return ((UnityEngine.GameObject)(pair.Value as System.Collections.Hashtable)[((object)"go")]);
+									return ((UnityEngine.GameObject)(pair.Value as System.Collections.Hashtable)["go"]);
 								}
 							}
 						}
@@ -589,7 +589,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 						{
 							if ( npcCell >= -1)
 							{
-								return ((UnityEngine.GameObject)(pair.Value as System.Collections.Hashtable)[((object)"go")]);
+								return ((UnityEngine.GameObject)(pair.Value as System.Collections.Hashtable)["go"]);
 							}
 						}
 					}
@@ -608,21 +608,21 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			while ( iterator.MoveNext())
 			{
 				System.Collections.DictionaryEntry pair = ((System.Collections.DictionaryEntry)iterator.Current);
-				if ( !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject), null))
+				if ( !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject), null))
 				{
-					 int npcCell = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
+					 int npcCell = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					 bool isDead = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isDead;
+					 bool isDead = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isDead;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					 bool isMadness = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
+					 bool isMadness = ((s_NpcParams)(object)((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
-					 string mwname = ((UnityEngine.Object)((pair.Value as System.Collections.Hashtable)[((object)"go")] as UnityEngine.GameObject)).name;
+					 string mwname = ((UnityEngine.Object)((pair.Value as System.Collections.Hashtable)["go"] as UnityEngine.GameObject)).name;
 					UnityScript.Lang.UnityRuntimeServices.Update(iterator, pair);
 					if ( mwname != gameObject.name && !isDead && !isMadness && (npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward || npcCell == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward - 1))
 					{
 						if ( npcCell >= -1)
 						{
-							return ((UnityEngine.GameObject)(pair.Value as System.Collections.Hashtable)[((object)"go")]);
+							return ((UnityEngine.GameObject)(pair.Value as System.Collections.Hashtable)["go"]);
 						}
 					}
 				}
@@ -653,7 +653,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 					 string cellROW = this.getOnDistanceEnemyForDamagingSubSome(bs);
 					if ( Global._towers.ContainsKey(cellROW))
 					{
-						 GameObject bg = (GameObject)Boo.Lang.Runtime.RuntimeServices.Coerce((((System.Collections.Hashtable)(Global._towers[cellROW] as System.Collections.Hashtable))[((object)"go")] as UnityEngine.GameObject), typeof(GameObject));
+						 GameObject bg = (GameObject)Boo.Lang.Runtime.RuntimeServices.Coerce((((System.Collections.Hashtable)(Global._towers[cellROW] as System.Collections.Hashtable))["go"] as UnityEngine.GameObject), typeof(GameObject));
 						if ( bg != null && !((s_CardParams)(object)bg.GetComponent(typeof(s_CardParams))).isDead)
 						{
 							return bg;
@@ -736,7 +736,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMoving = false;
 			this.s_AI_npc_Dreven_command_StopBeAutomaticBoy();
 			iTween.Stop(gameObject);
-			yield return new WaitForSeconds(System.Single.Parse(((string)Boo.Lang.Runtime.RuntimeServices.Coerce(spellhash[((object)"duration")], typeof(string))), System.Globalization.CultureInfo.InvariantCulture));
+			yield return new WaitForSeconds(System.Single.Parse(((string)Boo.Lang.Runtime.RuntimeServices.Coerce(spellhash["duration"], typeof(string))), System.Globalization.CultureInfo.InvariantCulture));
 			freezeSpellCount--;
 			if (freezeSpellCount > 0)
 			{
@@ -860,7 +860,7 @@ public class s_AI_npc_Dreven :  MonoBehaviour
 			someMadnessFX.transform.localEulerAngles = Vector3.zero;
 			someMadnessFX.transform.localScale = new Vector3( 1, 1, 1);
 			((s_NpcParams)GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
-			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( (object)"newbattleeffects" ), ( someMadnessFX )));
+			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(( "newbattleeffects" ), ( someMadnessFX )));
 			if ( gameObject != null && !((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
 			{
 				((s_NpcParams)GetComponent(typeof(s_NpcParams))).isMadness = true;

@@ -161,7 +161,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald = true;
 		_someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
 		_someEmerald.transform.parent = this.gameObject.transform;
-		_someEmerald.transform.localPosition = new Vector3((float)0, (float)6, (float)0);
+		_someEmerald.transform.localPosition = new Vector3(0f, 6f, 0f);
 		makeStepBackward();
 	}
 
@@ -190,7 +190,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		}
 		((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
 		iTween.Stop(this.gameObject);
-		Vector3 vector = new Vector3(-0.9429848f, (float)0, 15.65416f);
+		Vector3 vector = new Vector3(-0.9429848f, 0f, 15.65416f);
 		float num = Vector3.Distance(vector, this.gameObject.transform.position);
 		this.gameObject.transform.LookAt(new Vector3(vector.x, this.gameObject.transform.position.y, vector.z));
 		iTween.MoveTo(this.gameObject, iTween.Hash("x", vector.x, "y", vector.y, "z", vector.z, "time", num * 1f / (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f), "delay", 0, "easetype", "linear"));
@@ -198,7 +198,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		{
 			((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
 		}
-		if (!Global._isFadeDownCounterForLooseBattleGame && !(Time.time - Global._letNotLooseBattleTime <= (float)4))
+		if (!Global._isFadeDownCounterForLooseBattleGame && !(Time.time - Global._letNotLooseBattleTime <= 4f))
 		{
 			Global.globalBus.SendMessage("c_GameController_Battle_command_LetLooseBattleGame");
 		}
@@ -255,7 +255,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 					((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald = true;
 					_someEmerald = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), Vector3.zero, Quaternion.identity);
 					_someEmerald.transform.parent = this.gameObject.transform;
-					_someEmerald.transform.localPosition = new Vector3((float)0, (float)6, (float)0);
+					_someEmerald.transform.localPosition = new Vector3(0f, 6f, 0f);
 					((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = num;
 					UnityEngine.Object.Destroy((UnityEngine.Object)dictionaryEntry.Value);
 					UnityRuntimeServices.Update(enumerator, dictionaryEntry);
@@ -586,7 +586,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
-			someFreezeFX.transform.localScale = new Vector3((float)1, (float)1, (float)1);
+			someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
 			float walkas = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
 			((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(0f);
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
@@ -638,7 +638,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
-			someFreezeFX.transform.localScale = new Vector3((float)1, (float)1, (float)1);
+			someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
 			((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
 			s_AI_npc_WoodGeneral_command_StopBeAutomaticBoy();
@@ -680,7 +680,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
-			someFreezeFX.transform.localScale = new Vector3((float)1, (float)1, (float)1);
+			someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
 			((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed);
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
 			yield return new WaitForSeconds(duration);
@@ -710,9 +710,9 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 		{
 			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmadness"), this.transform.position, Quaternion.identity);
 			gameObject.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
-			gameObject.transform.localPosition = new Vector3((float)0, (float)0, (float)0);
+			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
 			gameObject.transform.localEulerAngles = Vector3.zero;
-			gameObject.transform.localScale = new Vector3((float)1, (float)1, (float)1);
+			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
 			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new Array(new object[2] { "newbattleeffects", gameObject }));
 			if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)

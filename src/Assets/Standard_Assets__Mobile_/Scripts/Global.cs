@@ -963,7 +963,7 @@ public class Global
     {
         if (_globalDestroyer_groups.ContainsKey("globalsound_m"))
         {
-            foreach (System.Collections.DictionaryEntry h in _globalDestroyer_groups[(object)"globalsound_m"] as System.Collections.IEnumerable)
+            foreach (System.Collections.DictionaryEntry h in _globalDestroyer_groups["globalsound_m"] as System.Collections.IEnumerable)
             {
                 object obj = h.Value;
                 GameObject go = obj as GameObject;
@@ -1003,7 +1003,7 @@ public class Global
     {
         if (_globalDestroyer_groups.ContainsKey("globalsound_m"))
         {
-            foreach (System.Collections.DictionaryEntry h in _globalDestroyer_groups[(object)"globalsound_m"] as System.Collections.IEnumerable)
+            foreach (System.Collections.DictionaryEntry h in _globalDestroyer_groups["globalsound_m"] as System.Collections.IEnumerable)
             {
                 object obj = h.Value;
                 GameObject go = obj as GameObject;

@@ -12,9 +12,9 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 
 	private float creatureCanAttackTime;
 
-	public float automaticMashineIntervalMin = (float)0.2;
+	public float automaticMashineIntervalMin = 0.2f;
 
-	public float automaticMashineIntervalMax = (float)0.2;
+	public float automaticMashineIntervalMax = 0.2f;
 
 	private bool isAutomaticMode;
 
@@ -133,7 +133,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 		}
 		if (GetComponent<s_NpcParams>().isEmerald && !RuntimeServices.ToBool(Global._emeraldsSteps[GetComponent<s_NpcParams>().row.ToString()]))
 		{
-			GameObject someEmerald = (GameObject)Instantiate(Global.gass.Load("common_emeraldback"), new Vector3((float)(41 - GetComponent<s_NpcParams>().cellForward * 4), (float)0.4, (float)(23 - GetComponent<s_NpcParams>().row * 4)), Quaternion.identity);
+			GameObject someEmerald = (GameObject)Instantiate(Global.gass.Load("common_emeraldback"), new Vector3((float)(41 - GetComponent<s_NpcParams>().cellForward * 4), 0.4f, (float)(23 - GetComponent<s_NpcParams>().row * 4)), Quaternion.identity);
 			someEmerald.transform.Find("mesh").GetComponent<s_EmeraldParams>().row = GetComponent<s_NpcParams>().row;
 			someEmerald.transform.Find("mesh").GetComponent<s_EmeraldParams>().cell = GetComponent<s_NpcParams>().cellForward;
 			someEmerald.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("emerald_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1111, 9999).ToString());
@@ -149,7 +149,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 		if (base.gameObject != null)
 		{
 			this.isFreezed = false;
-			GetComponent<s_CreatureAnimationController>().setSpeedForAnimations((float)1);
+			GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(1f);
 		}
 		Global._playSound(base.gameObject, "sound_obj_npcs_npc_woodsoldier_death");
 		iTween.Stop(base.gameObject);
@@ -535,7 +535,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 		{
 			GetComponent<s_CreatureAnimationController>().setWalkAnimation();
 		}
-		if (!Global._isFadeDownCounterForLooseBattleGame && Time.time - Global._letNotLooseBattleTime > (float)4)
+		if (!Global._isFadeDownCounterForLooseBattleGame && Time.time - Global._letNotLooseBattleTime > 4f)
 		{
 			Global.globalBus.SendMessage("c_GameController_Battle_command_LetLooseBattleGame");
 		}
@@ -683,7 +683,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 			GetComponent<s_CreatureAnimationController>().setIdleAnimation();
 			return;
 		}
-		if (Time.time - this.deathCheckTime > (float)0.2)
+		if (Time.time - this.deathCheckTime > 0.2f)
 		{
 			if (GetComponent<s_NpcParams>().life_CUR <= 0)
 			{
@@ -768,7 +768,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 			}
 			if (someFreezeFX != null)
 			{
-				Global.WaiterDestroyer(someFreezeFX, (float)10);
+				Global.WaiterDestroyer(someFreezeFX, 10f);
 			}
 		}
 		yield break;
@@ -784,7 +784,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(base.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
-			someFreezeFX.transform.localScale = new Vector3((float)1, (float)1, (float)1);
+			someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
 			GetComponent<s_CreatureAnimationController>().setIdleAnimation();
 			GetComponent<s_NpcParams>().isMoving = false;
 			this.s_AI_npc_WoodSoldier_command_StopBeAutomaticBoy();
@@ -812,7 +812,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 			}
 			if (someFreezeFX != null)
 			{
-				Global.WaiterDestroyer(someFreezeFX, (float)10);
+				Global.WaiterDestroyer(someFreezeFX, 10f);
 			}
 		}
 		yield break;
@@ -827,7 +827,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 			someFreezeFX.transform.parent = Global.TraverseHierarchy(base.transform, "HITPOINT").transform;
 			someFreezeFX.transform.localPosition = Vector3.zero;
 			someFreezeFX.transform.localEulerAngles = Vector3.zero;
-			someFreezeFX.transform.localScale = new Vector3((float)1, (float)1, (float)1);
+			someFreezeFX.transform.localScale = new Vector3(1f, 1f, 1f);
 			GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().someFreezeWalkAnimationSpeed);
 			GetComponent<s_NpcParams>().walkSpeed = GetComponent<s_NpcParams>().someFreezeWalkSpeed;
 			yield return new WaitForSeconds(duration);
@@ -846,7 +846,7 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
 			}
 			if (someFreezeFX != null)
 			{
-				Global.WaiterDestroyer(someFreezeFX, (float)10);
+				Global.WaiterDestroyer(someFreezeFX, 10f);
 			}
 		}
 		yield break;

@@ -92,7 +92,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 this.makeStepForward();
         }
-        else if (Global._battleEmeralds.ContainsKey((object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()) && Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"exists"]) && (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > 8)
+        else if (Global._battleEmeralds.ContainsKey((object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()) && Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)["exists"]) && (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward > 8)
         {
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving)
                 this.makeEmeraldOnTopOfMob();
@@ -110,7 +110,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         else if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= -4 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
         {
             if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald)
-                (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
+                (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)["onthefield"] = false;
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             iTween.Stop(this.gameObject);
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
@@ -118,14 +118,14 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             (Global._mobs[(object) Convert.ToString(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)] as Hashtable).Remove((object)this.gameObject.name);
         }
         if ((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald)
-            (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
+            (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)["onthefield"] = false;
         this.automaticMashineIntervalReal = UnityEngine.Random.Range(this.automaticMashineIntervalMin, this.automaticMashineIntervalMax);
     }
 
     private void makeEmeraldOnTopOfMob()
     {
-        (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"exists"] = false;
-        object a = (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"go"];
+        (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)["exists"] = false;
+        object a = (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)["go"];
         if (!(a is UnityEngine.Object))
             a = Boo.Lang.Runtime.RuntimeServices.Coerce(a, typeof(UnityEngine.Object));
         UnityEngine.Object.Destroy((UnityEngine.Object)a);
@@ -155,12 +155,12 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         float num6 = (float)position.y;
         float num7 = (float)vector3.z;
         this.gameObject.transform.LookAt(new Vector3(num5, num6, num7));
-        ((Hashtable)hash).Add((object)"x", (object)vector3.x);
-        ((Hashtable)hash).Add((object)"y", (object)vector3.y);
-        ((Hashtable)hash).Add((object)"z", (object)vector3.z);
-        ((Hashtable)hash).Add((object)"time", (object)(num4 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
-        ((Hashtable)hash).Add((object)"delay", (object)0);
-        ((Hashtable)hash).Add((object)"easetype", (object)"linear");
+        ((Hashtable)hash).Add("x", (object)vector3.x);
+        ((Hashtable)hash).Add("y", (object)vector3.y);
+        ((Hashtable)hash).Add("z", (object)vector3.z);
+        ((Hashtable)hash).Add("time", (object)(num4 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
+        ((Hashtable)hash).Add("delay", (object)0);
+        ((Hashtable)hash).Add("easetype", "linear");
         iTween.MoveTo(this.gameObject, (Hashtable)hash);
         if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
             ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
@@ -168,10 +168,10 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
     private void makeStepForwardToEmeraldCastle()
     {
-        if (Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"]))
+        if (Boo.Lang.Runtime.RuntimeServices.ToBool((Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)["onthefield"]))
         {
             Global._letNotLooseBattleTime = Time.time;
-            (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)[(object)"onthefield"] = false;
+            (Global._battleEmeralds[(object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row).ToString()] as Hashtable)["onthefield"] = false;
             Global.globalBus.SendMessage("c_GameController_Battle_command_LetEmeraldExplodeOnBattleRow", (object)((int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row));
         }
         else
@@ -186,12 +186,12 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             float num3 = (float)position.y;
             float num4 = (float)vector3.z;
             this.gameObject.transform.LookAt(new Vector3(num2, num3, num4));
-            ((Hashtable)hash).Add((object)"x", (object)vector3.x);
-            ((Hashtable)hash).Add((object)"y", (object)vector3.y);
-            ((Hashtable)hash).Add((object)"z", (object)vector3.z);
-            ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
-            ((Hashtable)hash).Add((object)"delay", (object)0);
-            ((Hashtable)hash).Add((object)"easetype", (object)"linear");
+            ((Hashtable)hash).Add("x", (object)vector3.x);
+            ((Hashtable)hash).Add("y", (object)vector3.y);
+            ((Hashtable)hash).Add("z", (object)vector3.z);
+            ((Hashtable)hash).Add("time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
+            ((Hashtable)hash).Add("delay", (object)0);
+            ((Hashtable)hash).Add("easetype", "linear");
             iTween.MoveTo(this.gameObject, (Hashtable)hash);
             if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
                 ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
@@ -214,12 +214,12 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         float num3 = (float)position.y;
         float num4 = (float)vector3.z;
         this.gameObject.transform.LookAt(new Vector3(num2, num3, num4));
-        ((Hashtable)hash).Add((object)"x", (object)vector3.x);
-        ((Hashtable)hash).Add((object)"y", (object)vector3.y);
-        ((Hashtable)hash).Add((object)"z", (object)vector3.z);
-        ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
-        ((Hashtable)hash).Add((object)"delay", (object)0);
-        ((Hashtable)hash).Add((object)"easetype", (object)"linear");
+        ((Hashtable)hash).Add("x", (object)vector3.x);
+        ((Hashtable)hash).Add("y", (object)vector3.y);
+        ((Hashtable)hash).Add("z", (object)vector3.z);
+        ((Hashtable)hash).Add("time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
+        ((Hashtable)hash).Add("delay", (object)0);
+        ((Hashtable)hash).Add("easetype", "linear");
         iTween.MoveTo(this.gameObject, (Hashtable)hash);
         if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
             ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
@@ -239,12 +239,12 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         float num3 = (float)position.y;
         float num4 = (float)vector3.z;
         this.gameObject.transform.LookAt(new Vector3(num2, num3, num4));
-        ((Hashtable)hash).Add((object)"x", (object)vector3.x);
-        ((Hashtable)hash).Add((object)"y", (object)vector3.y);
-        ((Hashtable)hash).Add((object)"z", (object)vector3.z);
-        ((Hashtable)hash).Add((object)"time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
-        ((Hashtable)hash).Add((object)"delay", (object)0);
-        ((Hashtable)hash).Add((object)"easetype", (object)"linear");
+        ((Hashtable)hash).Add("x", (object)vector3.x);
+        ((Hashtable)hash).Add("y", (object)vector3.y);
+        ((Hashtable)hash).Add("z", (object)vector3.z);
+        ((Hashtable)hash).Add("time", (object)(num1 * 1f / ((float)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * 1f)));
+        ((Hashtable)hash).Add("delay", (object)0);
+        ((Hashtable)hash).Add("easetype", "linear");
         iTween.MoveTo(this.gameObject, (Hashtable)hash);
         if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
             ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setWalkAnimation();
@@ -387,7 +387,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
             s_EmeraldHoverToon component = ((s_EmeraldHoverToon) someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
             Global._battleEmeraldBotleHoverToons.Add(someEmerald.name, component);
-            Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new UnityScript.Lang.Array(new object[] { (object) "newbattleemerald", (object) someEmerald }));
+            Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new UnityScript.Lang.Array(new object[] { "newbattleemerald", (object) someEmerald }));
 
             Global._battleEmeraldBotles.Add(someEmerald.name, (object)someEmerald);
 
@@ -423,19 +423,19 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         Hashtable hashtable = (Hashtable)a;
         foreach (DictionaryEntry dictionaryEntry in hashtable)
         {
-            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((dictionaryEntry.Value as Hashtable)[(object)"go"], (object)null))
+            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((dictionaryEntry.Value as Hashtable)["go"], (object)null))
             {
-                int cellForward = (int)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
-                bool isDead = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isDead;
-                bool isMadness = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
-                string name = ((UnityEngine.Object)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject)).name;
+                int cellForward = (int)((s_NpcParams)((dictionaryEntry.Value as Hashtable)["go"] as GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
+                bool isDead = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)["go"] as GameObject).GetComponent(typeof(s_NpcParams))).isDead;
+                bool isMadness = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)["go"] as GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
+                string name = ((UnityEngine.Object)((dictionaryEntry.Value as Hashtable)["go"] as GameObject)).name;
                 if (name != this.gameObject.name)
                 {
                     if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
                     {
                         if (!isDead && isMadness && (cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
                         {
-                            object obj = (dictionaryEntry.Value as Hashtable)[(object)"go"];
+                            object obj = (dictionaryEntry.Value as Hashtable)["go"];
                             if (!(obj is GameObject))
                                 obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(GameObject));
                             gameObject = (GameObject)obj;
@@ -444,7 +444,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
                     }
                     else if (!isDead && isMadness && (cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward + 1) && cellForward >= -1)
                     {
-                        object obj = (dictionaryEntry.Value as Hashtable)[(object)"go"];
+                        object obj = (dictionaryEntry.Value as Hashtable)["go"];
                         if (!(obj is GameObject))
                             obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(GameObject));
                         gameObject = (GameObject)obj;
@@ -465,15 +465,15 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
         Hashtable hashtable = (Hashtable)a;
         foreach (DictionaryEntry dictionaryEntry in hashtable)
         {
-            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((dictionaryEntry.Value as Hashtable)[(object)"go"], (object)null))
+            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((dictionaryEntry.Value as Hashtable)["go"], (object)null))
             {
-                int cellForward = (int)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
-                bool isDead = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isDead;
-                bool isMadness = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
-                string name = ((UnityEngine.Object)((dictionaryEntry.Value as Hashtable)[(object)"go"] as GameObject)).name;
+                int cellForward = (int)((s_NpcParams)((dictionaryEntry.Value as Hashtable)["go"] as GameObject).GetComponent(typeof(s_NpcParams))).cellForward;
+                bool isDead = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)["go"] as GameObject).GetComponent(typeof(s_NpcParams))).isDead;
+                bool isMadness = (bool)((s_NpcParams)((dictionaryEntry.Value as Hashtable)["go"] as GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
+                string name = ((UnityEngine.Object)((dictionaryEntry.Value as Hashtable)["go"] as GameObject)).name;
                 if (name != this.gameObject.name && !isDead && !isMadness && (cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || cellForward == (int)((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) && cellForward >= -1)
                 {
-                    object obj = (dictionaryEntry.Value as Hashtable)[(object)"go"];
+                    object obj = (dictionaryEntry.Value as Hashtable)["go"];
                     if (!(obj is GameObject))
                         obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(GameObject));
                     gameObject = (GameObject)obj;
@@ -499,7 +499,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             string key = this.getOnDistanceEnemyForDamagingSubSome(index);
             if (Global._towers.ContainsKey((object)key))
             {
-                object obj = (Global._towers[(object)key] as Hashtable)[(object)"go"];
+                object obj = (Global._towers[(object)key] as Hashtable)["go"];
                 if (!(obj is GameObject))
                     obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(GameObject));
                 GameObject gameObject = (GameObject)obj;
@@ -571,7 +571,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             this.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
             iTween.Stop(this.gameObject);
-            object duration = spellhash[(object)"duration"];
+            object duration = spellhash["duration"];
             if (!(duration is string))
                 duration = Boo.Lang.Runtime.RuntimeServices.Coerce(duration, typeof(string));
             yield return (object) new WaitForSeconds(float.Parse((string)duration, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture));
@@ -670,7 +670,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
             madnessFX.transform.localEulerAngles = Vector3.zero;
             madnessFX.transform.localScale = new Vector3(1f, 1f, 1f);
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
-            Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new UnityScript.Lang.Array(new object[] { (object)"newbattleeffects", (object)madnessFX }));
+            Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", (object)new UnityScript.Lang.Array(new object[] { "newbattleeffects", (object)madnessFX }));
             if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness = true;
         }

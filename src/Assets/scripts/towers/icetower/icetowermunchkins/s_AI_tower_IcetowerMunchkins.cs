@@ -244,7 +244,7 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
             Global.TurnOffEmittersHierarchy(spellFlyGO.transform);
         }
         if ((spellFlyGO != null)) {
-            Global.WaiterDestroyer(spellFlyGO, (float)5);
+            Global.WaiterDestroyer(spellFlyGO, 5f);
         }
         creatureCanAttackTime = UnityEngine.Time.time;
         _isCurrentAttackForTargetFinal = true;
@@ -254,7 +254,7 @@ public class s_AI_tower_IcetowerMunchkins : MonoBehaviour {
             Global.TurnOffEmittersHierarchy(spellFlyGO.transform);
         }
         if ((spellFlyGO != null)) {
-            Global.WaiterDestroyer(spellFlyGO, ((float)0.3f));
+            Global.WaiterDestroyer(spellFlyGO, 0.3f);
         }
         creatureCanAttackTime = UnityEngine.Time.time;
         _isCurrentAttackForTargetFinal = true;
