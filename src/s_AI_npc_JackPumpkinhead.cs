@@ -191,69 +191,69 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour
 		
 		
 		
-		var someHorse = (GameObject) Instantiate(Global.gass.Load("npc_pumpkin"), someRowVector, Quaternion.identity);
+		var someNpc = (GameObject) Instantiate(Global.gass.Load("npc_pumpkin"), someRowVector, Quaternion.identity);
 		
 		
 		#region [comment] getting config params
 		if (_getConfigNpcsParamHelper("pumpkin", "life") != String.Empty) {
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).life_MAX = Int32.Parse(_getConfigNpcsParamHelper("pumpkin", "life"));
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).life_MAX;
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).life_MAX = Int32.Parse(_getConfigNpcsParamHelper("pumpkin", "life"));
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).life_MAX;
 		}
 		
 		if (_getConfigNpcsParamHelper("pumpkin", "damagemin") != String.Empty) {
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).damage_MIN = Int32.Parse(_getConfigNpcsParamHelper("pumpkin", "damagemin"));
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).damage_MIN = Int32.Parse(_getConfigNpcsParamHelper("pumpkin", "damagemin"));
 		}
 		
 		if (_getConfigNpcsParamHelper("pumpkin", "damagemax") != String.Empty) {
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).damage_MAX = Int32.Parse(_getConfigNpcsParamHelper("pumpkin", "damagemax"));
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).damage_MAX = Int32.Parse(_getConfigNpcsParamHelper("pumpkin", "damagemax"));
 		}
 		
 		if (_getConfigNpcsParamHelper("pumpkin", "speedattack") != String.Empty) {
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).speedAttack = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "speedattack"), System.Globalization.CultureInfo.InvariantCulture);
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).speedAttack = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "speedattack"), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
 		if (_getConfigNpcsParamHelper("pumpkin", "distanceattack") != String.Empty) {
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).distanceAttack = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "distanceattack"), System.Globalization.CultureInfo.InvariantCulture);
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).distanceAttack = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "distanceattack"), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
 		if (_getConfigNpcsParamHelper("pumpkin", "walkspeed") != String.Empty) {
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).walkSpeed = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "walkspeed"), System.Globalization.CultureInfo.InvariantCulture);
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).walkSpeed = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "walkspeed"), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
 		if (_getConfigNpcsParamHelper("pumpkin", "walkanimspeed") != String.Empty) {
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "walkanimspeed"), System.Globalization.CultureInfo.InvariantCulture);
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "walkanimspeed"), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
 		if (_getConfigNpcsParamHelper("pumpkin", "xcenteroffset") != String.Empty) {
-			((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).xcenteroffset = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "xcenteroffset"), System.Globalization.CultureInfo.InvariantCulture);
+			((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).xcenteroffset = Single.Parse(_getConfigNpcsParamHelper("pumpkin", "xcenteroffset"), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		#endregion
 		
-		someHorse.name = "npc_" + UnityEngine.Random.Range(1111, 9999) + "_" + UnityEngine.Random.Range(1411, 9599) + UnityEngine.Random.Range(1171, 9991);
-		((s_CreaturePumpkinAnimationController)someHorse.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setStart();
-		someHorse.transform.Rotate(0,270,0);
-		((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).cellForward = currentCell;
-		((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).cellBackward = currentCell - 1;
-		((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).row = currentRow;
-		((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).isMoving = true;
-		((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed = ((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
-		((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).walkSpeed;
-		((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed = ((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed - ((((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed * Global._icetower_percentslowage) / 100.0f);
-		((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).walkSpeed - ((((s_NpcParams)someHorse.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage) / 100.0f);
+		someNpc.name = "npc_" + UnityEngine.Random.Range(1111, 9999) + "_" + UnityEngine.Random.Range(1411, 9599) + UnityEngine.Random.Range(1171, 9991);
+		((s_CreaturePumpkinAnimationController)someNpc.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setStart();
+		someNpc.transform.Rotate(0,270,0);
+		((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).cellForward = currentCell;
+		((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).cellBackward = currentCell - 1;
+		((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).row = currentRow;
+		((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).isMoving = true;
+		((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed = ((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
+		((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).walkSpeed;
+		((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed = ((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed - ((((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed * Global._icetower_percentslowage) / 100.0f);
+		((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).walkSpeed - ((((s_NpcParams)someNpc.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage) / 100.0f);
 		
 		
-		((s_CreaturePumpkinAnimationController)someHorse.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setWalkAnimation();
+		((s_CreaturePumpkinAnimationController)someNpc.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setWalkAnimation();
 		
-		Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_BeginBeAutomaticBoy", someHorse);
+		Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_BeginBeAutomaticBoy", someNpc);
 		
-		if (! (Global._mobs[currentRow.ToString()] as Hashtable).ContainsKey(someHorse.name)) {
-			(Global._mobs[currentRow.ToString()] as Hashtable).Add(someHorse.name, new Hashtable());
+		if (! (Global._mobs[currentRow.ToString()] as Hashtable).ContainsKey(someNpc.name)) {
+			(Global._mobs[currentRow.ToString()] as Hashtable).Add(someNpc.name, new Hashtable());
 		}
 		
-		((Global._mobs[currentRow.ToString()] as Hashtable)[someHorse.name] as Hashtable)["hash"] = new Hashtable(new Hashtable { {"type", "pumpkin"}, {"formation", 0}, {"isHuge", false}, {"wpause", "20"} });
-		((Global._mobs[currentRow.ToString()] as Hashtable)[someHorse.name] as Hashtable)["go"] = someHorse;
+		((Global._mobs[currentRow.ToString()] as Hashtable)[someNpc.name] as Hashtable)["hash"] = new Hashtable(new Hashtable { {"type", "pumpkin"}, {"formation", 0}, {"isHuge", false}, {"wpause", "20"} });
+		((Global._mobs[currentRow.ToString()] as Hashtable)[someNpc.name] as Hashtable)["go"] = someNpc;
 		
-		Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[] {"newbattlenpcs", someHorse}));
+		Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[] {"newbattlenpcs", someNpc}));
 		
 		yield return  new WaitForSeconds(1)	;
 		

@@ -306,9 +306,9 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
     {
         UnityEngine.Vector3 _p = this.gameObject.transform.position;
 
-        int uu = Global.getCellByVector3(new UnityEngine.Vector3(_p.x - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset * (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing ? -1 : 1), this.gameObject.transform.position.y, this.gameObject.transform.position.z), false);
+        int newCellForward = Global.getCellByVector3(new UnityEngine.Vector3(_p.x - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset * (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing ? -1 : 1), this.gameObject.transform.position.y, this.gameObject.transform.position.z), false);
 
-        if (uu != ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward)
+        if (newCellForward != ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward)
         {
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellBackward = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward;
 
@@ -316,15 +316,15 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
             while (ie.MoveNext())
             {
                 DictionaryEntry q = ((DictionaryEntry)(ie.Current));
-                if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(q.Value, null) && ((s_EmeraldParams)(q.Value as UnityEngine.GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == uu && ((s_EmeraldParams)(q.Value as UnityEngine.GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)
+                if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(q.Value, null) && ((s_EmeraldParams)(q.Value as UnityEngine.GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == newCellForward && ((s_EmeraldParams)(q.Value as UnityEngine.GameObject).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row)
                 {
-                    ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = uu;
+                    ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = newCellForward;
                     ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
                     ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald = true;
                     this._someEmerald = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emerald"), UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
                     this._someEmerald.transform.parent = this.gameObject.transform;
                     this._someEmerald.transform.localPosition = new UnityEngine.Vector3(0, 6, 0);
-                    ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = uu;
+                    ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = newCellForward;
                     UnityEngine.Object.Destroy((q.Value as UnityEngine.GameObject));
 
                     UnityScript.Lang.UnityRuntimeServices.Update(ie, q);
@@ -333,7 +333,7 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
             }
         }
 
-        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = uu;
+        ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward = newCellForward;
     }
 
     public virtual void Update()

@@ -185,15 +185,15 @@ public class s_AI_tower_Catapult : MonoBehaviour
 	private void setDamageToNpcsUnderAttacked(int damage)
 	{
 		List<GameObject> hitNpcs = new List<GameObject>(); // each creature gets pain only once
-		for (int xii = -1; xii <= 1; xii++)
+		for (int rowOffset = -1; rowOffset <= 1; rowOffset++)
 		{
-			if (Global._mobs.ContainsKey((((s_CardParams)GetComponent(typeof(s_CardParams))).damagerow + xii).ToString()))
+			if (Global._mobs.ContainsKey((((s_CardParams)GetComponent(typeof(s_CardParams))).damagerow + rowOffset).ToString()))
 			{
-				Hashtable xiicopm = (Hashtable)Global._mobs[(((s_CardParams)GetComponent(typeof(s_CardParams))).damagerow + xii).ToString()];
+				Hashtable mobsOfRow = (Hashtable)Global._mobs[(((s_CardParams)GetComponent(typeof(s_CardParams))).damagerow + rowOffset).ToString()];
 
-				foreach (int xiicomp in new int[] { 0, -1, 1 }) // the middle cell first: its whole damage wins
+				foreach (int cellOffset in new int[] { 0, -1, 1 }) // the middle cell first: its whole damage wins
 				{
-					foreach (DictionaryEntry item in xiicopm)
+					foreach (DictionaryEntry item in mobsOfRow)
 					{
 						GameObject npc = (GameObject)((Hashtable)item.Value)["go"];
 						int cellForward = ((s_NpcParams)npc.GetComponent(typeof(s_NpcParams))).cellForward;
@@ -215,12 +215,12 @@ public class s_AI_tower_Catapult : MonoBehaviour
 						{
 							if (!isNpcDead && !isNpcIndebted)
 							{
-								if (!hitNpcs.Contains(npc) && (cellForward == ((s_CardParams)GetComponent(typeof(s_CardParams))).damagecell + xiicomp || cellBackward == ((s_CardParams)GetComponent(typeof(s_CardParams))).damagecell + xiicomp))
+								if (!hitNpcs.Contains(npc) && (cellForward == ((s_CardParams)GetComponent(typeof(s_CardParams))).damagecell + cellOffset || cellBackward == ((s_CardParams)GetComponent(typeof(s_CardParams))).damagecell + cellOffset))
 								{
 									hitNpcs.Add(npc);
 									bool critHit = Global._calculateCritHit(((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToHealthNpc, ((s_CardParams)GetComponent(typeof(s_CardParams)))._chanceForCritToIllNpc, ((s_NpcParams)npc.GetComponent(typeof(s_NpcParams))).life_CUR, ((s_NpcParams)npc.GetComponent(typeof(s_NpcParams))).life_MAX); // chance for crit strike
 									
-									if (xii == 0 && xiicomp == 0) // get whole damage
+									if (rowOffset == 0 && cellOffset == 0) // get whole damage
 									{
 										((s_NpcParams)npc.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams)npc.GetComponent(typeof(s_NpcParams))).life_CUR - damage;
 									}

@@ -1206,144 +1206,144 @@ public class c_GameController_Battle : MonoBehaviour
         }
 
         Vector3 someRowVector = Global.getStartVector3OfRow(randomRow);
-        var someHorse = (GameObject) UnityEngine.GameObject.Instantiate(Global.gass.Load("npc_" + someMob["type"]), someRowVector, Quaternion.identity);
+        var someNpc = (GameObject) UnityEngine.GameObject.Instantiate(Global.gass.Load("npc_" + someMob["type"]), someRowVector, Quaternion.identity);
         if (this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "life") != string.Empty) 
         {
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).life_MAX = int.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "life"));
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).life_MAX;
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).life_MAX = int.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "life"));
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).life_MAX;
         }
 
         if (this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "damagemin") != string.Empty) 
         {
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).damage_MIN = int.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "damagemin"));
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).damage_MIN = int.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "damagemin"));
         }
 
         if (this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "damagemax") != string.Empty) 
         {
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).damage_MAX = int.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "damagemax"));
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).damage_MAX = int.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "damagemax"));
         }
 
         if (this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "speedattack") != string.Empty) 
         {
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).speedAttack = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "speedattack"), CultureInfo.InvariantCulture);
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).speedAttack = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "speedattack"), CultureInfo.InvariantCulture);
         }
 
         if (this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "distanceattack") != string.Empty) 
         {
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).distanceAttack = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "distanceattack"), CultureInfo.InvariantCulture);
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).distanceAttack = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "distanceattack"), CultureInfo.InvariantCulture);
         }
 
         if (this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "walkspeed") != string.Empty) 
         {
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).walkSpeed = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "walkspeed"), CultureInfo.InvariantCulture);
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).walkSpeed = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "walkspeed"), CultureInfo.InvariantCulture);
         }
 
         if (this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "walkanimspeed") != string.Empty) 
         {
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "walkanimspeed"), CultureInfo.InvariantCulture);
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "walkanimspeed"), CultureInfo.InvariantCulture);
         }
 
         if (this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "xcenteroffset") != string.Empty) 
         {
-            ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).xcenteroffset = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "xcenteroffset"), CultureInfo.InvariantCulture);
+            ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).xcenteroffset = float.Parse(this._getConfigNpcsParamHelper((string) RuntimeServices.Coerce(someMob["type"], typeof(string)), "xcenteroffset"), CultureInfo.InvariantCulture);
         }
 
         if (RuntimeServices.EqualityOperator(someMob["type"], "dreven")) 
         {
             if (this._getConfigNpcsParamHelper("dreven", "mushroomrow_1") != string.Empty) 
             {
-                ((s_AI_npc_Dreven) someHorse.GetComponent(typeof(s_AI_npc_Dreven)))._mushroomCasted_firstRow = int.Parse(this._getConfigNpcsParamHelper("dreven", "mushroomrow_1"));
+                ((s_AI_npc_Dreven) someNpc.GetComponent(typeof(s_AI_npc_Dreven)))._mushroomCasted_firstRow = int.Parse(this._getConfigNpcsParamHelper("dreven", "mushroomrow_1"));
             }
 
             if (this._getConfigNpcsParamHelper("dreven", "mushroomrow_2") != string.Empty) 
             {
-                ((s_AI_npc_Dreven) someHorse.GetComponent(typeof(s_AI_npc_Dreven)))._mushroomCasted_secondRow = int.Parse(this._getConfigNpcsParamHelper("dreven", "mushroomrow_2"));
+                ((s_AI_npc_Dreven) someNpc.GetComponent(typeof(s_AI_npc_Dreven)))._mushroomCasted_secondRow = int.Parse(this._getConfigNpcsParamHelper("dreven", "mushroomrow_2"));
             }
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "jackpumpkinhead")) 
         {
-            ((s_AI_npc_JackPumpkinhead) someHorse.GetComponent(typeof(s_AI_npc_JackPumpkinhead)))._maxNumberAttack = Global._jackpumpkinhead_numberattack_config;
-            ((s_AI_npc_JackPumpkinhead) someHorse.GetComponent(typeof(s_AI_npc_JackPumpkinhead)))._pauseOutMin = Global._jackpumpkinhead_pauseOutMin_config;
-            ((s_AI_npc_JackPumpkinhead) someHorse.GetComponent(typeof(s_AI_npc_JackPumpkinhead)))._pauseOutMax = Global._jackpumpkinhead_pauseOutMax_config;
+            ((s_AI_npc_JackPumpkinhead) someNpc.GetComponent(typeof(s_AI_npc_JackPumpkinhead)))._maxNumberAttack = Global._jackpumpkinhead_numberattack_config;
+            ((s_AI_npc_JackPumpkinhead) someNpc.GetComponent(typeof(s_AI_npc_JackPumpkinhead)))._pauseOutMin = Global._jackpumpkinhead_pauseOutMin_config;
+            ((s_AI_npc_JackPumpkinhead) someNpc.GetComponent(typeof(s_AI_npc_JackPumpkinhead)))._pauseOutMax = Global._jackpumpkinhead_pauseOutMax_config;
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "kinggnome")) 
         {
-            ((s_AI_npc_KingGnome) someHorse.GetComponent(typeof(s_AI_npc_KingGnome)))._mobs_random = Global._kinggnome_mobsrandom_config;
-            ((s_AI_npc_KingGnome) someHorse.GetComponent(typeof(s_AI_npc_KingGnome)))._pauseOutMin = Global._kinggnome_pauseOutMin_config;
-            ((s_AI_npc_KingGnome) someHorse.GetComponent(typeof(s_AI_npc_KingGnome)))._pauseOutMax = Global._kinggnome_pauseOutMax_config;
+            ((s_AI_npc_KingGnome) someNpc.GetComponent(typeof(s_AI_npc_KingGnome)))._mobs_random = Global._kinggnome_mobsrandom_config;
+            ((s_AI_npc_KingGnome) someNpc.GetComponent(typeof(s_AI_npc_KingGnome)))._pauseOutMin = Global._kinggnome_pauseOutMin_config;
+            ((s_AI_npc_KingGnome) someNpc.GetComponent(typeof(s_AI_npc_KingGnome)))._pauseOutMax = Global._kinggnome_pauseOutMax_config;
         }
 
-        someHorse.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("npc_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1411, 9599).ToString()), UnityEngine.Random.Range(1171, 9991).ToString());
+        someNpc.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("npc_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1411, 9599).ToString()), UnityEngine.Random.Range(1171, 9991).ToString());
         if (RuntimeServices.EqualityOperator(someMob["type"], "froggnome")) 
         {
-            ((s_CreatureFrogAnimationController) someHorse.GetComponent(typeof(s_CreatureFrogAnimationController))).setStart();
+            ((s_CreatureFrogAnimationController) someNpc.GetComponent(typeof(s_CreatureFrogAnimationController))).setStart();
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "dwarf")) 
         {
-            ((s_CreatureDwarfAnimationController) someHorse.GetComponent(typeof(s_CreatureDwarfAnimationController))).setStart();
+            ((s_CreatureDwarfAnimationController) someNpc.GetComponent(typeof(s_CreatureDwarfAnimationController))).setStart();
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "dreven")) 
         {
-            ((s_CreatureDrevenAnimationController) someHorse.GetComponent(typeof(s_CreatureDrevenAnimationController))).setStart();
+            ((s_CreatureDrevenAnimationController) someNpc.GetComponent(typeof(s_CreatureDrevenAnimationController))).setStart();
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "jackpumpkinhead")) 
         {
-            ((s_CreatureJackPumpkinheadAnimationController) someHorse.GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setStart();
+            ((s_CreatureJackPumpkinheadAnimationController) someNpc.GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setStart();
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "kinggnome")) 
         {
-            ((s_CreatureKingGnomeAnimationController) someHorse.GetComponent(typeof(s_CreatureKingGnomeAnimationController))).setStart();
+            ((s_CreatureKingGnomeAnimationController) someNpc.GetComponent(typeof(s_CreatureKingGnomeAnimationController))).setStart();
         } 
         else 
         {
-            ((s_CreatureAnimationController) someHorse.GetComponent(typeof(s_CreatureAnimationController))).setStart();
+            ((s_CreatureAnimationController) someNpc.GetComponent(typeof(s_CreatureAnimationController))).setStart();
         }
 
-        someHorse.transform.Rotate(0, 270, 0);
-        ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).cellForward = -1;
-        ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).cellBackward = -1;
-        ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).row = randomRow;
-        ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).isMoving = true;
-        ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed = ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
-        ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).walkSpeed;
-        ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed = ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed - ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed * Global._icetower_percentslowage / 100f;
-        ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams) someHorse.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
+        someNpc.transform.Rotate(0, 270, 0);
+        ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).cellForward = -1;
+        ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).cellBackward = -1;
+        ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).row = randomRow;
+        ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).isMoving = true;
+        ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed = ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
+        ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).walkSpeed;
+        ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).someFreezeWalkAnimationSpeed = ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed - ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed * Global._icetower_percentslowage / 100f;
+        ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams) someNpc.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100f;
         if (RuntimeServices.EqualityOperator(someMob["type"], "froggnome")) 
         {
-            ((s_CreatureFrogAnimationController) someHorse.GetComponent(typeof(s_CreatureFrogAnimationController))).setIdleAnimation();
+            ((s_CreatureFrogAnimationController) someNpc.GetComponent(typeof(s_CreatureFrogAnimationController))).setIdleAnimation();
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "dwarf")) 
         {
-            ((s_CreatureDwarfAnimationController) someHorse.GetComponent(typeof(s_CreatureDwarfAnimationController))).setIdleAnimation();
+            ((s_CreatureDwarfAnimationController) someNpc.GetComponent(typeof(s_CreatureDwarfAnimationController))).setIdleAnimation();
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "dreven")) 
         {
-            ((s_CreatureDrevenAnimationController) someHorse.GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAnimation();
+            ((s_CreatureDrevenAnimationController) someNpc.GetComponent(typeof(s_CreatureDrevenAnimationController))).setIdleAnimation();
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "jackpumpkinhead")) 
         {
-            ((s_CreatureJackPumpkinheadAnimationController) someHorse.GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setIdleAnimation();
+            ((s_CreatureJackPumpkinheadAnimationController) someNpc.GetComponent(typeof(s_CreatureJackPumpkinheadAnimationController))).setIdleAnimation();
         } 
         else if (RuntimeServices.EqualityOperator(someMob["type"], "kinggnome")) 
         {
-            ((s_CreatureKingGnomeAnimationController) someHorse.GetComponent(typeof(s_CreatureKingGnomeAnimationController))).setIdleAnimation();
+            ((s_CreatureKingGnomeAnimationController) someNpc.GetComponent(typeof(s_CreatureKingGnomeAnimationController))).setIdleAnimation();
         } 
         else 
         {
-            ((s_CreatureAnimationController) someHorse.GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
+            ((s_CreatureAnimationController) someNpc.GetComponent(typeof(s_CreatureAnimationController))).setIdleAnimation();
         }
 
-        Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_BeginBeAutomaticBoy", someHorse);
-        if (!((Hashtable) Global._mobs[randomRow.ToString()]).ContainsKey(someHorse.name)) 
+        Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_BeginBeAutomaticBoy", someNpc);
+        if (!((Hashtable) Global._mobs[randomRow.ToString()]).ContainsKey(someNpc.name)) 
         {
-            ((Hashtable) Global._mobs[randomRow.ToString()]).Add(someHorse.name, new Hashtable());
+            ((Hashtable) Global._mobs[randomRow.ToString()]).Add(someNpc.name, new Hashtable());
         }
 
-        ((Hashtable) (((Hashtable) Global._mobs[randomRow.ToString()]))[someHorse.name])["hash"] = someMob;
-        ((Hashtable) (((Hashtable) Global._mobs[randomRow.ToString()]))[someHorse.name])["go"] = someHorse;
+        ((Hashtable) (((Hashtable) Global._mobs[randomRow.ToString()]))[someNpc.name])["hash"] = someMob;
+        ((Hashtable) (((Hashtable) Global._mobs[randomRow.ToString()]))[someNpc.name])["go"] = someNpc;
         Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[] {
             "newbattlenpcs",
-            someHorse
+            someNpc
         }));
         if (RuntimeServices.EqualityOperator(someMob["type"], "wooddrummer"))
         {

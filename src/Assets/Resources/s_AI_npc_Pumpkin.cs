@@ -517,7 +517,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
             localFreezingFX.transform.localPosition = Vector3.zero;
             localFreezingFX.transform.localEulerAngles = Vector3.zero;
             localFreezingFX.transform.localScale = new Vector3(1f, 1f, 1f);
-            float stupidanimspeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
+            float prewalkspeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkAnimationSpeed;
             ((s_CreaturePumpkinAnimationController)this.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setSpeedForAnimations(0f);
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
             this.s_AI_npc_Pumpkin_command_StopBeAutomaticBoy();
@@ -541,7 +541,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
                     this.isFreezed = false;
                 }
                 ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = false;
-                ((s_CreaturePumpkinAnimationController)this.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setSpeedForAnimations(stupidanimspeed);
+                ((s_CreaturePumpkinAnimationController)this.GetComponent(typeof(s_CreaturePumpkinAnimationController))).setSpeedForAnimations(prewalkspeed);
                 if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept)
                 {
                     this.s_AI_npc_Pumpkin_command_BeginBeAutomaticBoy();

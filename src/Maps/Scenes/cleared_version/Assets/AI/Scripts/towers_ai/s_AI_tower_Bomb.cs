@@ -57,9 +57,9 @@ public class s_AI_tower_Bomb : MonoBehaviour {
 		for(int rr=-1;rr<=1;rr++){
 			
 			if (Global._mobs.ContainsKey( (((s_CardParams)GetComponent(typeof(s_CardParams))).row+rr).ToString() )) {
-				Hashtable _npcsong = (Hashtable)Global._mobs[(((s_CardParams)GetComponent(typeof(s_CardParams))).row+rr).ToString() ];
+				Hashtable npcsOfRow = (Hashtable)Global._mobs[(((s_CardParams)GetComponent(typeof(s_CardParams))).row+rr).ToString() ];
 				foreach (int rl in new int[] { 0, -1, 1 }) { // the middle cell first: its whole damage wins
-				foreach (DictionaryEntry npc in _npcsong){
+				foreach (DictionaryEntry npc in npcsOfRow){
 					
 		        	GameObject npccreature = (GameObject)((Hashtable)npc.Value)["go"];
 					int cellCalculateForward = ((s_NpcParams)npccreature.GetComponent(typeof(s_NpcParams))).cellForward;
