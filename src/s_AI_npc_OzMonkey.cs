@@ -437,31 +437,21 @@ public class s_AI_npc_OzMonkey : UnityEngine.MonoBehaviour
     {
         ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
         ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
-        IEnumerator rr = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Global._towers);
-        while (rr.MoveNext())
+        // a dead monkey lets go of the tower or mine it claimed
+        foreach (System.Collections.Hashtable claims in new System.Collections.Hashtable[] { Global._towers, Global._traps })
         {
-            DictionaryEntry key = ((DictionaryEntry)(rr.Current));
-            System.Collections.Hashtable _hash = key.Value as Hashtable;
-            UnityScript.Lang.UnityRuntimeServices.Update(rr, key);
-
-            if (_hash.ContainsKey("isMonkeyGot") && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_hash["isMonkeyGotName"], this.gameObject.name))
+            IEnumerator rr = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(claims);
+            while (rr.MoveNext())
             {
-                _hash.Remove("isMonkeyGot");
-                _hash.Remove("isMonkeyGotName");
-            }
-        }
+                DictionaryEntry key = ((DictionaryEntry)(rr.Current));
+                System.Collections.Hashtable _hash = key.Value as Hashtable;
+                UnityScript.Lang.UnityRuntimeServices.Update(rr, key);
 
-        IEnumerator tr = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Global._traps);
-        while (tr.MoveNext())
-        {
-            DictionaryEntry key = ((DictionaryEntry)(tr.Current));
-            System.Collections.Hashtable _hash = key.Value as Hashtable;
-            UnityScript.Lang.UnityRuntimeServices.Update(tr, key);
-
-            if (_hash.ContainsKey("isMonkeyGot") && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_hash["isMonkeyGotName"], this.gameObject.name))
-            {
-                _hash.Remove("isMonkeyGot");
-                _hash.Remove("isMonkeyGotName");
+                if (_hash.ContainsKey("isMonkeyGot") && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_hash["isMonkeyGotName"], this.gameObject.name))
+                {
+                    _hash.Remove("isMonkeyGot");
+                    _hash.Remove("isMonkeyGotName");
+                }
             }
         }
 
